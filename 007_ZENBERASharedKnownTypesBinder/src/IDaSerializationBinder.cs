@@ -1,0 +1,7 @@
+namespace ZENBERA.Shared.KnownTypesBinder
+{
+	public interface IDaSerializationBinder
+	{
+		JsonKnownTypesBinder KnownTypes { get; }
+	}
+}

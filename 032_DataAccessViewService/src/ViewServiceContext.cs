@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using DataAccess.CommonBinding;
+using System.Threading.Tasks;
+using DataAccess.OpcConnection;
+using DataAccess.OpcClient;
+using DataAccess.MqClient;
+using DataAccess.Services.OpcFetcher;
+using DataAccess.Services.MqFetcher;
+using DataAccess.OpcBinding.Wpf.View;
+using DataAccess.MqBinding.Wpf.View;
+using DataAccess.OpcUA.OpcUAClient;
+using Trainer.MQ.Connection;
+using DataAccess.OpcUA.OpcUAConnection;
+using DataAccess.OpcUA.OpcUABinding.Wpf.View;
+using DataAccess.Services.OpcUAFetcher;
+using Opc.Ua.Client.Controls;
+
+namespace DataAccess.ViewService
+{
+    public static class ViewServiceContext
+    {
+        public static TagBinding GetSourceBinding(OpcConnectionDetails opcConnection)
+        {
+            OpcClientConnection client = new OpcClientConnection(opcConnection);
+
+            client.Connect();
+            TagBinding binding = OpcTagsView.GetBinding(client);
+            client.Disconnect();
+
+            return binding;
+        }
+
+        public static TagBinding GetSourceBinding(MqConnectionDetails mqConnection)
+        {
+            MqClientConnection client = new MqClientConnection(mqConnection);
+
+            client.Connect();
+            TagBinding binding = MqTagsView.GetBinding(client);
+            client.Disconnect();
+
+            return binding;
+        }
+
+        public static TagBinding GetSourceBinding(OpcUAConnectionDetails opcUAConnection)
+        {
+            OpcUAClientConnection client = new OpcUAClientConnection(opcUAConnection);
+
+            try
+            {
+                client.Connect();
+            }
+            catch (Exception e)
+            {
+                ClientUtils.HandleException(opcUAConnection.ServerUrl, e);
+            }
+
+            TagBinding binding = OpcUATagsView.GetBinding(client);
+            try
+            {
+                client.Disconnect();
+            }
+            catch (Exception e)
+            {
+                ClientUtils.HandleException(opcUAConnection.ServerUrl, e);
+            }
+
+            return binding;
+        }
+
+        public static async Task<bool> CheckDataAccessSourceAsync(CheckSourceAssets assets, OpcConnectionDetails opcConnection)
+        {
+            OpcClientConnection client = new OpcClientConnection(opcConnection);
+
+            client.Connect();
+
+            bool streamResult = await client.CheckDataAccessSourceAsync(assets);
+
+            client.Disconnect();
+
+            return streamResult;
+        }
+
+        public static async Task<bool> CheckDataAccessSourceAsync(CheckSourceAssets assets, MqConnectionDetails mqConnection)
+        {
+            MqClientConnection client = new MqClientConnection(mqConnection);
+
+            client.Connect();
+
+            bool streamResult = await client.CheckDataAccessSourceAsync(assets);
+
+            client.Disconnect();
+
+            return streamResult;
+        }
+
+        public static async Task<bool> CheckDataAccessSourceAsync(CheckSourceAssets assets, OpcUAConnectionDetails opcUaConnection)
+        {
+            OpcUAClientConnection client = new OpcUAClientConnection(opcUaConnection);
+
+            client.Connect();
+
+            var streamResult = await client.CheckDataAccessSourceAsync(assets);
+
+            client.Disconnect();
+
+            return streamResult;
+        }
+
+        public static async Task<List<string>> FetchAllDataAccessSourcesAsync(OpcConnectionDetails opcConnection)
+        {
+            OpcClientConnection client = new OpcClientConnection(opcConnection);
+
+            client.Connect();
+
+            List<string>? opcSourcesNames = new List<string>();
+
+            OpcFetcherContainer opcFetcher = new OpcFetcherContainer(client);
+
+            await opcFetcher.FetchAsync();
+
+            opcSourcesNames = opcFetcher.GetBindings();
+
+            client.Disconnect();
+
+            return opcSourcesNames;
+        }
+
+        public static async Task<List<string>> FetchAllDataAccessSourcesAsync(MqConnectionDetails mqConnection)
+        {
+            MqClientConnection client = new MqClientConnection(mqConnection);
+
+            client.Connect();
+
+            List<string>? mqSourcesNames = new List<string>();
+
+            FetcherStructure mqFetcher = new FetcherStructure(client.Agent);
+
+            await mqFetcher.FetchAsync();
+
+            mqSourcesNames = mqFetcher.GetBindings();
+
+            client.Disconnect();
+
+            return mqSourcesNames;
+        }
+
+        public static async Task<List<string>> FetchAllDataAccessSourcesAsync(OpcUAConnectionDetails opcUaConnection)
+        {
+            OpcUAClientConnection client = new OpcUAClientConnection(opcUaConnection);
+
+            client.Connect();
+
+            List<string>? opcSourcesNames = new List<string>();
+
+            OpcUAFetcherContainer opcFetcher = new OpcUAFetcherContainer(client);
+
+            await opcFetcher.FetchAsync();
+
+            opcSourcesNames = opcFetcher.GetBindings();
+
+            client.Disconnect();
+
+            return opcSourcesNames;
+        }
+    }
+}

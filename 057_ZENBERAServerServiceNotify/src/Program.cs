@@ -1,0 +1,47 @@
+/*
+ * Starts the tray context only when this process owns a named mutex. A second copy instead
+ * broadcasts WM_SHOWME and exits, and the owner releases the mutex once the message loop ends.
+ */
+using ZENBERA.Shared.Native.WindowsOS;
+
+namespace ZENBERA.Server.Service.Notify;
+
+internal static class Program
+{
+    private static Mutex _mutex = new Mutex(true, NativeMethods.GetMutexName());
+
+    [STAThread]
+    static void Main()
+    {
+        if (!IsSingleProgramInstance())
+        {
+            NativeMethods.PostMessage((IntPtr)NativeMethods.HWND_BROADCAST,
+                                         NativeMethods.WM_SHOWME, IntPtr.Zero, IntPtr.Zero);
+            return;
+        }
+
+        // To customize application configuration such as set high DPI settings or default font,
+        // see https://aka.ms/applicationconfiguration.
+        ApplicationConfiguration.Initialize();
+        Application.Run(new NotifyApplicationContext());
+
+        _mutex.ReleaseMutex();
+    }
+
+    private static bool IsSingleProgramInstance()
+    {
+        // A zero timeout tests without waiting: the owning thread reacquires its mutex and gets
+        // true, while another process gets false at once.
+        return _mutex.WaitOne(TimeSpan.Zero, true);
+    }
+}
+
+internal static class ApplicationConfiguration
+{
+    public static void Initialize()
+    {
+        Application.EnableVisualStyles();
+        Application.SetCompatibleTextRenderingDefault(false);
+        Application.SetHighDpiMode(HighDpiMode.SystemAware);
+    }
+}

@@ -1,0 +1,161 @@
+/*
+ * A long-typed process variable. It parses text with Int64 rules, formats with the invariant
+ * culture, and sends every accepted value through DAValue<long>.SetValue, which updates Time and
+ * Value together and raises ValueChanged. Text that fails to parse, and boxed values of any other
+ * type, are ignored and leave the previous value, time and event state in place.
+ */
+using System;
+using System.Globalization;
+using Newtonsoft.Json;
+
+namespace ZENBERA.Shared.Data
+{
+    [JsonObject(MemberSerialization.OptIn)]
+    public sealed class DaLongValue : DAValue<long>
+    {
+        #region Methods
+
+        /// <summary>
+        /// Конструктор для сериализации
+        /// </summary>
+        public DaLongValue()
+        {
+            // New instances get the range 0..100: Low keeps the default 0 and only High is set.
+            High = 100;
+        }
+
+        /// <summary>
+        /// Конструктор копии
+        /// </summary>
+        public DaLongValue(DaLongValue origin)
+            : base(origin)
+        {
+            High = 100;
+        }
+
+        /// <summary>
+        /// DABaseValue.NewValueByType calls this through reflection. The base constructor keeps the
+        /// source, time and trend flags from any kind of variable, the value and limits start at
+        /// zero, and then High becomes 100.
+        /// </summary>
+        public DaLongValue(DABaseValue origin) : base(origin)
+        {
+            High = 100;
+        }
+
+        /// <summary>
+        /// Отправляет значение value в представление объекта
+        /// </summary>
+        /// <param name="time">врямя значения</param>
+        /// <param name="value">значение</param>
+        public override void SetWithParseValue(DateTime time, string value)
+        {
+            // Text outside the Int64 range, such as "9223372036854775808", fails like non-numeric
+            // text does, and nothing changes. A valid long goes to the typed
+            // DAValue<long>.SetValue.
+            if (long.TryParse(value, out long val))
+                SetValue(time, val);
+        }
+
+        /// <summary>
+        /// Отправляет значение Low в представление объекта
+        /// </summary>
+        /// <param name="low">нижнее значение</param>
+        public override void SetWithParseLow(string low)
+        {
+            // Invalid text keeps the old Low, and changing a limit raises no event.
+            if (long.TryParse(low, out long val))
+                Low = val;
+        }
+
+        /// <summary>
+        /// Отправляет значение High в представление объекта
+        /// </summary>
+        /// <param name="high">верхнее значение</param>
+        public override void SetWithParseHigh(string high)
+        {
+            if (long.TryParse(high, out long val))
+                High = val;
+        }
+
+        /// <summary>
+        /// Проверяет входную строку на возможность преобразовать в выходной тип
+        /// </summary>
+        /// <param name="value">Значение.</param>
+        public override bool TryParseValue(string value)
+        {
+            return long.TryParse(value, out _);
+        }
+
+        /// <summary>
+        /// Парсит строку в выходной тип
+        /// </summary>
+        /// <param name="input">Входное значение</param>
+        /// <param name="output">Выходное значение</param>
+        public override bool TryParseValue(string input, out object output)
+        {
+            // Converts with the invariant culture, so "5000000000" yields a boxed long 5000000000.
+            output = Convert.ChangeType(input, TypeCode.Int64, CultureInfo.InvariantCulture);
+            return output != null;
+        }
+
+        /// <summary>
+        /// Установить значение без преобразований
+        /// </summary>
+        public override void SetValue(DateTime time, IComparable value)
+        {
+            // Only an exact boxed long is accepted; a boxed int 5 fails the pattern and is dropped
+            // rather than widened. The call goes to the typed overload in DAValue<long>.
+            if (value is long v)
+                SetValue(time, v);
+        }
+
+        /// <summary>
+        /// Установить значение без преобразований
+        /// </summary>
+        public override void SetValue(SimpleValue requestValue)
+        {
+            // The transport text was written with the invariant culture, so it is read back the
+            // same way, and the timestamp is rebuilt from Ticks.
+            var value = Convert.ChangeType(requestValue.Value, TypeCode.Int64, CultureInfo.InvariantCulture);
+            if (value != null)
+                SetValue(new DateTime(requestValue.Ticks), (long)value);
+        }
+
+        /// <summary>
+        /// Вернуть строку значения
+        /// </summary>
+        public override string GetValueStringRepresentation()
+        {
+            // Invariant formatting produces the same digits and minus sign on every node.
+            return Value.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Вернуть строку нижнего значения
+        /// </summary>
+        public override string GetLowStringRepresentation()
+        {
+            return Low.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Вернуть строку верхнего значения
+        /// </summary>
+        public override string GetHighStringRepresentation()
+        {
+            return High.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Создание копии
+        /// </summary>
+        public override DABaseValue Copy()
+        {
+            // The copy goes through the DaLongValue copy constructor.
+            return new DaLongValue(this);
+        }
+
+        #endregion Methods
+    }
+}

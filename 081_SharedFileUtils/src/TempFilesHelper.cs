@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.IO;
+
+namespace Shared.FileUtils
+{
+    public sealed class TempFilesHelper
+    {
+        private readonly object _syncObject;
+        private readonly List<string> _tempImages;
+        private readonly string _tempImagesDirectoryPath;
+
+        public TempFilesHelper()
+        {
+            _syncObject = new object();
+            _tempImagesDirectoryPath = Path.GetTempPath() + "RTM\\TempImage";
+            CheckTempImagesDirectory();
+            _tempImages = new List<string>();
+        }
+
+        public string SaveToTempAndGetPath(byte[] imageBytes)
+        {
+            string filePatch = string.Empty;
+            lock (_syncObject)
+            {
+                filePatch = _tempImagesDirectoryPath + $"\\temp_file_{_tempImages.Count + 1}.jpg";
+                _tempImages.Add(filePatch);
+
+                using (FileStream file = new FileStream(filePatch, FileMode.Create, FileAccess.Write))
+                {
+                    file.Write(imageBytes, 0, imageBytes.Length);
+                }
+            }
+            return filePatch;
+        }
+
+        public void Clear()
+        {
+            lock (_syncObject)
+            {
+                foreach (string file in _tempImages)
+                {
+                    if (File.Exists(file))
+                    {
+                        File.Delete(file);
+                    }
+                }
+                _tempImages.Clear();
+            }
+        }
+
+        private void CheckTempImagesDirectory()
+        {
+            if (!Directory.Exists(_tempImagesDirectoryPath))
+            {
+                Directory.CreateDirectory(_tempImagesDirectoryPath);
+            }
+        }
+    }
+}

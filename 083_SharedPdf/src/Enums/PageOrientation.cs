@@ -1,0 +1,8 @@
+namespace Shared.Pdf.Enums
+{
+    public enum PageOrientation
+    {
+        Portrait = 0,
+        Landscape = 1,
+    }
+}

@@ -1,0 +1,26 @@
+using Shared.Reflection.Helpers;
+using System;
+using System.Reflection;
+
+namespace Shared.Reflection.Helpers
+{
+    public static class Attributes
+    {
+        public static T GetPropertyAttribute<T>(PropertyInfo propertyInfo)
+        where T : Attribute
+        {
+            return GetMemberAttribute<T>(propertyInfo) as T;
+        }
+        public static T GetMemberAttribute<T>(MemberInfo memberInfo)
+            where T : Attribute
+        {
+            return memberInfo.GetCustomAttribute(typeof(T)) as T;
+        }
+
+        public static T GetTypeAttribute<T>(Type type)
+            where T : Attribute
+        {
+            return type.GetCustomAttribute(typeof(T)) as T;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Trainer.Acks.Base
+{
+    [Serializable]
+    public enum AckTypes
+    {
+        [EnumMember]
+        None = 0,
+
+        [EnumMember]
+        DeblockAck = 1,
+
+        [EnumMember]
+        TurnOffAck = 2,
+    }
+}

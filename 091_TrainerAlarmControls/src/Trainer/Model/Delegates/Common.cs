@@ -1,0 +1,5 @@
+using Trainer.CustomEventArgs;
+
+namespace Trainer.Model.Delegates;
+
+public delegate void TransitionToItemHandlerDelegate(TransitionToItemEventArgs args);

@@ -1,0 +1,10 @@
+namespace Trainer.CustomAttributes
+{
+  using System;
+
+
+  [AttributeUsage(AttributeTargets.Class)]
+  public class CanOutAttribute : Attribute
+  {
+  }
+}

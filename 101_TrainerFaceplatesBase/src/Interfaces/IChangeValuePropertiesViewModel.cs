@@ -1,0 +1,11 @@
+namespace Trainer.Faceplates.Base.Interfaces
+{
+    /// <summary>
+    /// Объектно-ориентированный интерфейс для vms, содержащих свойства процентной передачи значений ...
+    /// </summary>
+    public interface IChangeValuePropertiesViewModel
+    {
+        double MaxPercentageStepInChangeValuePanel       { get; set; }
+        bool   IsPercentageChangeValuePanel              { get; set; }
+    }
+}

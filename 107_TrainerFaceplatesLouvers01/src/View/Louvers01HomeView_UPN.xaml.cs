@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+using DataAccess.Service.Models.Base;
+using Trainer.Faceplates.Louvers01.ViewModel;
+using Trainer.Faceplates.Base.Utils;
+
+namespace Trainer.Faceplates.Louvers01.View
+{
+    /// <summary>
+    /// Interaction logic for Louvers01HomeView_UPN.xaml
+    /// </summary>
+    public partial class Louvers01HomeView_UPN : UserControl
+    {
+        public Louvers01HomeView_UPN()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Trainer.Faceplates.Louvers02.View
+{
+    public partial class Louvers02FaceplateView : UserControl
+    {
+        public Louvers02FaceplateView()
+        {
+            InitializeComponent();
+        }
+    }
+}

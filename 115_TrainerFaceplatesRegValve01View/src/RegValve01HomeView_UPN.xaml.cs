@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Trainer.Faceplates.RegValve01.View
+{
+    /// <summary>
+    /// Interaction logic for RegValve01HomeView_UPN.xaml
+    /// </summary>
+    public partial class RegValve01HomeView_UPN : UserControl
+    {
+        public RegValve01HomeView_UPN()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Helpers;
+using System.Windows;
+using System.Windows.Controls;
+using DataAccess.Interfaces;
+using Trainer.CustomEventArgs;
+using Trainer.Faceplates.Model;
+
+namespace Trainer.Faceplates.RegValve03.View.Properties
+{
+    /// <summary>
+    /// Interaction logic for RegValve03ControlPropertiesView.xaml
+    /// </summary>
+    public partial class RegValve03ControlPropertiesView : UserControl
+    {
+        public RegValve03ControlPropertiesView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using Trainer.Faceplates.Model;
+using Trainer.Faceplates.ViewModel;
+
+namespace Trainer.Faceplates.RegValve03.View
+{
+    /// <summary>
+    /// Interaction logic for RegValve03CommandView.xaml
+    /// </summary>
+    public partial class RegValve03CommandView : UserControl
+    {
+        public RegValve03CommandView()
+        {
+            InitializeComponent();
+        }
+    }
+}

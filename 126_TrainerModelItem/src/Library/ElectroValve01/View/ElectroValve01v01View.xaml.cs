@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Trainer.Model.Item.Library.ElectroValve01.View;
+
+public partial class ElectroValve01v01View : UserControl
+{
+    public ElectroValve01v01View()
+    {
+        InitializeComponent();
+    }
+}

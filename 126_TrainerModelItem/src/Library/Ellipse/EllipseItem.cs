@@ -1,0 +1,100 @@
+using System;
+using System.Windows;
+using System.Windows.Media;
+using System.Xml.Serialization;
+
+using Trainer.CustomAttributes;
+using Trainer.Model.Item.Interfaces;
+using Trainer.Model.Item.Library.Ellipse.ViewModel;
+
+namespace Trainer.Model.Item.Library.Ellipse
+{
+    /// <summary>
+    /// Элемент мнемосхемы Ellipse.
+    /// </summary>
+    [Serializable]
+    public sealed class EllipseItem : ModelFormItem
+    {
+        // IFormItemViewModel
+        [XmlIgnore]
+        IFormItemViewModel _viewModel;
+
+        /// <summary>
+        /// Цвет заливки.
+        /// </summary>
+        [XLSheetColumn(14, Header = "Цвет заливки")]
+        public Color BackgroundColor { get; set; }
+
+        /// <summary>
+        /// Цвет рамки.
+        /// </summary>
+        [XLSheetColumn(15, Header = "Цвет рамки")]
+        public Color StrokeColor { get; set; }
+
+        /// <summary>
+        /// Длина штриха рамки.
+        /// </summary>
+        public double StrokeLength { get; set; }
+
+        /// <summary>
+        /// Длина пустого пространства между штрихами рамки.
+        /// </summary>
+        public double SpaceLength { get; set; }
+
+        /// <summary>
+        /// Стиль отображения начала и окончания штриха рамки.
+        /// </summary>
+        public PenLineCap StrokeDashCap { get; set; }
+
+        /// <summary>
+        /// Толщина рамки.
+        /// </summary>
+        public double StrokeThickness { get; set; }
+
+        /// <summary>
+        /// Инициализация элемента мнемосхемы.
+        /// </summary>
+        [XmlIgnore]
+        public override IFormItemViewModel ViewModel
+        {
+            get { return _viewModel ?? (_viewModel = new EllipseViewModel(this)); }
+            set { _viewModel = value; }
+        }
+
+        /// <summary>
+        /// Название класса элемента мнемосхемы.
+        /// </summary>
+        [XmlIgnore]
+        public override string ItemName => "Ellipse";
+
+        public EllipseItem()
+        {
+            Name = ItemName;
+            StrokeColor = Colors.Black;
+            StrokeLength = 1;
+            SpaceLength = 1;
+            StrokeThickness = 1;
+        }
+
+        /// <summary>
+        /// Копирование элемента мнемосхемы.
+        /// </summary>
+        public override ModelFormItem Copy()
+        {
+            var item = new EllipseItem
+            {
+                BackgroundColor = BackgroundColor,
+
+                StrokeColor = StrokeColor,
+                StrokeLength = StrokeLength,
+                SpaceLength = SpaceLength,
+                StrokeDashCap = StrokeDashCap,
+                StrokeThickness = StrokeThickness
+            };
+
+            CopyTo(item);
+
+            return item;
+        }
+    }
+}

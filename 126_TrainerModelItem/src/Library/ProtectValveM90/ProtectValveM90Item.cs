@@ -1,0 +1,56 @@
+using System.Windows;
+using System.Windows.Media;
+using System.Xml.Serialization;
+using Trainer.Model.Item.Interfaces;
+
+namespace Trainer.Model.Item.Library.ProtectValveM90
+{
+    [System.Serializable]
+    public sealed class ProtectValveM90Item
+        : ModelFormDiscreteStateItem
+    {
+        #region Field Data
+
+        [XmlIgnore]
+        private IFormItemViewModel _viewModel;
+
+        #endregion
+
+        #region Public Properties 
+
+        [XmlIgnore]
+        public override IFormItemViewModel ViewModel
+        {
+            get => _viewModel ?? (_viewModel = new Trainer.Model.Item.Library.ProtectValveM90.ViewModel.ProtectValveM90ViewModel(this));
+            set => _viewModel = value;
+        }
+
+        [XmlIgnore]
+        public override string ItemName { get; } = "Protect Valve M90";
+
+        #endregion Public Properties 
+
+        public ProtectValveM90Item()
+            : base()
+        {
+            ItemSize = new Size(42.0, 53.0);
+
+            Color1 = Colors.Green;
+            Color2 = Colors.Yellow;
+            Color3 = Colors.White;
+            Color4 = Colors.BlueViolet;
+            Color5 = Colors.Transparent;
+
+            Name = ItemName; 
+            CustomCommandType = CustomCommand.DisplayFormCommandView;
+        }
+
+        public override ModelFormItem Copy()
+        {
+            var copyItem = new ProtectValveM90Item();
+            CopyTo(copyItem);
+
+            return copyItem;
+        }
+    }
+}

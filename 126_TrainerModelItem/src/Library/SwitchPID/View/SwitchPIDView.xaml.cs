@@ -1,0 +1,12 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Trainer.Model.Item.Library.SwitchPID.View;
+
+public partial class SwitchPIDView : UserControl
+{
+	public SwitchPIDView()
+	{
+		InitializeComponent();
+	}
+}

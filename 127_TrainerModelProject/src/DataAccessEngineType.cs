@@ -1,0 +1,9 @@
+namespace Trainer.Model.Project
+{
+    public enum DataAccessEngineType
+    {
+        OPC,
+        MessageQueue,
+        OPCUA
+    }
+}

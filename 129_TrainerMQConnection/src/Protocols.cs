@@ -1,0 +1,10 @@
+namespace Trainer.MQ.Connection
+{
+    /// <summary>
+    /// Defines protocols for MQ communication channel
+    /// </summary>
+    public enum Protocols
+    {
+        TCP
+    }
+}

@@ -1,0 +1,29 @@
+namespace Trainer.MQ.Messages
+{
+    public enum PubTopics
+    {
+        All,
+
+        Hearthbeat,
+
+        Error,
+
+        State,
+
+        GetValue,
+
+        GetValueByAddress,
+
+        SetValue,
+
+        GetSettings,
+
+        SetSettings,
+
+        GetGroups,
+
+        GetVariables,
+
+        GetVariableProperties
+    }
+}
