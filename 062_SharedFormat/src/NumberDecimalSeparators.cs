@@ -22,6 +22,16 @@ namespace Shared.Format
         /// </summary>
         [Description(",")]
         [EnumMember]
-        Comma
+        Comma,
+
+        // Other names callers give the dot separator.
+        [Description(".")]
+        Period = Dot,
+
+        [Description(".")]
+        Point = Dot,
+
+        [Description(".")]
+        DefinedByInterface = Dot
     }
 }

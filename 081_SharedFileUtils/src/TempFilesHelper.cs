@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -12,7 +13,7 @@ namespace Shared.FileUtils
         public TempFilesHelper()
         {
             _syncObject = new object();
-            _tempImagesDirectoryPath = Path.GetTempPath() + "RTM\\TempImage";
+            _tempImagesDirectoryPath = Path.Combine(Path.GetTempPath(), "RTM", "TempImage");
             CheckTempImagesDirectory();
             _tempImages = new List<string>();
         }
@@ -22,7 +23,9 @@ namespace Shared.FileUtils
             string filePatch = string.Empty;
             lock (_syncObject)
             {
-                filePatch = _tempImagesDirectoryPath + $"\\temp_file_{_tempImages.Count + 1}.jpg";
+                // Unique across helpers: every content item has its own helper, and MigraDoc reads the
+                // files only when the whole document renders.
+                filePatch = Path.Combine(_tempImagesDirectoryPath, $"temp_file_{Guid.NewGuid():N}.jpg");
                 _tempImages.Add(filePatch);
 
                 using (FileStream file = new FileStream(filePatch, FileMode.Create, FileAccess.Write))

@@ -1,6 +1,7 @@
 using MigraDoc.DocumentObjectModel;
 using MigraDoc.DocumentObjectModel.Tables;
 using MigraDoc.Rendering;
+using PdfSharp.Fonts;
 using Shared.Pdf.Content;
 using Shared.Pdf.Content.Components.Enums;
 using Shared.Pdf.Enums;
@@ -15,6 +16,16 @@ namespace Shared.Pdf
 	public static class PdfProtocol
 	{
 		private const string ProtocolFontFamily = "Segoe UI";
+
+		static PdfProtocol()
+		{
+			// PDFsharp's core build finds no fonts by itself on Linux.
+			if (GlobalFontSettings.FontResolver == null)
+			{
+				GlobalFontSettings.UseWindowsFontsUnderWindows = true;
+				GlobalFontSettings.FontResolver = new ProtocolFontResolver();
+			}
+		}
 
 		/// <summary>
 		/// Рендерит протокол.
@@ -43,6 +54,15 @@ namespace Shared.Pdf
 			foreach (Shared.Pdf.Content.Components.ContentItemBase contentItem in protocolContent.ContentItems)
 			{
 				contentItem.Build(currentSection);
+			}
+
+			if (currentSection.PageSetup.Orientation == Orientation.Landscape)
+			{
+				// MigraDoc 6 draws a page as wide as PageWidth, whatever the orientation says: the page
+				// turns only now that the items are laid out in the portrait sizes that they read.
+				Unit pageWidth = currentSection.PageSetup.PageWidth;
+				currentSection.PageSetup.PageWidth = currentSection.PageSetup.PageHeight;
+				currentSection.PageSetup.PageHeight = pageWidth;
 			}
 
 			return SaveDocumentToMemory(document);
@@ -79,7 +99,7 @@ namespace Shared.Pdf
 			Section currentSection = document.AddSection();
 
 			currentSection.PageSetup = document.DefaultPageSetup.Clone();
-			currentSection.PageSetup.Orientation = protocolContent.PageOrientation; // Получаем ориентацию из документа
+			currentSection.PageSetup.Orientation = (Orientation)protocolContent.PageOrientation; // Получаем ориентацию из документа
 			currentSection.PageSetup.LeftMargin = Unit.FromMillimeter(5);
 			currentSection.PageSetup.TopMargin = Unit.FromMillimeter(5);
 			currentSection.PageSetup.RightMargin = Unit.FromMillimeter(5);

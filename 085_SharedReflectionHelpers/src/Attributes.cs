@@ -11,7 +11,7 @@ namespace Shared.Reflection.Helpers
         {
             return GetMemberAttribute<T>(propertyInfo) as T;
         }
-        public static T GetMemberAttribute<T>(MemberInfo memberInfo)
+        public static T GetMemberAttribute<T>(this MemberInfo memberInfo)
             where T : Attribute
         {
             return memberInfo.GetCustomAttribute(typeof(T)) as T;

@@ -36,7 +36,7 @@ namespace Shared.Reflection.Helpers
             members.AddRange(fields);
             return members;
         }
-        public static T GetValue<T>(MemberInfo memberInfo, object instance) where T : class
+        public static T GetValue<T>(this MemberInfo memberInfo, object instance) where T : class
         {
             T result;
             switch (memberInfo.MemberType)
@@ -53,7 +53,7 @@ namespace Shared.Reflection.Helpers
             }
             return result;
         }
-        public static void SetValue(MemberInfo memberInfo, object instance, object value)
+        public static void SetValue(this MemberInfo memberInfo, object instance, object value)
         {
             switch (memberInfo.MemberType)
             {

@@ -19,7 +19,7 @@ namespace Shared.Reflection.Helpers
             );
             return results;
         }
-        public static List<PropertyInfo> GetProperties<T>(object instance)
+        public static List<PropertyInfo> GetProperties<T>(this object instance)
             where T : TagAttribute
         {
             List<PropertyInfo> properties = GetProperties(instance);
@@ -38,11 +38,11 @@ namespace Shared.Reflection.Helpers
         {
             return itemType.GetProperties(BindingFlags.Public | BindingFlags.Instance).ToList();
         }
-        public static T GetValue<T>(PropertyInfo property, object instance) where T : class
+        public static T GetValue<T>(this PropertyInfo property, object instance) where T : class
         {
             return property.GetValue(instance) as T;
         }
-        public static void SetValue<T>(PropertyInfo property, object instance, T value) where T : class
+        public static void SetValue<T>(this PropertyInfo property, object instance, T value) where T : class
         {
             property.SetValue(instance, value);
         }

@@ -9,7 +9,9 @@ using System.Collections.Generic;
 namespace Shared.TimeWorker {
     public enum PredefinedWorker {
         OneSecond,
-        Pulse
+        Pulse,
+        WORKER_0_5_SEC,
+        OneSecondTimer
     }
 
     public sealed class TimeWorkers {
@@ -110,10 +112,10 @@ namespace Shared.TimeWorker {
         }
 
         /// <summary>
-        /// Every predefined worker gets 1000 milliseconds, whichever member is passed.
+        /// WORKER_0_5_SEC ticks every 500 milliseconds, every other predefined worker every 1000.
         /// </summary>
         private static double GetInterval(PredefinedWorker worker) {
-            return 1000;
+            return worker == PredefinedWorker.WORKER_0_5_SEC ? 500 : 1000;
         }
     }
 }

@@ -9,5 +9,6 @@ namespace Shared.Pdf.Enums
         MachineTechnicalState = 4,
         ShiftReport = 5,
         MachineVibrationState = 6,
+        Portrait = 7,
     }
 }

@@ -24,7 +24,7 @@ namespace Shared.Pdf.Content.Components
             get { return _columnSpan; }
             set
             {
-                if (_columnSpan < 1)
+                if (value < 1)
                 {
                     throw new ArgumentOutOfRangeException(nameof(value));
                 }
@@ -38,7 +38,7 @@ namespace Shared.Pdf.Content.Components
             get { return _rowSpan; }
             set
             {
-                if (_rowSpan < 1)
+                if (value < 1)
                 {
                     throw new ArgumentOutOfRangeException(nameof(value));
                 }
