@@ -11,7 +11,10 @@ namespace Trainer.MQ.Connection
 {
     public enum Protocols
     {
-        TCP = 0
+        TCP = 0,
+        Tcp = TCP,
+        WebSocket,
+        DA3
     }
 
     [JsonObject(MemberSerialization.OptIn)]

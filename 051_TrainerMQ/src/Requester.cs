@@ -111,7 +111,7 @@ namespace Trainer.MQ
 
             using (RequestSocket socket = new RequestSocket())
             using (NetMQPoller poller = new NetMQPoller())
-            using (NetMQMonitor monitor = new NetMQMonitor(socket, Connection.GetMonitorAddress(), SocketEvents.Connected | SocketEvents.Disconnected))
+            using (NetMQMonitor monitor = new NetMQMonitor(socket, Connection.GetMonitorAddress() + "/" + Guid.NewGuid(), SocketEvents.Connected | SocketEvents.Disconnected))
             {
                 // The monitor raises its events through the poller, so they start only after
                 // RunAsync below.

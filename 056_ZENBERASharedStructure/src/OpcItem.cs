@@ -8,6 +8,7 @@ using ZENBERA.Shared.CustomEventArgs;
 using ZENBERA.Shared.OPC;
 using Newtonsoft.Json;
 using System;
+using ZENBERA.Shared.Data;
 
 namespace ZENBERA.Shared.Structure
 {

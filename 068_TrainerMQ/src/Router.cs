@@ -58,7 +58,7 @@ namespace Trainer.MQ
 
         #region Constructors
 
-        public Router() : this(new ConnectionDetails(Protocols.TCP, DefaultRouterPort))
+        public Router() : this(new ConnectionDetails(Protocols.TCP, DefaultRouterPort), Encoding.UTF8)
         {
         }
 

@@ -36,5 +36,15 @@ namespace ZENBERA.Shared.Requests
             SharedKnownTypes.SettingKnownTypes(typeof(DABaseItem), "DaStructure");
             SharedKnownTypes.SettingKnownTypes(typeof(DABaseValue), "DaData");
         }
+
+        public static GetVariablePropertiesRequest GetRequest(string source)
+        {
+            var buf = source.Split('.');
+            var request = new GetVariablePropertiesRequest()
+            {
+                Request = buf
+            };
+            return request;
+        }
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using System.Windows.Media;
 using Trainer.Alarm.GroupState;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization.Attributes;
@@ -117,8 +116,8 @@ namespace Trainer.Alarm.Storage
         {
             Message = messageText;
             EventInfo = Message;
-            BackgroundColor = Colors.Teal.ToString();
-            ForegroundColor = Colors.White.ToString();
+            BackgroundColor = "#FF008080";
+            ForegroundColor = "#FFFFFFFF";
         }
 
         /// <summary>

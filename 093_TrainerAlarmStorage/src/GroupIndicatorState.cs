@@ -97,41 +97,41 @@ namespace Trainer.Alarm.Storage {
             ItemFullName = itemFullName;
 
             foreach (var alarm in alarms) {
-                if (alarm.Status == AlarmStatus.Incoming && alarm.Shelve == AlarmShelve.Group) {
-                    if (alarm.Condition == AlarmCondition.HH) {
+                if (alarm.Status == AlarmStatus.Active && alarm.Shelve == AlarmShelve.Unshelved) {
+                    if (alarm.Condition == AlarmCondition.HiHi) {
                         if (MainProcessIndicatorState != null) {
                             if (MainProcessIndicatorState.Value != AlarmState.Acknowledged && alarm.State != AlarmState.Normal)
                                 continue;
                         }
 
-                        MainProcessIndicator = ProcessIndicators.HH;
+                        MainProcessIndicator = ProcessIndicators.AH;
                         MainProcessIndicatorState = alarm.State;
                         MainProcessAlarm = alarm;
-                    } else if (alarm.Condition == AlarmCondition.LL) {
+                    } else if (alarm.Condition == AlarmCondition.LoLo) {
                         if (MainProcessIndicatorState != null) {
                             if (MainProcessIndicatorState.Value != AlarmState.Acknowledged || alarm.State != AlarmState.Normal)
                                 continue;
                         }
 
-                        MainProcessIndicator = ProcessIndicators.LL;
+                        MainProcessIndicator = ProcessIndicators.AL;
                         MainProcessIndicatorState = alarm.State;
                         MainProcessAlarm = alarm;
-                    } else if (alarm.Condition == AlarmCondition.HI) {
+                    } else if (alarm.Condition == AlarmCondition.Hi) {
                         if (SecondProcessIndicatorState != null) {
                             if (SecondProcessIndicatorState.Value != AlarmState.Acknowledged && alarm.State != AlarmState.Normal)
                                 continue;
                         }
 
-                        SecondProcessIndicator = ProcessIndicators.HI;
+                        SecondProcessIndicator = ProcessIndicators.WH;
                         SecondProcessIndicatorState = alarm.State;
                         SecondProcessAlarm = alarm;
-                    } else if (alarm.Condition == AlarmCondition.LO) {
+                    } else if (alarm.Condition == AlarmCondition.Lo) {
                         if (SecondProcessIndicatorState != null) {
                             if (SecondProcessIndicatorState.Value != AlarmState.Acknowledged || alarm.State != AlarmState.Normal)
                                 continue;
                         }
 
-                        SecondProcessIndicator = ProcessIndicators.LO;
+                        SecondProcessIndicator = ProcessIndicators.WL;
                         SecondProcessIndicatorState = alarm.State;
                         SecondProcessAlarm = alarm;
                     }
@@ -149,7 +149,7 @@ namespace Trainer.Alarm.Storage {
 
             if (codes.HiHiOuterEnabled) {
                 if (almCode == codes.HiHiOuter || almCode == codes.UpOuter) {
-                    MainProcessIndicator = ProcessIndicators.HH;
+                    MainProcessIndicator = ProcessIndicators.AH;
                     MainProcessIndicatorState = AlarmState.Unacknowledged;
                     return;
                 }
@@ -157,19 +157,19 @@ namespace Trainer.Alarm.Storage {
             }
             if (codes.LoLoOuterEnabled) {
                 if (almCode == codes.LoLoOuter || almCode == codes.LowOuter) {
-                    MainProcessIndicator = ProcessIndicators.LL;
+                    MainProcessIndicator = ProcessIndicators.AL;
                     MainProcessIndicatorState = AlarmState.Unacknowledged;
                     return;
                 }
                 
             }
             if (almCode == codes.HiOuter || almCode == codes.UpOuter) {
-                SecondProcessIndicator = ProcessIndicators.HI;
+                SecondProcessIndicator = ProcessIndicators.WH;
                 SecondProcessIndicatorState = AlarmState.Unacknowledged;
                 return;
             }
             if (almCode == codes.LoOuter || almCode == codes.LowOuter) {
-                SecondProcessIndicator = ProcessIndicators.LO;
+                SecondProcessIndicator = ProcessIndicators.WL;
                 SecondProcessIndicatorState = AlarmState.Unacknowledged;
             }
         }
@@ -177,15 +177,15 @@ namespace Trainer.Alarm.Storage {
         public ProcessIndicators? SimplifySecondProcessIndicator() {
             if (SecondProcessIndicator != null) {
                 switch (SecondProcessIndicator.Value) {
-                    case ProcessIndicators.HIHI:
-                    case ProcessIndicators.HI:
-                    case ProcessIndicators.UP:
-                        return ProcessIndicators.UP;
+                    case ProcessIndicators.AH:
+                    case ProcessIndicators.WH:
+                    case ProcessIndicators.TH:
+                        return ProcessIndicators.TH;
                     
-                    case ProcessIndicators.LOLO:
-                    case ProcessIndicators.LO:
-                    case ProcessIndicators.LOW:
-                        return ProcessIndicators.LOW;
+                    case ProcessIndicators.AL:
+                    case ProcessIndicators.WL:
+                    case ProcessIndicators.TL:
+                        return ProcessIndicators.TL;
 
                     default:
                         return SecondProcessIndicator;

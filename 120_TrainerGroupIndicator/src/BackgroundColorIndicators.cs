@@ -48,17 +48,17 @@ namespace Trainer.GroupIndicator
 		{
 			return indicator switch
 			{
-				ProcessIndicators.Error1 => Alarm,
-				ProcessIndicators.Error2 => Alarm,
-				ProcessIndicators.Error3 => Alarm,
+				ProcessIndicators.A => Alarm,
+				ProcessIndicators.AH => Alarm,
+				ProcessIndicators.AL => Alarm,
 
-				ProcessIndicators.Warning1 => Warning,
-				ProcessIndicators.Warning2 => Warning,
-				ProcessIndicators.Warning3 => Warning,
+				ProcessIndicators.W => Warning,
+				ProcessIndicators.WH => Warning,
+				ProcessIndicators.WL => Warning,
 
-				ProcessIndicators.Limit1 => Tolerance,
-				ProcessIndicators.Limit2 => Tolerance,
-				ProcessIndicators.Limit3 => Tolerance,
+				ProcessIndicators.T => Tolerance,
+				ProcessIndicators.TH => Tolerance,
+				ProcessIndicators.TL => Tolerance,
 
 				_ => None,
 			};

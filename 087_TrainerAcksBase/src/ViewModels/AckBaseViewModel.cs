@@ -98,9 +98,9 @@ namespace Trainer.Acks.Base.ViewModels
             return new AlarmItem
             {
                 ItemFullName = ItemFullName,
-                Priority = AlarmPriority.Default,
-                State = AlarmState.NotActive,
-                Status = AlarmStatus.NotAcknowlege,
+                Priority = AlarmPriority.Low,
+                State = AlarmState.Normal,
+                Status = AlarmStatus.Active,
                 Shelve = AlarmShelve.Unshelved,
                 Location = Location,
                 Source = binding.Source,

@@ -209,11 +209,11 @@ namespace Trainer.Alarm.Controls.ViewModel
 
         public void UpdateAlarmIcon()
         {
-            if (Status == AlarmStatus.Hi)
+            if (Status == AlarmStatus.Active)
             {
                 AlarmIcon.IsActive = true;
             }
-            if (Status == AlarmStatus.Lo)
+            if (Status == AlarmStatus.Gone)
             {
                 AlarmIcon.IsActive = false;
             }
@@ -260,7 +260,7 @@ namespace Trainer.Alarm.Controls.ViewModel
 
         bool CanExecuteAcknowledgeAlarmCommand(object e)
         {
-            return State == AlarmState.Unacknowledged && Shelve == AlarmShelve.UnShelved;
+            return State == AlarmState.Unacknowledged && Shelve == AlarmShelve.Unshelved;
         }
         void ExecuteAcknowledgeAlarmCommand(object e)
         {
@@ -271,7 +271,7 @@ namespace Trainer.Alarm.Controls.ViewModel
 
         bool CanExecuteShelveAlarmCommand(object e)
         {
-            return Shelve == AlarmShelve.UnShelved;
+            return Shelve == AlarmShelve.Unshelved;
         }
 
         void ExecuteShelveAlarmCommand(object e)
@@ -344,7 +344,7 @@ namespace Trainer.Alarm.Controls.ViewModel
         public void EachPulseAction(ElapsedEventArgs e)
         {
             if (!BlinkAllowed || IsRemoved) return;
-            if (State == AlarmState.Unacknowledged && Shelve == AlarmShelve.UnShelved)
+            if (State == AlarmState.Unacknowledged && Shelve == AlarmShelve.Unshelved)
             {
                 AlarmIcon.Blink = BaseViewModel.Blink;
             }

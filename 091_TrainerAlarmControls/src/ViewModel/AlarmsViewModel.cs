@@ -256,7 +256,7 @@ namespace Trainer.Alarm.Controls.ViewModel
             AcknowledgedAlarmsCount = _criticalnessGrader.Count(AlarmState.Acknowledged);
             ShelvedAlarmsCount = AlarmItems.Count(e => e.Shelve == AlarmShelve.Shelved);
             TotalShelvedAlarmsCount = ShelvedAlarmsCount;
-            ActiveAlarmsCount = _criticalnessGrader.Count(AlarmStatus.Tripped);
+            ActiveAlarmsCount = _criticalnessGrader.Count(AlarmStatus.Active);
             HasActiveOrUnackedAlarms = UnacknowledgedAlarmsCount > 0 || ActiveAlarmsCount > 0;
             HasUnackedAlarms = UnacknowledgedAlarmsCount > 0;
 
@@ -553,7 +553,7 @@ namespace Trainer.Alarm.Controls.ViewModel
             {
                 IAlarmItemViewModel item = messages.ElementAt(i);
                 ContentColorMarker color = new ContentColorMarker(item.ForegroundColor);
-                string status = item.Status == AlarmStatus.Tripped ? "+" : "-";
+                string status = item.Status == AlarmStatus.Active ? "+" : "-";
                 byte[] image = GetImage(new Uri(item.State == AlarmState.Unacknowledged ? "pack://application:,,,/Trainer.Alarm.Controls;component/Images/Unacknowledged.png" : "pack://application:,,,/Trainer.Alarm.Controls;component/Images/Acknowledged.png", UriKind.RelativeOrAbsolute));
                 result.AddRow
                     (
@@ -601,7 +601,7 @@ namespace Trainer.Alarm.Controls.ViewModel
             IAlarmItemViewModel it = e.Item as IAlarmItemViewModel;
             if (it != null)
             {
-                if (it.State == AlarmState.Unacknowledged && it.Status == AlarmStatus.Tripped && it.Shelve == AlarmShelve.Unshelved)
+                if (it.State == AlarmState.Unacknowledged && it.Status == AlarmStatus.Active && it.Shelve == AlarmShelve.Unshelved)
                 {
                     e.Accepted = SetUserFilters.Filter(it);
                 }
@@ -681,7 +681,7 @@ namespace Trainer.Alarm.Controls.ViewModel
             IAlarmItemViewModel it = e.Item as IAlarmItemViewModel;
             if (it != null)
             {
-                if (it.Status == AlarmStatus.Tripped && it.Shelve == AlarmShelve.Unshelved)
+                if (it.Status == AlarmStatus.Active && it.Shelve == AlarmShelve.Unshelved)
                 {
                     e.Accepted = SetUserFilters.Filter(it);
                 }
@@ -697,7 +697,7 @@ namespace Trainer.Alarm.Controls.ViewModel
             IAlarmItemViewModel it = e.Item as IAlarmItemViewModel;
             if (it != null)
             {
-                if (it.Priority == AlarmPriority.Action && it.Shelve == AlarmShelve.Unshelved)
+                if (it.Priority == AlarmPriority.Low && it.Shelve == AlarmShelve.Unshelved)
                 {
                     e.Accepted = SetUserFilters.Filter(it);
                 }

@@ -158,10 +158,10 @@ public sealed class SetUserFiltersViewModel : ViewModelBase
         ClassMessages classMessage = ClassMessages.OperatorActions;
         switch (alarm.Priority)
         {
-            case Storage.AlarmPriority.Alarm:
+            case Storage.AlarmPriority.High:
                 classMessage = ClassMessages.Alarm;
                 break;
-            case Storage.AlarmPriority.Warning:
+            case Storage.AlarmPriority.Medium:
                 classMessage = ClassMessages.Warning;
                 break;
             default:
@@ -180,10 +180,10 @@ public sealed class SetUserFiltersViewModel : ViewModelBase
         StateMessages stateMessage = StateMessages.Acknowledged;
         switch (alarm.Status)
         {
-            case Storage.AlarmStatus.Incoming:
+            case Storage.AlarmStatus.Active:
                 stateMessage = StateMessages.Incoming;
                 break;
-            case Storage.AlarmStatus.Outgoing:
+            case Storage.AlarmStatus.Gone:
                 stateMessage = StateMessages.Outgoing;
                 break;
             default:

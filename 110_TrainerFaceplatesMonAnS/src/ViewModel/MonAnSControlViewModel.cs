@@ -1079,7 +1079,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
 
             foreach (var alarm in alarms)
             {
-                if (alarm.Status == AlarmStatus.Active && alarm.Shelve == AlarmShelve.UnShelved)
+                if (alarm.Status == AlarmStatus.Active && alarm.Shelve == AlarmShelve.Unshelved)
                 {
                     if (HiHiOuterEnabled && alarm.Condition == AlarmCondition.HiHi)
                     {
@@ -1168,9 +1168,9 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
             var alarm = new AlarmItem(true)
             {
                 ItemFullName = ItemFullName,
-                State = AlarmState.UnAcknowledged,
+                State = AlarmState.Unacknowledged,
                 Status = AlarmStatus.Active,
-                Shelve = AlarmShelve.UnShelved,
+                Shelve = AlarmShelve.Unshelved,
                 Location = Location,
                 Source = PVBinding.Source,
                 TripTicks = tripTicks,
@@ -1227,9 +1227,9 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
             var alarm = new AlarmItem(true)
             {
                 ItemFullName = ItemFullName,
-                State = AlarmState.UnAcknowledged,
+                State = AlarmState.Unacknowledged,
                 Status = AlarmStatus.Active,
-                Shelve = AlarmShelve.UnShelved,
+                Shelve = AlarmShelve.Unshelved,
                 Location = Location,
                 Source = PVBinding.Source,
                 TripTicks = tripTicks,
@@ -1496,9 +1496,9 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
             var alarm = new AlarmItem(true)
             {
                 ItemFullName = ItemFullName,
-                State = AlarmState.UnAcknowledged,
+                State = AlarmState.Unacknowledged,
                 Status = AlarmStatus.Active,
-                Shelve = AlarmShelve.UnShelved,
+                Shelve = AlarmShelve.Unshelved,
                 Location = Location,
                 Source = PVBinding.Source,
                 TripTicks = tripTicks,
@@ -1559,9 +1559,9 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
             var alarm = new AlarmItem(true)
             {
                 ItemFullName = ItemFullName,
-                State = AlarmState.UnAcknowledged,
+                State = AlarmState.Unacknowledged,
                 Status = AlarmStatus.Active,
-                Shelve = AlarmShelve.UnShelved,
+                Shelve = AlarmShelve.Unshelved,
                 Location = Location,
                 Source = PVBinding.Source,
                 TripTicks = tripTicks,
@@ -1613,7 +1613,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
             }
             if (BaseViewModel.UsedInViewer)
             {
-                if (Alarm.State == AlarmState.UnAcknowledged)
+                if (Alarm.State == AlarmState.Unacknowledged)
                 {
                     if (IsEnabledAlarmsLog)
                     {
@@ -1639,7 +1639,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
             {
                 if (BaseViewModel.UsedInViewer)
                 {
-                    if (Alarm.State == AlarmState.UnAcknowledged)
+                    if (Alarm.State == AlarmState.Unacknowledged)
                     {
                         if (AckCmdBinding.IsSet)
                         {
@@ -1808,9 +1808,9 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
             {
                 ItemFullName = ItemFullName,
                 Priority = AlarmPriority.Low,
-                State = AlarmState.UnAcknowledged,
+                State = AlarmState.Unacknowledged,
                 Status = AlarmStatus.Active,
-                Shelve = AlarmShelve.UnShelved,
+                Shelve = AlarmShelve.Unshelved,
                 Location = Location,
                 Condition = AlarmCondition.ToSet,
                 TripTicks = DateTime.Now.Ticks,
@@ -1844,7 +1844,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
             }
             if (BaseViewModel.UsedInViewer)
             {
-                if (Alarm.State == AlarmState.UnAcknowledged)
+                if (Alarm.State == AlarmState.Unacknowledged)
                 {
                     if (AckCmdBinding.IsSet)
                     {
@@ -2272,7 +2272,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
         {
             if (stateOuterCode == 0)
             {
-                return AlarmState.UnAcknowledged;
+                return AlarmState.Unacknowledged;
             }
             else
             {

@@ -1084,20 +1084,20 @@ public class FormViewModel : BaseFormViewModel
 
         if (_alarmCode.HasValue && _alarmCode.Value == 1)
         {
-            innerAlarm = ProcessIndicators.Alarm;
+            innerAlarm = ProcessIndicators.A;
         }
         if (_warningCode.HasValue && _warningCode.Value == 1)
         {
-            innerWarning = ProcessIndicators.Warning;
+            innerWarning = ProcessIndicators.W;
         }
 
         if (_ackAlarmCode.HasValue)
         {
-            alarmAckState = _ackAlarmCode.Value == 1 ? AlarmState.On : AlarmState.Off;
+            alarmAckState = _ackAlarmCode.Value == 1 ? AlarmState.Acknowledged : AlarmState.Unacknowledged;
         }
         if (_ackWarningCode.HasValue)
         {
-            warningAckState = _ackWarningCode.Value == 1 ? AlarmState.On : AlarmState.Off;
+            warningAckState = _ackWarningCode.Value == 1 ? AlarmState.Acknowledged : AlarmState.Unacknowledged;
         }
 
         return new GroupIndicatorState(Name, innerAlarm, innerWarning, alarmAckState, warningAckState);

@@ -295,8 +295,8 @@ namespace Trainer.Model.Item.ViewModel
             BlankAlarmItem blankAlarmItem = new BlankAlarmItem(new AlarmItem()
             {
                 ItemFullName = ItemFullName,
-                State = AlarmState.Rised,
-                Status = AlarmStatus.Altered,
+                State = AlarmState.Unacknowledged,
+                Status = AlarmStatus.Active,
                 Shelve = AlarmShelve.Unshelved,
                 Location = Parent.GetLocation(),
                 Source = MainBinding.Source,
@@ -391,7 +391,7 @@ namespace Trainer.Model.Item.ViewModel
         {
             switch (state)
             {
-                case State.Normal: { return AlarmCondition.NotAlarmed; }
+                case State.Normal: { return AlarmCondition.NotADangerous; }
                 case State.LoLo: { return AlarmCondition.LoLoChange; }
                 case State.Lo: { return AlarmCondition.LoChange; }
                 case State.Hi: { return AlarmCondition.HiChange; }

@@ -75,9 +75,9 @@ public sealed class AlarmItemViewModelDesign : IAlarmItemViewModel
         ShowTuningCommand = new ViewCommand(ExecuteShowTuningCommand, CanExecuteShowTuningCommand);
         ShowTrendCommand = new ViewCommand(ExecuteShowTrendCommand, CanExecuteShowTrendCommand);
 
-        Priority = Storage.AlarmPriority.Alarm;
-        State = Storage.AlarmState.Raised;
-        Status = Storage.AlarmStatus.Incoming;
+        Priority = Storage.AlarmPriority.High;
+        State = Storage.AlarmState.Unacknowledged;
+        Status = Storage.AlarmStatus.Active;
         Condition = Storage.AlarmCondition.OffToOn;
 
         Location = "РГД-1";
@@ -116,7 +116,7 @@ public sealed class AlarmItemViewModelDesign : IAlarmItemViewModel
 
     private bool CanExecuteAcknowledgeAlarmCommand(object? e)
     {
-        return State == Storage.AlarmState.Raised && Shelve == Storage.AlarmShelve.Unshelved;
+        return State == Storage.AlarmState.Unacknowledged && Shelve == Storage.AlarmShelve.Unshelved;
     }
 
     private void ExecuteAcknowledgeAlarmCommand(object? e)

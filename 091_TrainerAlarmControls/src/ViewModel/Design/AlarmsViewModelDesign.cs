@@ -87,11 +87,11 @@ public class AlarmsViewModelDesign : IAlarmsViewModel
         CurrentSelectedAlarm = AlarmItems.FirstOrDefault();
         HighPriorityAlarm = HighPriorityAlarms.FirstOrDefault();
 
-        UnacknowledgedAlarmsCount = AlarmItems.Count(alarm => alarm.State is AlarmState.Coming);
+        UnacknowledgedAlarmsCount = AlarmItems.Count(alarm => alarm.State is AlarmState.Unacknowledged);
         AcknowledgedAlarmsCount = AlarmItems.Count(alarm => alarm.State is AlarmState.Acknowledged);
-        ShelvedAlarmsCount = AlarmItems.Count(alarm => alarm.Shelve is AlarmShelve.Yes);
+        ShelvedAlarmsCount = AlarmItems.Count(alarm => alarm.Shelve is AlarmShelve.Shelved);
         TotalShelvedAlarmsCount = ShelvedAlarmsCount;
-        ActiveAlarmsCount = AlarmItems.Count(alarm => alarm.Status is AlarmStatus.Coming);
+        ActiveAlarmsCount = AlarmItems.Count(alarm => alarm.Status is AlarmStatus.Active);
         HasActiveOrUnackedAlarms = UnacknowledgedAlarmsCount > 0 || ActiveAlarmsCount > 0;
         HasUnackedAlarms = UnacknowledgedAlarmsCount > 0;
         IsAutoScrollEnabled = true;
@@ -153,7 +153,7 @@ public class AlarmsViewModelDesign : IAlarmsViewModel
 
     private bool CanExecuteShelveAlarmCommand(object e)
     {
-        return CurrentSelectedAlarm is not null && CurrentSelectedAlarm.Shelve is AlarmShelve.No;
+        return CurrentSelectedAlarm is not null && CurrentSelectedAlarm.Shelve is AlarmShelve.Unshelved;
     }
 
     private void ExecuteShelveAlarmCommand(object e)
@@ -161,7 +161,7 @@ public class AlarmsViewModelDesign : IAlarmsViewModel
 
     private bool CanExecuteUnshelveAlarmCommand(object e)
     {
-        return CurrentSelectedAlarm is not null && CurrentSelectedAlarm.Shelve is AlarmShelve.Yes;
+        return CurrentSelectedAlarm is not null && CurrentSelectedAlarm.Shelve is AlarmShelve.Shelved;
     }
 
     private void ExecuteUnshelveAlarmCommand(object e)

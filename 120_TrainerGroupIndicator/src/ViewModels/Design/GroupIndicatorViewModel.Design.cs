@@ -64,23 +64,23 @@ namespace Trainer.GroupIndicator.ViewModels.Design
 
 			ShutdownIndicator = new IndicatorViewModelDesign();
 
-			MainProcessIndicator.IndicatorText = Alarm.GroupState.ProcessIndicators.Error1.ToString();
-			SecondProcessIndicator.IndicatorText = Alarm.GroupState.ProcessIndicators.Warning1.ToString();
-			ProcessSignalIndicator.IndicatorText = Alarm.GroupState.ProcessSignalIndicators.External.ToString();
-			OperatorIndicator.IndicatorText = Alarm.GroupState.OperatorIndicators.Altert.ToString();
-			ShutdownIndicator.IndicatorText = Alarm.GroupState.ShutdownIndicators.Emergency.ToString();
+			MainProcessIndicator.IndicatorText = Alarm.GroupState.ProcessIndicators.A.ToString();
+			SecondProcessIndicator.IndicatorText = Alarm.GroupState.ProcessIndicators.W.ToString();
+			ProcessSignalIndicator.IndicatorText = Alarm.GroupState.ProcessSignalIndicators.S.ToString();
+			OperatorIndicator.IndicatorText = Alarm.GroupState.OperatorIndicators.O.ToString();
+			ShutdownIndicator.IndicatorText = Alarm.GroupState.ShutdownIndicators.X.ToString();
 
-			MainProcessIndicator.ForegroundColor = _foregroundColorIndicators.Get(Alarm.GroupState.ProcessIndicators.Error1);
-			SecondProcessIndicator.ForegroundColor = _foregroundColorIndicators.Get(Alarm.GroupState.ProcessIndicators.Warning1);
-			ProcessSignalIndicator.ForegroundColor = _foregroundColorIndicators.Get(Alarm.GroupState.ProcessSignalIndicators.External);
-			OperatorIndicator.ForegroundColor = _foregroundColorIndicators.Get(Alarm.GroupState.OperatorIndicators.Altert);
-			ShutdownIndicator.ForegroundColor = _foregroundColorIndicators.Get(Alarm.GroupState.ShutdownIndicators.Emergency);
+			MainProcessIndicator.ForegroundColor = _foregroundColorIndicators.Get(Alarm.GroupState.ProcessIndicators.A);
+			SecondProcessIndicator.ForegroundColor = _foregroundColorIndicators.Get(Alarm.GroupState.ProcessIndicators.W);
+			ProcessSignalIndicator.ForegroundColor = _foregroundColorIndicators.Get(Alarm.GroupState.ProcessSignalIndicators.S);
+			OperatorIndicator.ForegroundColor = _foregroundColorIndicators.Get(Alarm.GroupState.OperatorIndicators.O);
+			ShutdownIndicator.ForegroundColor = _foregroundColorIndicators.Get(Alarm.GroupState.ShutdownIndicators.X);
 
-			MainProcessIndicator.BackgroundColor = _backgroundColorIndicators.Get(Alarm.GroupState.ProcessIndicators.Error1);
-			SecondProcessIndicator.BackgroundColor = _backgroundColorIndicators.Get(Alarm.GroupState.ProcessIndicators.Warning1);
-			ProcessSignalIndicator.BackgroundColor = _backgroundColorIndicators.Get(Alarm.GroupState.ProcessSignalIndicators.External);
-			OperatorIndicator.BackgroundColor = _backgroundColorIndicators.Get(Alarm.GroupState.OperatorIndicators.Altert);
-			ShutdownIndicator.BackgroundColor = _backgroundColorIndicators.Get(Alarm.GroupState.ShutdownIndicators.Emergency);
+			MainProcessIndicator.BackgroundColor = _backgroundColorIndicators.Get(Alarm.GroupState.ProcessIndicators.A);
+			SecondProcessIndicator.BackgroundColor = _backgroundColorIndicators.Get(Alarm.GroupState.ProcessIndicators.W);
+			ProcessSignalIndicator.BackgroundColor = _backgroundColorIndicators.Get(Alarm.GroupState.ProcessSignalIndicators.S);
+			OperatorIndicator.BackgroundColor = _backgroundColorIndicators.Get(Alarm.GroupState.OperatorIndicators.O);
+			ShutdownIndicator.BackgroundColor = _backgroundColorIndicators.Get(Alarm.GroupState.ShutdownIndicators.X);
 		}
 		#endregion
 

@@ -115,10 +115,10 @@ namespace Trainer.Model.Item.Library.AlarmForm.ViewModel
                 {
                     switch (_mostImportantActiveAlarm.Priority)
                     {
-                        case AlarmPriority.Priority1:
+                        case AlarmPriority.High:
                             ItemColor = Colors.Red;
                             break;
-                        case AlarmPriority.Priority2:
+                        case AlarmPriority.Medium:
                             ItemColor = Colors.Yellow;
                             break;
                         case AlarmPriority.Priority3:

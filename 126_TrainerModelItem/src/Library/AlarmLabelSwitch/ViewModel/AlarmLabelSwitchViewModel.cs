@@ -259,15 +259,15 @@ namespace Trainer.Model.Item.Library.AlarmLabelSwitch.ViewModel
                 return;
             }
 
-            AmbientContext.AlarmStorageContext.Storage.Inactive(ItemFullName, MainBinding.Source, AlarmPriority.Priority1, AlarmCondition.BecausePoints);
+            AmbientContext.AlarmStorageContext.Storage.Inactive(ItemFullName, MainBinding.Source, AlarmPriority.High, AlarmCondition.BecausePoints);
 
             AlarmItem alarm = new AlarmItem
             {
                 ItemFullName = ItemFullName,
-                Priority = AlarmPriority.Priority1,
-                State = AlarmState.Activated,
-                Status = AlarmStatus.Coming,
-                Shelve = AlarmShelve.Into,
+                Priority = AlarmPriority.High,
+                State = AlarmState.Unacknowledged,
+                Status = AlarmStatus.Active,
+                Shelve = AlarmShelve.Unshelved,
                 Location = Parent.GetLocation(),
                 Source = MainBinding.Source,
                 TripTicks = tripTicks,

@@ -343,7 +343,7 @@ namespace Trainer.Model.Item.Library.ValueInput.ViewModel
                 Priority = AlarmPriority.Low,
                 State = AlarmState.Normal,
                 Status = AlarmStatus.Active,
-                Shelve = AlarmShelve.Off,
+                Shelve = AlarmShelve.Unshelved,
                 Location = Parent.GetLocation(),
                 Source = binding.Source,
                 Condition = AlarmCondition.WriteSet,
