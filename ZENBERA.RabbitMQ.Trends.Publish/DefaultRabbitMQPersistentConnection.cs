@@ -1,7 +1,7 @@
 /*
  * Keeps one connection to the broker. TryConnect opens it when it is missing or closed, trying
- * once and then retryCount more times with a growing pause; a caller that finds another thread
- * already connecting does not wait for it. Failures are logged, never thrown to the caller.
+ * once and then retryCount more times with a growing pause; callers that arrive meanwhile wait and
+ * share that outcome rather than retrying again. Failures are logged, never thrown to the caller.
  */
 using System;
 using System.Threading;
@@ -31,12 +31,14 @@ namespace ZENBERA.RabbitMQ.Trends.Publish
 
         public bool TryConnect()
         {
-            if (!Monitor.TryEnter(_syncRoot))
-                return IsConnected;
+            // A caller that had to wait for another thread's attempts takes their outcome.
+            bool waited = !Monitor.TryEnter(_syncRoot);
+            if (waited)
+                Monitor.Enter(_syncRoot);
 
             try
             {
-                for (int attempt = 0; !IsConnected && !_disposed && attempt <= _retryCount; attempt++)
+                for (int attempt = 0; !waited && !IsConnected && !_disposed && attempt <= _retryCount; attempt++)
                 {
                     if (attempt > 0)
                         Thread.Sleep(TimeSpan.FromSeconds(Math.Pow(2, attempt)));

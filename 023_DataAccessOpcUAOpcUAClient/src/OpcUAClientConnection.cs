@@ -410,10 +410,9 @@ namespace DataAccess.OpcUA.OpcUAClient
             try
             {
                 // GetSystemType runs on a thread-pool thread; any exception, such as a failed read
-                // or a null session, makes the method return false. True means only that the read
-                // completed, even if the data type maps to no system type.
-                await Task.Factory.StartNew(() => GetSystemType(sourceId));
-                return true;
+                // or a null session, makes the method return false, and so does a source whose
+                // data type the server does not give (an unknown node answers with a bad status).
+                return await Task.Factory.StartNew(() => GetSystemType(sourceId)) != null;
             }
             catch (Exception)
             { }

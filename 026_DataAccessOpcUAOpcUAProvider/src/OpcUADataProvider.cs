@@ -24,7 +24,7 @@ namespace DataAccess.OpcUA.OpcUAProvider
         public long ElapsedTimeOfReadProcessInMs => _reader.ElapsedTimeOfReadProcessInMs;
 
         public bool IsDemo { get; private set; }
-        public string ReaderSubscriptionName { get; set; }
+        public string ReaderSubscriptionName { get => _reader.SubscriptionName; set => _reader.SubscriptionName = value; }
         public int ReadInterval { get; set; }
 
         private OpcUAClientConnection _opcClient;
@@ -37,7 +37,7 @@ namespace DataAccess.OpcUA.OpcUAProvider
             }
             
             this._opcClient = opcClient;
-            this._reader = new OpcUAReader(opcClient) {SubscriptionName = this.ReaderSubscriptionName};
+            this._reader = new OpcUAReader(opcClient);
             this._writer = new OpcUAWriter(opcClient);
         }
 

@@ -4,6 +4,7 @@ using DataAccess.CommonBinding;
 using DataAccess.OpcUA.OpcUAClient;
 using DataAccess.VariableDescriptor;
 using Trainer.Trend.Storage;
+using AmbientContext = Trainer.Trend.Storage.AmbientContext;
 
 namespace DataAccess.OpcUA.OpcUAProvider
 {

@@ -7,6 +7,7 @@ using Opc.Da;
 using System.Diagnostics;
 using DataAccess.VariableDescriptor;
 using Trainer.Trend.Storage;
+using AmbientContext = Trainer.Trend.Storage.AmbientContext;
 using Shared.Worker;
 using Server = Opc.Da.Server;
 

@@ -39,6 +39,9 @@ namespace DataAccess.Services.MqFetcher
         {
           var group = new FetcherGroup(e.Groups[0], _agent, null, this, true);
           Groups.Add(group);
+          if (e.ResponseWithVariables && e.Variables != null)
+            for (int j = 0; j < e.Variables[0].Length; j++)
+              group.AddItem(e.Variables[0][j]);
 
           if (group.HasGroups)
           {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using DataAccess.CommonBinding;
+using DataAccess.CommonBinding.ViewModel;
+using DataAccess.Service;
 using System.Threading.Tasks;
 using DataAccess.OpcConnection;
 using DataAccess.OpcClient;
@@ -20,6 +22,32 @@ namespace DataAccess.ViewService
 {
     public static class ViewServiceContext
     {
+        /// <summary>
+        ///   Joins the tag binding view models to the project's connection (pick and check a source)
+        ///   and to the data bus (write a value). The editor and the viewer call it at start.
+        /// </summary>
+        public static void Initialize(OpcConnectionDetails opcConnection)
+        {
+            Initialize(() => GetSourceBinding(opcConnection), assets => CheckDataAccessSourceAsync(assets, opcConnection));
+        }
+
+        public static void Initialize(MqConnectionDetails mqConnection)
+        {
+            Initialize(() => GetSourceBinding(mqConnection), assets => CheckDataAccessSourceAsync(assets, mqConnection));
+        }
+
+        public static void Initialize(OpcUAConnectionDetails opcUAConnection)
+        {
+            Initialize(() => GetSourceBinding(opcUAConnection), assets => CheckDataAccessSourceAsync(assets, opcUAConnection));
+        }
+
+        private static void Initialize(Func<TagBinding> getSourceBinding, Func<CheckSourceAssets, Task<bool>> checkDataAccessSourceAsync)
+        {
+            TagBindingViewModel.GetSourceBinding = getSourceBinding;
+            TagBindingViewModel.CheckDataAccessSourceRequestAsync = checkDataAccessSourceAsync;
+            TagBindingViewModel.WriteValue = (binding, value) => ServiceContext.DataAccessProvider?.Write(binding, value);
+        }
+
         public static TagBinding GetSourceBinding(OpcConnectionDetails opcConnection)
         {
             OpcClientConnection client = new OpcClientConnection(opcConnection);

@@ -16,8 +16,8 @@ using Microsoft.Extensions.Options;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using static DA.Shared.Diagnostics.DiagnosticsModel;
-using static DA.Shared.Structure.DABaseItem;
+using static ZENBERA.Shared.Diagnostics.DiagnosticsModel;
+using static ZENBERA.Shared.Structure.DABaseItem;
 
 namespace ZENBERA.Server.Service
 {

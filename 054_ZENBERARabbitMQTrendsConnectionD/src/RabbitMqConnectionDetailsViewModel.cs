@@ -14,6 +14,9 @@ namespace ZENBERA.RabbitMQ.Trends.ConnectionDetails.Wpf.ViewModel
 
     public sealed partial class RabbitMqConnectionDetailsViewModel : NotifyPropertyChanged
     {
+        private RabbitMqConnectionDetails _model;
+
+        public RabbitMqUserViewModel User { get; private set; }
 
         public bool IsEnabled
         {
@@ -21,7 +24,7 @@ namespace ZENBERA.RabbitMQ.Trends.ConnectionDetails.Wpf.ViewModel
             set
             {
                 _model.IsEnabled = value;
-                OnPropertyChanged(nameof(Address));
+                OnPropertyChanged(nameof(IsEnabled));
             }
         }
         /// <summary>

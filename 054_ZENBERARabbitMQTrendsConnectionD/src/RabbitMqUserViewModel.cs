@@ -12,6 +12,7 @@ namespace ZENBERA.RabbitMQ.Trends.ConnectionDetails.Wpf.ViewModel
 
     public sealed partial class RabbitMqUserViewModel : NotifyPropertyChanged
     {
+        private RabbitMqUser _model;
 
         public string UserName
         {

@@ -58,6 +58,12 @@ internal sealed class NotifyApplicationContext : ApplicationContext
         _stopServiceMenuItem = new ToolStripMenuItem("Остановить службу");
         _stopServiceMenuItem.Click += new EventHandler(StopServiceMenuItem_Click);
         _notifyIcon.ContextMenuStrip.Items.Add(_stopServiceMenuItem);
+        var createServiceMenuItem = new ToolStripMenuItem("Создать службу");
+        createServiceMenuItem.Click += new EventHandler(CreateServiceMenuItem_Click);
+        _notifyIcon.ContextMenuStrip.Items.Add(createServiceMenuItem);
+        var removeServiceMenuItem = new ToolStripMenuItem("Удалить службу");
+        removeServiceMenuItem.Click += new EventHandler(RemoveServiceMenuItem_Click);
+        _notifyIcon.ContextMenuStrip.Items.Add(removeServiceMenuItem);
 
         _notifyIcon.ContextMenuStrip.Items.Add(new ToolStripSeparator());
 
@@ -213,7 +219,7 @@ internal sealed class NotifyApplicationContext : ApplicationContext
 
                 if (process != null)
                 {
-                    await process.WaitForExitAsync();
+                    await Task.Run(() => process.WaitForExit());
                 }
             }
             
@@ -247,7 +253,7 @@ internal sealed class NotifyApplicationContext : ApplicationContext
 
                 if (process != null)
                 {
-                    await process.WaitForExitAsync();
+                    await Task.Run(() => process.WaitForExit());
                 }
             }
         }

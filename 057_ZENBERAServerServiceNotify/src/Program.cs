@@ -32,7 +32,31 @@ internal static class Program
     {
         // A zero timeout tests without waiting: the owning thread reacquires its mutex and gets
         // true, while another process gets false at once.
-        return _mutex.WaitOne(TimeSpan.Zero, true);
+        return _mutex.WaitOne(TimeSpan.Zero, true) && IsSingleOnThisSystem();
+    }
+
+    private static FileStream? _lockFile;
+
+    /// <summary>
+    /// Mono's named mutexes reach no other process, so without Windows a lock on a file named after
+    /// the mutex stands in for it across processes; the system drops the lock when the process ends.
+    /// </summary>
+    private static bool IsSingleOnThisSystem()
+    {
+        if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            return true;
+
+        _lockFile = new FileStream(Path.Combine(Path.GetTempPath(), NativeMethods.GetMutexName()),
+                                   FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+        try
+        {
+            _lockFile.Lock(0, 1);
+            return true;
+        }
+        catch (IOException)
+        {
+            return false;
+        }
     }
 }
 
@@ -42,6 +66,8 @@ internal static class ApplicationConfiguration
     {
         Application.EnableVisualStyles();
         Application.SetCompatibleTextRenderingDefault(false);
+#if !NETFRAMEWORK
         Application.SetHighDpiMode(HighDpiMode.SystemAware);
+#endif
     }
 }

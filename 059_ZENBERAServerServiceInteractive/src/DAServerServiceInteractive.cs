@@ -7,6 +7,7 @@
  * disconnects are passed on. Run creates the requester, so it has to be called before the timer or
  * the send methods use it.
  */
+using ZENBERA.Errors;
 using ZENBERA.Shared.Requests;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
@@ -255,6 +256,18 @@ namespace ZENBERA.Server.Service.Interactive
         }
 
         /// <summary>
+        /// Обработчик ответа об ошибке
+        /// </summary>
+        private async Task ErrorResponseHandlerAsync(MQMessage message)
+        {
+            var error = await MQMessage.GetEntityAsync<DaError>(message);
+            if (error != null)
+            {
+                _logger.LogError($"{nameof(DAServerServiceInteractive)} -> MessageReceived(): Получена ошибка {{Error}}", error.ToString());
+            }
+        }
+
+        /// <summary>
         /// Обработчик таймера сканирования
         /// </summary>
         private void ScanTimerElapsedHandler(object sender, ElapsedEventArgs e)
@@ -291,6 +304,10 @@ namespace ZENBERA.Server.Service.Interactive
 
                 case PubTopics.StatusInteractive:
                     await GetStatusResponseHandlerAsync(message);
+                    break;
+
+                case PubTopics.Error:
+                    await ErrorResponseHandlerAsync(message);
                     break;
 
                 default:
@@ -335,8 +352,9 @@ namespace ZENBERA.Server.Service.Interactive
         /// <returns>Служба</returns>
         public static ServiceController GetServiceController()
         {
-            // GetServices lists every service installed on the local machine.
-            var services = ServiceController.GetServices();
+            // GetServices lists every service installed on the local machine. Without the Windows
+            // service manager (Mono, Linux) a plain stand-in lists none, so no service is found.
+            var services = Environment.OSVersion.Platform == PlatformID.Win32NT ? ServiceController.GetServices() : new ServiceController[0];
 
             // string.Equals here is an ordinal, case-sensitive match on ServiceName. Null is
             // returned when no service matches.

@@ -191,10 +191,12 @@ namespace ZENBERA.Server
             switch (e.PublicTopic)
             {
                 case PubTopics.GetValue:
+                case PubTopics.DataPointsInteractive:
                     await GetValueResponse(e);
                     break;
 
                 case PubTopics.GetStatus:
+                case PubTopics.StatusInteractive:
                     await GetStatusResponse(e);
                     break;
 

@@ -1,6 +1,6 @@
 /*
  * Keeps the open structure path, server URL and a newest-first recent-file list. Opt-in Json.NET
- * attributes serialize only marked members, including the private list.
+ * attributes serialize only marked members.
  */
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -13,13 +13,14 @@ namespace ZENBERA.Server
         [JsonProperty]
         public string StructurePath { get; set; }
 
-        [JsonProperty]
         private List<string> _recentList;
 
         /// <summary>
-        /// Returns a copy, so callers cannot alter the stored list.
+        /// Returns a copy, so callers cannot alter the stored list. Public and settable, so the
+        /// options binding of the settings file reads back what Json.NET wrote.
         /// </summary>
-        public string[] RecentList => _recentList.ToArray();
+        [JsonProperty]
+        public string[] RecentList { get => _recentList.ToArray(); set => _recentList = new List<string>(value); }
 
         [JsonProperty]
         public string DaServerUrl { get; set; }

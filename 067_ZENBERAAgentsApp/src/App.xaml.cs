@@ -11,6 +11,7 @@ using System.Windows;
 using ZENBERA.Shared.Diagnostics;
 
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 

@@ -14,6 +14,8 @@ namespace Trainer.MQ
     /// </summary>
     public sealed partial class RouterViewModel : MQBaseSingleQueueReceivedNotificationViewModel<RouterMessage, RouterMessage>
     {
+        private Router _router;
+
         /// <summary>
         /// Initializes a new instance of the RouterViewModel class.
         /// </summary>

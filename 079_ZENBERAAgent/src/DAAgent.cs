@@ -22,6 +22,7 @@ using Trainer.MQ.Error;
 
 using Serilog;
 
+using ZENBERA.Errors;
 using ZENBERA.Shared.Data;
 using ZENBERA.Shared.Requests;
 
@@ -460,6 +461,16 @@ namespace ZENBERA.Agent
         }
 
         /// <summary>
+        /// Обработка error response
+        /// </summary>  
+        private async Task ErrorResponseHandlerAsync(MQMessage message)
+        {
+            var source = await MQMessage.GetEntityAsync<DaError>(message);
+            if (source != null)
+                _requester_ErrorThrowed(this, new MQErrorMessage(source.Code, RequesterConnectionDetails, message));
+        }
+
+        /// <summary>
         /// Обработка ответа requester
         /// </summary>
         private async void _requester_MessageReceived(object sender, MQMessage message)
@@ -490,6 +501,9 @@ namespace ZENBERA.Agent
                     break;
                 case PubTopics.SetValue:
                     await SetValueResponseHandlerAsync(message);
+                    break;
+                case PubTopics.Error:
+                    await ErrorResponseHandlerAsync(message);
                     break;
             }
         }

@@ -71,6 +71,14 @@ namespace Trainer.MQ.Connection
         }
 
         /// <summary>
+        /// The connecting form of these details, used by the Requester
+        /// </summary>
+        public static implicit operator ConnectionDetails(MqConnectionDetails connectionDetails)
+        {
+            return connectionDetails == null ? null : new ConnectionDetails(connectionDetails.Protocol, connectionDetails.HostName, connectionDetails.Port);
+        }
+
+        /// <summary>
         /// Copies the content of the current Mq Connection Details object to the passed one
         /// </summary>
         /// <param name="connectionDetails" >Mq Connection Details object to copy to</param>

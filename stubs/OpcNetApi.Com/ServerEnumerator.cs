@@ -30,6 +30,26 @@ namespace OpcCom
             return new Server(new URL(string.IsNullOrEmpty(host) ? "localhost" : host), StubProgId);
         }
 
+        /// <summary>The OPC servers of the specification on this machine: the stand-in server for COM_DA_20.</summary>
+        public Server[] GetAvailableServers(Specification specification)
+        {
+            return GetAvailableServers(specification, null, null);
+        }
+
+        public Server[] GetAvailableServers(Specification specification, string host, ConnectData connectData)
+        {
+            CheckLocal(host);
+            return specification == Specification.COM_DA_20
+                ? new[] { CreateServer(specification, StubClsId, host, connectData) }
+                : new Server[0];
+        }
+
+        /// <summary>The other hosts of the network: none is reached from here.</summary>
+        public string[] EnumerateHosts()
+        {
+            return new string[0];
+        }
+
         private static void CheckLocal(string host)
         {
             if (!(string.IsNullOrEmpty(host)

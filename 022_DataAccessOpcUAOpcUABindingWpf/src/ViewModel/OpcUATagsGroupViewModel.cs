@@ -54,7 +54,7 @@ namespace DataAccess.OpcUA.OpcUABinding.Wpf.ViewModel
 
             try
             {
-                var branch = _client.GetBranch(groupReference.NodeId);
+                var branch = _client.GetBranch((NodeId)groupReference.NodeId);
                 if (branch != null)
                 {
                     foreach (var item in branch)
@@ -130,7 +130,7 @@ namespace DataAccess.OpcUA.OpcUABinding.Wpf.ViewModel
             {
                 try
                 {
-                    var branch = _client.GetVariables(_groupReference.NodeId);
+                    var branch = _client.GetVariables((NodeId)_groupReference.NodeId);
                     if (branch != null)
                     {
                         foreach (var item in branch)

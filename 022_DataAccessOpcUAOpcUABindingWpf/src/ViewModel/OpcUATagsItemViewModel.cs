@@ -38,7 +38,7 @@ namespace DataAccess.OpcUA.OpcUABinding.Wpf.ViewModel
 
             try
             {
-                ValueType = _client.GetSystemType(itemReference.NodeId);
+                ValueType = _client.GetSystemType((NodeId)itemReference.NodeId);
             }
             catch (Exception e)
             {

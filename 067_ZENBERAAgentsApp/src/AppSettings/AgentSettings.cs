@@ -1,7 +1,7 @@
 /*
  * Application settings stored as JSON: the last structure path, the recent files and the files
- * open at the end of the session. The recent list is private and changes only through
- * AddRecentFile.
+ * open at the end of the session. The recent list is stored under RecentList, so the
+ * configuration binding reads it back; the program changes it only through AddRecentFile.
  */
 using Newtonsoft.Json;
 using System.Collections.Generic;
@@ -19,7 +19,6 @@ public sealed class AgentSettings
     /// <summary>
     /// Список файлов последних открытых подключений.
     /// </summary>
-    [JsonProperty]
     List<string> _recentList;
 
     /// <summary>
@@ -32,7 +31,8 @@ public sealed class AgentSettings
     /// <summary>
     /// Список файлов последних открытых подключений. 
     /// </summary>
-    public string[] RecentList => _recentList.ToArray();
+    [JsonProperty]
+    public string[] RecentList { get => _recentList.ToArray(); set => _recentList = new List<string>(value); }
 
     public AgentSettings()
     {

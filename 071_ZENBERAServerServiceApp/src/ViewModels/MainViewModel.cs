@@ -172,6 +172,10 @@ namespace ZENBERA.Server.Service.App.ViewModels {
 
         public ICommand StopServiceCommand { get; private set; }
 
+        public ICommand CreateServiceCommand { get; private set; }
+
+        public ICommand RemoveServiceCommand { get; private set; }
+
         #endregion
 
         #region Конструктор
@@ -214,6 +218,8 @@ namespace ZENBERA.Server.Service.App.ViewModels {
             this.SaveSettingsCommand = new DelegateCommand(this.SaveSettingsCommandExecute, this.SaveSettingsCommandCanExecute);
             this.RunServiceCommand = new DelegateCommand(this.RunServiceCommandExecute, this.RunServiceCommandCanExecute);
             this.StopServiceCommand = new DelegateCommand(this.StopServiceCommandExecute, this.StopServiceCommandCanExecute);
+            this.CreateServiceCommand = new DelegateCommand(this.CreateServiceCommandExecute, this.CreateServiceCommandCanExecute);
+            this.RemoveServiceCommand = new DelegateCommand(this.RemoveServiceCommandExecute, this.RemoveServiceCommandCanExecute);
 
             // Starts as a snapshot of the settings list; later changes arrive through
             // RefreshRecentList.
@@ -696,9 +702,14 @@ namespace ZENBERA.Server.Service.App.ViewModels {
                 // Only the last Channel read becomes Group; a file with no Channel element sets
                 // Group to null.
                 this.Group = channel;
+                // The imported tree has no file yet: Save asks for one instead of overwriting the last.
+                this.StructurePath = string.Empty;
+                this.OnPropertyChanged(nameof(this.Title));
+            } else {
+                return;
             }
 
-            // Runs whenever Group is non-null after the block above, rebuilding the tree with the
+            // Runs when a file was read and Group is non-null, rebuilding the tree with the
             // same stop, suppress and restart sequence as OpenStructure and registering it for
             // change tracking.
             if(this.Group is not null) {

@@ -3,13 +3,10 @@
  * the save command runs only if it can execute. The OPC provider and the view model are then
  * stopped whatever the answer, and the close itself is never cancelled here.
  */
-using ZENBERA.Server.Settings.Wpf.Views;
 using ZENBERA.Server.Settings.Wpf.ViewModel;
 using ZENBERA.Shared.Requests;
 using ZENBERA.Shared.Services.ChangedMonitor;
 using ZENBERA.Server.Service.App.ViewModels;
-using ZENBERA.Shared.Structure.Wpf.ViewModels;
-using ZENBERA.Shared.Wpf.Helpers;
 using Microsoft.Extensions.DependencyInjection;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@
  * CloseCallback.
  */
 using ZENBERA.Server.Settings.Wpf.ViewModel;
-using ZENBERA.Shared.Wpf.Helpers;
 using System.Windows;
 
 namespace ZENBERA.Server.Service.App.Views;

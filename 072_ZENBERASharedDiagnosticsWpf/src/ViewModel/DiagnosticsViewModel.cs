@@ -176,7 +176,7 @@ public sealed class DiagnosticsViewModel : NotifyPropertyChanged
     private void ExecuteSaveAsTextFile(object parameter)
     {
         string path = WindowsDialogs.SelectFilePathToSave(defaultFileName: "Logs",
-                                                          defaultExtension: "txt",
+                                                          defaultExt: "txt",
                                                           filter: "Текстовый файл|*.txt");
 
         // Nothing is written when no path comes back from the dialog.

@@ -12,8 +12,8 @@ public sealed class AgentGroupPropertiesViewModel : GroupPropertiesViewModel {
 
     private readonly DaAgentGroupViewModel _group;
     /// <summary>
-    /// Replaced by the group's rate in the constructor. No range is enforced, so any int reaches
-    /// the group through CopyTo.
+    /// Replaced by the group's rate in the constructor. Kept to the rates the agent scans: 100 to
+    /// 1000 ms in steps of 100.
     /// </summary>
     private int _updateRate = 1000;
 
@@ -27,7 +27,7 @@ public sealed class AgentGroupPropertiesViewModel : GroupPropertiesViewModel {
             return _updateRate;
         }
         set {
-            _updateRate = value;
+            _updateRate = System.Math.Clamp((value + 50) / 100 * 100, 100, 1000);
             OnPropertyChanged("UpdateRate");
         }
     }

@@ -107,8 +107,7 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Agent
         #region Обработчики
 
         /// <summary>
-        /// Adds another top-level group after the dialog is confirmed. The new group has no owner,
-        /// so it cannot be deleted.
+        /// Adds a group under the root group, the one that is saved, after the dialog is confirmed.
         /// </summary>
         private void ExecuteAddGroup(Object parameter)
         {
@@ -123,7 +122,9 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Agent
             {
                 properties.CopyTo(group);
 
-                Groups.Add(group);
+                group.Owner = Groups[0];
+                Groups[0].Groups.Add(group);
+                Groups[0].Model.Groups.Add(model);
             }
         }
 

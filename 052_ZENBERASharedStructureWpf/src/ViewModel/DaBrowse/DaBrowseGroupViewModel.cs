@@ -26,6 +26,8 @@ public sealed class DaBrowseGroupViewModel : DaBrowseBaseItemViewModel {
     /// </summary>
     private readonly string[] _path;
     private DaBrowseItemViewModel _selectedItem;
+    private Action<Action> _dispatcherInvoke;
+    private GetGroupsRequest _reply;
 
     #endregion
 
@@ -61,8 +63,11 @@ public sealed class DaBrowseGroupViewModel : DaBrowseBaseItemViewModel {
     /// changes are marshalled onto the UI thread.
     /// </summary>
     public Action<Action> DispatcherInvoke {
-        get;
-        set;
+        get => _dispatcherInvoke;
+        set {
+            _dispatcherInvoke = value;
+            _agent_GroupsReceived(this, null);
+        }
     }
 
     #endregion
@@ -175,9 +180,13 @@ public sealed class DaBrowseGroupViewModel : DaBrowseBaseItemViewModel {
     private void _agent_GroupsReceived(object sender, GetGroupsRequest e) {
         // All groups share the agent's one event, so each handler accepts only a reply whose
         // Request equals its own path. A reply that arrives while DispatcherInvoke is still null
-        // is ignored, and the handler stays subscribed.
-        if (null != DispatcherInvoke && null != e && null != e.Groups && null != e.Request && null != e.HasGroups &&
-            e.Request.SequenceEqual(_path)) {
+        // is kept: whichever comes second, the reply or the dispatcher, takes it once.
+        if (null != e && null != e.Groups && null != e.Request && null != e.HasGroups &&
+            e.Request.SequenceEqual(_path))
+            _reply = e;
+        if (null != DispatcherInvoke &&
+            System.Threading.Interlocked.Exchange(ref _reply, null) is { } reply) {
+            e = reply;
             _agent.GroupsReceived -= _agent_GroupsReceived;
             // Create groups
             for (var i = 0; i < e.Groups.Length && i < e.HasGroups.Length; i++) {

@@ -29,6 +29,8 @@ public sealed class DaBrowseStructureViewModel : NotifyPropertyChanged {
     /// Elapsed runs on a thread-pool thread, so this property change is raised off the UI thread.
     /// </summary>
     private readonly Timer _receivedTimer;
+    private Action<Action> _dispatcherInvoke;
+    private GetGroupsRequest _rootReply;
 
     #endregion
 
@@ -76,12 +78,14 @@ public sealed class DaBrowseStructureViewModel : NotifyPropertyChanged {
     }
 
     /// <summary>
-    /// Must be set before the root reply arrives. Without it, the reply is ignored and the handler
-    /// stays subscribed.
+    /// A root reply that arrives before this is set is kept and handled when it is set.
     /// </summary>
     public Action<Action> DispatcherInvoke {
-        get;
-        set;
+        get => _dispatcherInvoke;
+        set {
+            _dispatcherInvoke = value;
+            GroupsReceivedHandler(this, null);
+        }
     }
 
     #endregion
@@ -156,8 +160,12 @@ public sealed class DaBrowseStructureViewModel : NotifyPropertyChanged {
     }
 
     private void GroupsReceivedHandler(object sender, GetGroupsRequest e) {
-        if (null != DispatcherInvoke && null != e && null != e.Groups && null != e.Request &&
-            e.Request.Length == 0) {
+        if (null != e && null != e.Groups && null != e.Request && e.Request.Length == 0)
+            _rootReply = e;
+        // Whichever comes second, the root reply or the dispatcher, takes the reply once.
+        if (null != DispatcherInvoke &&
+            System.Threading.Interlocked.Exchange(ref _rootReply, null) is { } reply) {
+            e = reply;
             _agent.GroupsReceived -= GroupsReceivedHandler;
             // Create groups with access path creation
             var groupViewModel = new DaBrowseGroupViewModel(e.Groups[0], _agent, null, true)

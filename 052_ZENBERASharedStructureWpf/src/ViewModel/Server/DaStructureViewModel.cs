@@ -1,6 +1,7 @@
 /*
  * Holds the editable tag tree for one server. The given root group is wrapped, expanded and shown
- * as the first top-level node, and more top-level groups can be added through a properties dialog.
+ * as the first top-level node, and groups added through a properties dialog go under it, since
+ * only the root group is saved.
  * Search passes the query to every top-level group, and each group fills the shared result
  * collection.
  */
@@ -46,8 +47,8 @@ public sealed class DaStructureViewModel : NotifyPropertyChanged
 
 	/// <summary>
 	/// The new group and its view model stay detached until the dialog returns true. Only then is
-	/// the edited name copied in and the group added at the top level with no owner; any other
-	/// result discards both.
+	/// the edited name copied in and the group added under the root group; any other result
+	/// discards both.
 	/// </summary>
 	private void ExecuteAddGroup(object parameter)
 	{
@@ -63,7 +64,9 @@ public sealed class DaStructureViewModel : NotifyPropertyChanged
 		}.ShowDialog() == true)
 		{
 			groupPropertiesViewModel.CopyTo(daGroupViewModel);
-			Groups.Add(daGroupViewModel);
+			daGroupViewModel.Owner = Groups[0];
+			Groups[0].Groups.Add(daGroupViewModel);
+			Groups[0].Model.Groups.Add(group);
 		}
 	}
 

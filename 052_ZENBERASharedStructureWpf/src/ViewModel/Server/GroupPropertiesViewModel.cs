@@ -40,7 +40,7 @@ public class GroupPropertiesViewModel : NotifyPropertyChanged
 	public ICommand CancelCommand { get; }
 
 	/// <summary>
-	/// Leaves the group unset; the OPC subclass takes this path and fills its own fields.
+	/// Leaves the group unset; the agent subclass takes this path and keeps its own group.
 	/// </summary>
 	public GroupPropertiesViewModel()
 	{

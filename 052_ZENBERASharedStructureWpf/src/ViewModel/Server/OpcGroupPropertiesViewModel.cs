@@ -78,6 +78,7 @@ public sealed class OpcGroupPropertiesViewModel : GroupPropertiesViewModel
 	public ICommand OpcBrowseCommand { get; }
 
 	public OpcGroupPropertiesViewModel(OpcGroupViewModel group)
+		: base(group)
 	{
 		group.CopyTo(this);
 		OpcBrowseCommand = new DelegateCommand(ExecuteOpcBrowse, CanOpcBrowse);
