@@ -149,5 +149,59 @@ namespace Trainer.Model
         [EnumMember]
         [Description("Окно подтверждения")] 
         ShowAckWindow = 21,
+        [Description("Полное управление задвижкой")]
+        [EnumMember]
+        ValveFullControl,
+        [Description("Цвет рамки и внимание")]
+        [EnumMember]
+        BorderColorAndAttentionControl,
+        [Description("Отображение команды формы")]
+        [EnumMember]
+        DisplayFormCommandView,
+        [Description("Тренд")]
+        [EnumMember]
+        Pcs7TrendCommand,
+        [Description("Сброс АВО")]
+        [EnumMember]
+        CmdAVOReset,
+        [Description("Включить АВО")]
+        [EnumMember]
+        CmdAVOSetOn,
+        [Description("Компрессор")]
+        [EnumMember]
+        Compressor,
+        [Description("Инвертор")]
+        [EnumMember]
+        Invertor,
+        [Description("Двойная стрелка влево-вправо")]
+        [EnumMember]
+        DoubleArrowLeftRight,
+        [Description("Открыть или закрыть")]
+        [EnumMember]
+        OpenOrCloseSwitch,
+        [Description("Переключатель")]
+        [EnumMember]
+        ToggleSwitch,
+        [Description("Записать 0")]
+        [EnumMember]
+        SetValue0,
+        [Description("Записать 2")]
+        [EnumMember]
+        SetValue2,
+        [Description("Выполнить")]
+        [EnumMember]
+        Perform,
+        [Description("Анимация вида")]
+        [EnumMember]
+        SubViewAnimation,
+        [Description("Подтвердить тревогу")]
+        [EnumMember]
+        AckAlarm,
+        [Description("Опросить все")]
+        [EnumMember]
+        InterviewAll,
+        [Description("Значения по умолчанию")]
+        [EnumMember]
+        SetDefaultValues,
     }
 }

@@ -17,5 +17,9 @@ namespace Trainer.Model
 
         /// <summary> Все стадии </summary>
         All = Forms | Items,
+        /// <summary> Привязки </summary>
+        OpenBinding = 1 << 2,
+        /// <summary> Проект целиком </summary>
+        Project = OpenBinding | All,
     }
 }

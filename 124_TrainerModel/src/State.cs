@@ -56,5 +56,21 @@ namespace Trainer.Model
         /// </summary>
         [EnumMember]
         Failure = 7,
+        [EnumMember]
+        Alarm,
+        [EnumMember]
+        Danger,
+        [EnumMember]
+        Alarm1,
+        [EnumMember]
+        Danger1,
+        [EnumMember]
+        AlarmInvalid,
+        [EnumMember]
+        DangerInvalid,
+        [EnumMember]
+        NoAccessAlarm,
+        [EnumMember]
+        NoAccessDanger,
     }
 }

@@ -18,6 +18,10 @@ namespace Trainer.Model
         /// Вкл.
         /// </summary>
         [EnumMember]
-        On
+        On,
+        [EnumMember]
+        TurnOnCommand,
+        [EnumMember]
+        TurnOffCommand,
     }
 }

@@ -19,5 +19,13 @@ namespace Trainer.Model
         /// </summary>
         [EnumMember]
         InWork = 1,
+        [EnumMember]
+        Enabled,
+        [EnumMember]
+        Disabled,
+        [EnumMember]
+        Normal,
+        [EnumMember]
+        ForceOn,
     }
 }

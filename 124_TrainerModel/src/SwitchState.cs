@@ -20,5 +20,19 @@ namespace Trainer.Model
         /// </summary>
         [EnumMember]
         On = 1,
+        [EnumMember]
+        VALUE0,
+        [EnumMember]
+        Disable,
+        [EnumMember]
+        StateOneState,
+        [EnumMember]
+        StateTwoStates,
+        [EnumMember]
+        OnOff,
+        [EnumMember]
+        IsActive,
+        [EnumMember]
+        IsNoActive,
     }
 }

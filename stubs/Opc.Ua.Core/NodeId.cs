@@ -40,8 +40,8 @@ namespace Opc.Ua
 
         public static implicit operator ExpandedNodeId(NodeId nodeId) => nodeId == null ? null : new ExpandedNodeId(nodeId, 0);
 
-        // Implicit as the callers use it (the binding views pass a reference's node id on as a NodeId).
-        public static implicit operator NodeId(ExpandedNodeId nodeId) => nodeId?.Local;
+        // Explicit, as the callers cast it (031, 022).
+        public static explicit operator NodeId(ExpandedNodeId nodeId) => nodeId?.Local;
     }
 
     public sealed class ExpandedNodeId

@@ -20,5 +20,9 @@ namespace Trainer.Model.Pumps
         /// </summary>
         [EnumMember]
         Working = 1,
+        [EnumMember]
+        AUTO,
+        [EnumMember]
+        Turning,
     }
 }

@@ -31,6 +31,26 @@ namespace Trainer.Model.Valves
         /// Закрыть
         /// </summary>
         [EnumMember]
-        Close
+        Close,
+        [EnumMember]
+        Undefined,
+        [EnumMember]
+        Reset,
+        [EnumMember]
+        Opening,
+        [EnumMember]
+        Closing,
+        [EnumMember]
+        Stopping,
+        [EnumMember]
+        Working,
+        [EnumMember]
+        Gradual,
+        [EnumMember]
+        Run,
+        [EnumMember]
+        DigitalRun,
+        [EnumMember]
+        WAIT,
     }
 }

@@ -38,5 +38,15 @@ namespace Trainer.Model.Valves
         /// </summary>
         [EnumMember]
         Closing = 4,
+        [EnumMember]
+        Undefined,
+        [EnumMember]
+        Stopped,
+        [EnumMember]
+        InProcess,
+        [EnumMember]
+        OnTravel,
+        [EnumMember]
+        Percents,
     }
 }
