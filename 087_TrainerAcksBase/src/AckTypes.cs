@@ -14,5 +14,8 @@ namespace Trainer.Acks.Base
 
         [EnumMember]
         TurnOffAck = 2,
+
+        // Имена, под которыми окна квитирования пишут свои сообщения.
+        Setter = DeblockAck, Deblock = DeblockAck, CommonAckMessage = TurnOffAck, TurnOff = TurnOffAck,
     }
 }

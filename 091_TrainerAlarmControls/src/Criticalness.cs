@@ -210,7 +210,7 @@ internal sealed class CriticalnessGrader
     internal List<IAlarmItemViewModel> GetHighPriorityAlarms()
     {
         List<IAlarmItemViewModel> result = new List<IAlarmItemViewModel>(MaximumHighPriorityAlarmsCount);
-        Set<IAlarmItemViewModel> row = new Set<IAlarmItemViewModel>(new OneActiveAlarmComparer());
+        HashSet<IAlarmItemViewModel> row = new HashSet<IAlarmItemViewModel>(new OneActiveAlarmComparer());
         _criticalnessLock.EnterReadLock();
         try
         {
@@ -329,7 +329,7 @@ internal sealed class CriticalnessGrader
     /// </summary>
     private bool IsHighPriorityAlarm(IAlarmItemViewModel alarm)
     {
-        Set<IAlarmItemViewModel> row = new Set<IAlarmItemViewModel>(new OneActiveAlarmComparer());
+        HashSet<IAlarmItemViewModel> row = new HashSet<IAlarmItemViewModel>(new OneActiveAlarmComparer());
         foreach (SortedList<IdTicksKey, IAlarmItemViewModel> alarms in _criticalnessAlarms.Values)
         {
             IList<IAlarmItemViewModel> alarmsList = alarms.Values;

@@ -8,7 +8,6 @@ using Trainer.CustomAttributes;
 using Trainer.Faceplates.Base.ViewModel;
 using Trainer.Faceplates.MessageInfo;
 using Trainer.GroupIndicator;
-using Trainer.Helpers.Helpers;
 using Trainer.Model.ViewModel;
 
 namespace Trainer.Faceplates.Base

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Trainer.CustomAttributes;
 using Trainer.Faceplates.Base.ViewModel;
 using Trainer.GroupIndicator;
-using Trainer.Helpers.Helpers;
 using Trainer.Model.ViewModel;
 using Shared.Reflection.Helpers;
 using Shared.Helpers;

@@ -24,7 +24,22 @@ namespace Trainer.Faceplates.Base
         STT,
         BLOCK,
         POWER,
-        IMPULSE
+        IMPULSE,
+        // Имена, под которыми панели пишут те же типы команд.
+        ChangeMode = MODE, WRITE_SELECTED_MODE = MODE, Mode = MODE, ModeDiscreteStateChanged = MODE, ChangeControlMode = MODE, MD = MODE, SwitchMode = MODE, ChangeModeTo = MODE, SafeModeSwitch = MODE,
+        Command = MVCMD, WRITE_NEW_COMMAND = MVCMD, ValveCommandChanged = MVCMD, ControlActionCommand = MVCMD, Order = MVCMD, CommandSetPointValue = MVCMD, SetOpen = MVCMD,
+        CommandWriteOpen = CMDON, WRITE_BIN_VALVE_OPEN = CMDON, ControlActionCommandOn = CMDON, OrderBit = CMDON, CommandOn = CMDON,
+        CommandWriteClose = CMDOFF, WRITE_BIN_VALVE_CLOSE = CMDOFF, ControlActionCommandOff = CMDOFF, CloseBit = CMDOFF, CommandOff = CMDOFF,
+        CommandWriteStop = CMDSTOP, WRITE_VALVE_STOP_COMMAND = CMDSTOP, ControlActionCommandStop = CMDSTOP, StopBit = CMDSTOP, CommandStop = CMDSTOP,
+        PumpCommandChange = CMDSET, CMD = CMDSET, CurrentSwitchCommand = CMDSET, SafeDeblock = CMDSET,
+        PumpStateChange = STT, ValveState = STT, ValveStatus = STT, State = STT, StateChanged = STT, ChangeValveState = STT, ST = STT, WRITE_INTERMEDIATE_STATE = STT, SwitchState = STT, SafeAccessDeblockSwitch = STT,
+        SetPowerChanged = MV, SetValueByUser = MV, SP = MV, SetPointValue = MV, SetMV = MV,
+        CVValue = CV, SetCV = CV,
+        SetSP = SV,
+        BlockCommand = BLOCK, Block = BLOCK, AL = BLOCK, WRITE_BLOCK_COMMAND = BLOCK, ChangedBlockingCommand = BLOCK, BlockCommandVariantChange = BLOCK, BlockCommandChange = BLOCK, BlockCommandStateChanged = BLOCK,
+        Power = POWER, PWR = POWER, WRITE_POWER_LEVEL = POWER, ChangedPower = POWER, PowerChange = POWER, PowerModeChange = POWER, PowerCommand = POWER, PowerStateChanged = POWER,
+        ImitationModeChange = IMITATION,
+        ImpulseParamChanged = IMPULSE,
     }
 
     /// <summary>

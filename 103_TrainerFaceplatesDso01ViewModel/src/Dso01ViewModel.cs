@@ -14,6 +14,7 @@ using Trainer.Faceplates.MessageInfo.ViewModel;
 using Trainer.Helpers;
 using Trainer.Model;
 using Trainer.Model.ViewModel;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.Dso01.ViewModel;
 
@@ -316,10 +317,10 @@ public sealed class Dso01ViewModel :
         switch (controlCommandType)
         {
             case ControlCommandTypes.CurrentSwitchCommand:
-                CommandMessages.MessageConfigure(alarmItem, this);
+                CommandMessages.MessageConfigure(alarmItem, (ISwitchCommandMessage)this);
                 break;
             case ControlCommandTypes.SwitchState:
-                StateMessages.MessageConfigure(alarmItem, this);
+                StateMessages.MessageConfigure(alarmItem, (ISwitchStateMessage)this);
                 break;
             default:
                 alarmItem.SetDefault($"{controlCommandType} = {value}");

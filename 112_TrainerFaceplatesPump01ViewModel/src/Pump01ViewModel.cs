@@ -355,7 +355,7 @@ namespace Trainer.Faceplates.Pump01.ViewModel
                 this._currentState = PumpStates.AUTO;
                 this.CurrentStateColor = this.WorkingColor;
                 this.CurrentStateText = this.OpeningText;
-                this._currentCommand = ValveCommands.OPEN;
+                this._currentCommand = ValveCommands.Open;
                 this.CurrentCommandColor = this.OpenCommandColor;
                 this.CurrentCommandText = OpeningText;
             }
@@ -390,7 +390,7 @@ namespace Trainer.Faceplates.Pump01.ViewModel
 
             switch (processingState)
             {
-                case PumpStates.STOP:
+                case PumpStates.Stopped:
                     this.CurrentStateColor = this.StoppedColor;
                     break;
                 case PumpStates.AUTO:
@@ -418,13 +418,13 @@ namespace Trainer.Faceplates.Pump01.ViewModel
 
             switch (processingCommand)
             {
-                case ValveCommands.OPEN:
+                case ValveCommands.Open:
                     this.CurrentCommandText = this.OpeningText;
                     break;
-                case ValveCommands.CLOSE:
+                case ValveCommands.Close:
                     this.CurrentCommandText = this.ClosingText;
                     break;
-                case ValveCommands.STOP:
+                case ValveCommands.Stop:
                     this.CurrentCommandText = this.StoppingText;
                     break;
             }
@@ -437,10 +437,10 @@ namespace Trainer.Faceplates.Pump01.ViewModel
             switch (cmdCode)
             {
                 case 0: // STOP
-                    result = ValveCommands.CLOSE;
+                    result = ValveCommands.Close;
                     break;
                 case 2: // OPEN
-                    result = ValveCommands.OPEN;
+                    result = ValveCommands.Open;
                     break;
             }
 
@@ -498,10 +498,10 @@ namespace Trainer.Faceplates.Pump01.ViewModel
                     switch (state)
                     {
                         case 0: // STOP
-                            processingCommand = ValveCommands.CLOSE;
+                            processingCommand = ValveCommands.Close;
                             break;
                         case 2: // OPEN
-                            processingCommand = ValveCommands.OPEN;
+                            processingCommand = ValveCommands.Open;
                             break;
                     }
 
@@ -548,7 +548,7 @@ namespace Trainer.Faceplates.Pump01.ViewModel
 
                 switch (command)
                 {
-                    case ValveCommands.OPEN:
+                    case ValveCommands.Open:
                         if (this.CmdSetBinding.IsSet)
                         {
                             ServiceContext.DataAccessProvider.Write(this.CmdSetBinding.CurrentBinding, 2);
@@ -559,7 +559,7 @@ namespace Trainer.Faceplates.Pump01.ViewModel
                             }
                         }
                         break;
-                    case ValveCommands.CLOSE:
+                    case ValveCommands.Close:
                         if (this.CmdSetBinding.IsSet)
                         {
                             ServiceContext.DataAccessProvider.Write(this.CmdSetBinding.CurrentBinding, 0);
@@ -595,7 +595,7 @@ namespace Trainer.Faceplates.Pump01.ViewModel
             this._currentState = PumpStates.AUTO;
             this._currentStateColor = this.WorkingColor;
             this._currentStateText = OpeningText;
-            this._currentCommand = ValveCommands.OPEN;
+            this._currentCommand = ValveCommands.Open;
             this._currentCommandColor = this.OpenCommandColor;
             this._currentCommandText = OpeningText;
         }
@@ -627,10 +627,10 @@ namespace Trainer.Faceplates.Pump01.ViewModel
                     this.StateMessages.MessageConfigure(item, this);
                     break;
                 case ControlCommandTypes.AL:
-                    this.BlockCommandMessages.MessageConfigure(item, this);
+                    this.BlockCommandMessages.MessageConfigure(item, (IBlockCommandMessage)this);
                     break;
                 case ControlCommandTypes.PWR:
-                    this.PowerMessages.MessageConfigure(item, this);
+                    this.PowerMessages.MessageConfigure(item, (IPowerMessage)this);
                     break;
                 default:
                     item.SetDefault($"{controlCommandType} = {value}");

@@ -11,6 +11,7 @@ using Trainer.Model;
 using Trainer.Model.ViewModel;
 using DataAccess.Service;
 using Trainer.Faceplates.MessageInfo.Interfaces;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Acks.Deblock.ViewModels
 {

@@ -13,6 +13,7 @@ using Trainer.Model;
 using Trainer.Model.ViewModel;
 using Trainer.Acks.Base.ViewModels;
 using Trainer.CustomEventArgs;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Acks.TurnOff.ViewModels
 {

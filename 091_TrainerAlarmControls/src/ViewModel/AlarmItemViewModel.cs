@@ -8,6 +8,7 @@ using Trainer.Alarm.Storage.Interfaces;
 using Trainer.Model.ViewModel;
 using Shared.MvvmHelpers;
 using Shared.TimeWorker;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 
 namespace Trainer.Alarm.Controls.ViewModel
@@ -192,7 +193,7 @@ namespace Trainer.Alarm.Controls.ViewModel
             if (BaseViewModel.UsedInViewer)
             {
                 EachPulseJob = new Job(_alarmIdTimeKey.ToString(), EachPulseAction);
-                TimeWorkers.AddJob(PredefinedWorker.WORKER_0_5_SEC, EachPulseJob);
+                TimeWorkers.StartNewWorker(PredefinedWorker.WORKER_0_5_SEC, EachPulseJob);
             }
 
             UpdateAlarmIcon();

@@ -28,6 +28,7 @@ using Trainer.InputDialogs.StandartDialogs;
 using Trainer.Settings.Common;
 using static System.Windows.Application;
 using Timer = System.Timers.Timer;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Alarm.Controls.ViewModel
 {
@@ -497,7 +498,7 @@ namespace Trainer.Alarm.Controls.ViewModel
             var content = BuildProtocol(printData);
 
             byte[] bytes = PdfProtocol.RenderContent(content);
-            string path = WindowsDialogs.SelectFilePathToSave(defaultPath: string.Empty, filter: "Файл протокола (*.pdf)|*.pdf", dialogType: WindowsDialogs.DialogType.SaveFile);
+            string path = WindowsDialogs.SelectFilePathToSave(defaultExt: string.Empty, filter: "Файл протокола (*.pdf)|*.pdf");
 
             if (!string.IsNullOrEmpty(path))
             {

@@ -12,17 +12,14 @@ using Trainer.Faceplates.MessageInfo.Interfaces;
 using Trainer.Faceplates.MessageInfo.ViewModel;
 using Trainer.Faceplates.Base;
 using Trainer.Faceplates.Base.ViewModel;
-using Trainer.Faceplates.Base.Services;
 using Trainer.Model;
 using Trainer.Model.ViewModel;
-using Trainer.Model.Converter;
-using Trainer.Model.StateEventArgs;
 using Trainer.Model.Valves;
-using Trainer.Model.Devices;
 using Trainer.Model.Pumps;
 using DataAccess.Service;
 using DataAccess.CommonBinding.ViewModel;
 using DataAccess.Interfaces;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.AVO01.ViewModel
 {
@@ -430,7 +427,7 @@ namespace Trainer.Faceplates.AVO01.ViewModel
 
         private ValveCommands CmdSetProcessing(int cmdCode)
         {
-            var cmd = ValveCommands.None;
+            var cmd = ValveCommands.NoCommand;
 
             switch (cmdCode)
             {
@@ -485,7 +482,7 @@ namespace Trainer.Faceplates.AVO01.ViewModel
                     try
                     {
                         var valveCode = CmdSetBinding.ToInt();
-                        ValveCommands valveCommands = ValveCommands.None;
+                        ValveCommands valveCommands = ValveCommands.NoCommand;
 
                         switch (valveCode)
                         {
@@ -627,10 +624,10 @@ namespace Trainer.Faceplates.AVO01.ViewModel
                     StateMessages.MessageConfigure(message, this);
                     break;
                 case ControlCommandTypes.BlockCommandChange:
-                    BlockCommandMessages.MessageConfigure(message, this);
+                    BlockCommandMessages.MessageConfigure(message, (IBlockCommandMessage)this);
                     break;
                 case ControlCommandTypes.PowerChange:
-                    PowerMessages.MessageConfigure(message, this);
+                    PowerMessages.MessageConfigure(message, (IPowerMessage)this);
                     break;
                 default:
                     message.SetDefault($"{controlCommandType} = {value}");

@@ -85,7 +85,7 @@ namespace Trainer.Faceplates.Base.ViewModel
                 _faceplate.SetImpulseViewModel = null;
             
             if (BaseViewModel.UsedInViewer)
-                _faceplate.WriteImpulseCommand(ImpulseCommands.OneSecondOpen);
+                _faceplate.WriteImpulseCommand(ImpulseCommands.OneSecondsOpen);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Trainer.Faceplates.Base.ViewModel
                 _faceplate.SetImpulseViewModel = null;
             
             if (BaseViewModel.UsedInViewer)
-                _faceplate.WriteImpulseCommand(ImpulseCommands.OneSecondClose);
+                _faceplate.WriteImpulseCommand(ImpulseCommands.OneSecondsClose);
         }
 
         /// <summary>

@@ -21,6 +21,7 @@ using Trainer.Alarm.Storage;
 using Trainer.Faceplates.Base;
 using Trainer.Faceplates.Base.ViewModel;
 using Trainer.CustomEventArgs;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.CustomValve01.ViewModel
 {
@@ -926,12 +927,12 @@ namespace Trainer.Faceplates.CustomValve01.ViewModel
                     }
                 case ControlCommandTypes.WRITE_BLOCK_COMMAND:
                     {
-                        BlockCommandMessages.MessageConfigure(blankAlarm, this);
+                        BlockCommandMessages.MessageConfigure(blankAlarm, (IBlockCommandMessage)this);
                         break;
                     }
                 case ControlCommandTypes.WRITE_POWER_LEVEL:
                     {
-                        PowerMessages.MessageConfigure(blankAlarm, this);
+                        PowerMessages.MessageConfigure(blankAlarm, (IPowerMessage)this);
                         break;
                     }
                 default:

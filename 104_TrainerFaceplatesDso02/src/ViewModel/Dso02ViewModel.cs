@@ -16,6 +16,7 @@ using Trainer.Model.ViewModel;
 using DataAccess.CommonBinding.ViewModel;
 using DataAccess.Service;
 using Trainer.CustomEventArgs;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.Dso02.ViewModel
 {
@@ -262,7 +263,7 @@ namespace Trainer.Faceplates.Dso02.ViewModel
             message.ActionValue = binding.ToEUFormattedString(value);
 
             if (controlCommandType == ControlCommandTypes.ChangeModeTo)
-                ModeMessages.MessageConfigure(message, this);
+                ModeMessages.MessageConfigure(message, (ISwitchModeMessage)this);
             else
                 message.SetDefault($"{controlCommandType} = {value}");
 

@@ -14,6 +14,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
     using Trainer.Faceplates.MessageInfo.ViewModel;
     using Trainer.Model.ViewModel;
     using Model.Valves;
+    using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
     public sealed class ElectroValve02ControlViewModel : BaseControlProcessViewModel, IValveStateMessage, INameMessage
     {
@@ -797,7 +798,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
                 return ValveCommands.Close;
             }
 
-            return ValveCommands.None;
+            return ValveCommands.NoCommand;
         }
 
         private ValveCommands CommandProcessing(int cmdOn, int cmdOff, int cmdStop)
@@ -822,7 +823,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
                 }
             }
 
-            return ValveCommands.None;
+            return ValveCommands.NoCommand;
         }
 
         private void SwitchValveState(ValveStates processingState)
@@ -1057,7 +1058,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
                 }
             }
 
-            return ValveCommands.None;
+            return ValveCommands.NoCommand;
         }
 
         protected override void DetachProcessing()
@@ -1220,13 +1221,13 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
 
                 case ControlCommandTypes.BlockCommand:
                     {
-                        BlockCommandMessages.MessageConfigure(message, this);
+                        BlockCommandMessages.MessageConfigure(message, (IBlockCommandMessage)this);
                         break;
                     }
 
                 case ControlCommandTypes.Power:
                     {
-                        PowerMessages.MessageConfigure(message, this);
+                        PowerMessages.MessageConfigure(message, (IPowerMessage)this);
                         break;
                     }
 

@@ -77,7 +77,7 @@ namespace Trainer.Faceplates.Integrate.TemplateSelectors
                         switch (viewVariant.Variant)
                         {
                             case FaceplateVariant.UDIS: return RegValve01ControlTemplate_UDIS;
-                            case FaceplateVariant.UPN: return RegValve01ControlTemplate_UPN;
+                            case FaceplateVariant.RegValve01UPN: return RegValve01ControlTemplate_UPN;
                             default: return RegValve01ControlTemplate;
                         }
                     }
@@ -99,7 +99,7 @@ namespace Trainer.Faceplates.Integrate.TemplateSelectors
                         {
                             case FaceplateVariant.UDIS: return SPIDTemplate_UDIS;
                             case FaceplateVariant.PSP: return SPIDTemplate_PSP;
-                            case FaceplateVariant.UPN: return SPIDTemplate_UPN;
+                            case FaceplateVariant.SPIDUPN: return SPIDTemplate_UPN;
                             default: return SPIDTemplate;
                         }
                     }

@@ -38,6 +38,19 @@ namespace Trainer.Faceplates.Integrate.View
             ViewModel.IsPinnable = FaceplateWindowSlot.CheckPinnable(this);
         }
 
+        private bool _pinned;
+
+        private void PinClickHandler(object sender, RoutedEventArgs e)
+        {
+            if (_pinned)
+                FaceplateWindowSlot.Unpin(this);
+            else if (FaceplateWindowSlot.CheckPinnable(this))
+                FaceplateWindowSlot.Pin(this);
+            else
+                return;
+            _pinned = !_pinned;
+        }
+
         public static GeneralDialogView Show(BaseControlProcessViewModel viewModel)
         {
             var window = new GeneralDialogView(viewModel);

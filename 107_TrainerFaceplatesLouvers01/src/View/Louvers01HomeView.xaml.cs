@@ -1,7 +1,5 @@
 using System.Windows.Controls;
-using DataAccess.Service.Models.Base;
 using Trainer.Faceplates.Louvers01.ViewModel;
-using Trainer.Faceplates.Base.Utils;
 
 namespace Trainer.Faceplates.Louvers01.View
 {

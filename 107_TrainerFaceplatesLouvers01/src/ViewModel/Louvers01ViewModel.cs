@@ -17,6 +17,7 @@ using Trainer.Model;
 using Trainer.Model.ViewModel;
 using Trainer.Model.Valves;
 using Trainer.Pcs7Trends.ViewModel;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.Louvers01.ViewModel
 {
@@ -133,7 +134,7 @@ namespace Trainer.Faceplates.Louvers01.ViewModel
                 _selectedMode = MANMode;
                 _selectedRMode = RemoteMode;
 
-                _currentState = ValveStates.Close;
+                _currentState = ValveStates.Closed;
                 CurrentStateColor = ClosedColor;
 
                 _currentCommand = ValveCommands.Close;
@@ -159,13 +160,13 @@ namespace Trainer.Faceplates.Louvers01.ViewModel
                 switch(code)
                 {
                     case 0:
-                        CurrentState = ValveStates.Close;
+                        CurrentState = ValveStates.Closed;
                         break;
                     case 1:
                         CurrentState = ValveStates.Intermediate;
                         break;
                     case 2:
-                        CurrentState = ValveStates.Open;
+                        CurrentState = ValveStates.Opened;
                         break;
                 }
 
@@ -365,13 +366,13 @@ namespace Trainer.Faceplates.Louvers01.ViewModel
             {
                 switch(processingState)
                 {
-                    case ValveStates.Close:
+                    case ValveStates.Closed:
                         CurrentStateColor = ClosedColor;
                         break;
                     case ValveStates.Intermediate:
                         CurrentStateColor = IntermediateColor;
                         break;
-                    case ValveStates.Open:
+                    case ValveStates.Opened:
                         CurrentStateColor = OpenedColor;
                         break;
                     default:
@@ -423,13 +424,13 @@ namespace Trainer.Faceplates.Louvers01.ViewModel
                         switch(STTBinding.ToInt())
                         {
                             case 0:
-                                SwitchValveState(ValveStates.Close);
+                                SwitchValveState(ValveStates.Closed);
                                 break;
                             case 1:
                                 SwitchValveState(ValveStates.Intermediate);
                                 break;
                             case 2:
-                                SwitchValveState(ValveStates.Open);
+                                SwitchValveState(ValveStates.Opened);
                                 break;
                         }
                     }
@@ -558,7 +559,7 @@ namespace Trainer.Faceplates.Louvers01.ViewModel
 
             SetValue(ref _selectedRMode, RemoteMode, "SelectedRMode");
 
-            _currentState = ValveStates.Close;
+            _currentState = ValveStates.Closed;
             _currentStateColor = ClosedColor;
 
             _currentCommand = ValveCommands.Close;
@@ -587,10 +588,10 @@ namespace Trainer.Faceplates.Louvers01.ViewModel
                     StateMessages.MessageConfigure(item, this);
                     break;
                 case ControlCommandTypes.BlockCommandStateChanged:
-                    BlockCommandMessages.MessageConfigure(item, this);
+                    BlockCommandMessages.MessageConfigure(item, (IBlockCommandMessage)this);
                     break;
                 case ControlCommandTypes.PowerStateChanged:
-                    PowerMessages.MessageConfigure(item, this);
+                    PowerMessages.MessageConfigure(item, (IPowerMessage)this);
                     break;
                 default:
                     item.SetDefault($"{controlCommandType} = {value}");

@@ -15,6 +15,7 @@ using Trainer.Model.Valves;
 using Trainer.Pcs7Trends.ViewModel;
 using Trainer.Helpers;
 using Trainer.CustomEventArgs;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.Louvers02.ViewModel
 {
@@ -22,7 +23,7 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
     {
         private readonly Louvers02Faceplate _louvers;
 
-        private ValveStates _currentState = ValveStates.Middle;
+        private ValveStates _currentState = ValveStates.Intermediate;
 
         #region Конструкторы
 
@@ -528,7 +529,7 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
                     return ValveStates.Closed;
             }
 
-            return ValveStates.Middle;
+            return ValveStates.Intermediate;
         }
         
         /// <summary>
@@ -548,7 +549,7 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
             if (mv < middle && DoubleUtil.AreClose(mv, MVBinding.Scale.Minimum))
                 return ValveCommands.Close;
 
-            return ValveCommands.None;
+            return ValveCommands.NoCommand;
         }
 
         /// <summary>
@@ -570,7 +571,7 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
                     return ValveCommands.Stop;
             }
 
-            return ValveCommands.None;
+            return ValveCommands.NoCommand;
         }
 
         /// <summary>
@@ -589,7 +590,7 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
                         CurrentStateColor = ClosedColor;
                         break;
 
-                    case ValveStates.Middle: // Клапан в промежутке.
+                    case ValveStates.Intermediate: // Клапан в промежутке.
                         CurrentStateColor = IntermediateColor;
                         break;
 
@@ -635,7 +636,7 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
                     case ValveStates.Closed:
                         CurrentCommandColor = CloseCommandColor;
                         return;
-                    case ValveStates.Middle:
+                    case ValveStates.Intermediate:
                         CurrentCommandColor = StopCommandColor;
                         return;
                     case ValveStates.Opened:
@@ -794,7 +795,7 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
                 }
             }
 
-            return ValveCommands.None;
+            return ValveCommands.NoCommand;
         }
 
         /// <summary>
@@ -916,10 +917,10 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
                     StateMessages.MessageConfigure(alarm, this);
                     break;
                 case ControlCommandTypes.Block:
-                    BlockCommandMessages.MessageConfigure(alarm, this);
+                    BlockCommandMessages.MessageConfigure(alarm, (IBlockCommandMessage)this);
                     break;
                 case ControlCommandTypes.Power:
-                    PowerMessages.MessageConfigure(alarm, this);
+                    PowerMessages.MessageConfigure(alarm, (IPowerMessage)this);
                     break;
                 default:
                     alarm.SetDefault($"{controlCommandType} = {value}");

@@ -1,7 +1,6 @@
 /*
  * Code-behind for a user control that only builds its visual tree from its paired markup.
  */
-using Shared.MvvmHelpers.Validation;
 using System.Windows.Controls;
 
 namespace Trainer.Faceplates.MessageInfo.View

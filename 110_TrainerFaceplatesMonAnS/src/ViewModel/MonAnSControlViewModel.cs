@@ -1782,13 +1782,13 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
             switch (controlCommandType)
             {
                 case ControlCommandTypes.ImitationModeChange:
-                    ImitationMessages.MessageConfigure(message, this);
+                    ImitationMessages.MessageConfigure(message, (IImitationMessage)this);
                     break;
                 case ControlCommandTypes.BlockCommandVariantChange:
-                    BlockCommandMessages.MessageConfigure(message, this);
+                    BlockCommandMessages.MessageConfigure(message, (IBlockCommandMessage)this);
                     break;
                 case ControlCommandTypes.PowerModeChange:
-                    PowerMessages.MessageConfigure(message, this);
+                    PowerMessages.MessageConfigure(message, (IPowerMessage)this);
                     break;
                 default:
                     {
@@ -1819,7 +1819,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
                 Description = Description,
                 FaceplateType = _monAnSValueModel.GetFaceplateType().ToString()
             };
-            ImitationMessages.MessageConfigure(message, this);
+            ImitationMessages.MessageConfigure(message, (IImitationMessage)this);
 
             AlarmStorageContext.Storage.Add(message);
         }

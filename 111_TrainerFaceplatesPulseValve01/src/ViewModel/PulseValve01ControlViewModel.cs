@@ -16,6 +16,7 @@ using Trainer.Pcs7Trends.ViewModel;
 using DataAccess.CommonBinding.ViewModel;
 using DataAccess.Service;
 using Shared.Utils;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.PulseValve01.ViewModel
 {
@@ -395,10 +396,10 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
                     SetImpulseMessage.MessageConfigure(newMessage, this, binding);
                     break;
                 case ControlCommandTypes.ChangedBlockingCommand:
-                    BlockCommandMessages.MessageConfigure(newMessage, this);
+                    BlockCommandMessages.MessageConfigure(newMessage, (IBlockCommandMessage)this);
                     break;
                 case ControlCommandTypes.ChangedPower:
-                    PowerMessages.MessageConfigure(newMessage, this);
+                    PowerMessages.MessageConfigure(newMessage, (IPowerMessage)this);
                     break;
                 default:
                     newMessage.SetDefault($"{controlCommandType} = {value}");

@@ -158,7 +158,7 @@ namespace Trainer.Faceplates.Pump01.ViewModel.Design
             this.CurrentState = PumpStates.AUTO;
             this.CurrentStateColor = this.WorkingColor;
 
-            this.CurrentCommand = ValveCommands.OPEN;
+            this.CurrentCommand = ValveCommands.Open;
             this.CurrentCommandText = OpeningText;
 
             this.MANMode = new TextDiscreteState()

@@ -12,6 +12,7 @@ using Trainer.Faceplates.MessageInfo.Interfaces;
 using Trainer.Faceplates.MessageInfo.ViewModel;
 using Trainer.Model.Valves;
 using Trainer.Model.ViewModel;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.RegValve02.ViewModel
 {
@@ -359,7 +360,7 @@ namespace Trainer.Faceplates.RegValve02.ViewModel
             if (mv > mvMid && DoubleUtil.AreClose(mv, MVBinding.Scale.Maximum)) return ValveCommands.Open;
             if (mv < mvMid && DoubleUtil.AreClose(mv, MVBinding.Scale.Minimum)) return ValveCommands.Close;
 
-            return ValveCommands.Unknown;
+            return ValveCommands.Undefined;
         }
 
         private ValveCommands CommandProcessing(int cmdOn, int cmdOff, int cmdStop)
@@ -375,7 +376,7 @@ namespace Trainer.Faceplates.RegValve02.ViewModel
                 if (cmdStop == 1) return ValveCommands.Stop;
             }
 
-            return ValveCommands.Unknown;
+            return ValveCommands.Undefined;
         }
 
         private void SwitchValveState(ValveStates processingState)
@@ -491,7 +492,7 @@ namespace Trainer.Faceplates.RegValve02.ViewModel
                     // ignored
                 }
 
-            return ValveCommands.Unknown;
+            return ValveCommands.Undefined;
         }
 
         #endregion
@@ -620,10 +621,10 @@ namespace Trainer.Faceplates.RegValve02.ViewModel
                     StateMessages.MessageConfigure(message, this);
                     break;
                 case ControlCommandTypes.BlockCommand:
-                    BlockCommandMessages.MessageConfigure(message, this);
+                    BlockCommandMessages.MessageConfigure(message, (IBlockCommandMessage)this);
                     break;
                 case ControlCommandTypes.Power:
-                    PowerMessages.MessageConfigure(message, this);
+                    PowerMessages.MessageConfigure(message, (IPowerMessage)this);
                     break;
                 default:
                     message.SetDefault($"{controlCommandType} = {value}");

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Trainer.Faceplates.Model;
-using Trainer.Faceplates.ViewModel;
 
 namespace Trainer.Faceplates.RegValve03.View
 {

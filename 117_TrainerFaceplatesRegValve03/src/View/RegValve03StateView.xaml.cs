@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DataAccess.Interfaces;
 using Trainer.CustomEventArgs;
-using Trainer.Faceplates.Model.FaceplateTypes;
-using Trainer.Faceplates.ViewModel.FaceplateHelpers;
 using Trainer.Faceplates.Base;
 
 namespace Trainer.Faceplates.RegValve03.View

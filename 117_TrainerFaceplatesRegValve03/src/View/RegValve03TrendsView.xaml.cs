@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using DataAccess.CommonBinding.Wpf;
 using Trainer.Faceplates.Base;
 
 namespace Trainer.Faceplates.RegValve03.View

@@ -16,6 +16,7 @@ using Trainer.Pcs7Trends.ViewModel;
 using DataAccess.Service;
 using Trainer.Model.Valves;
 using Trainer.Faceplates.MessageInfo.Interfaces;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.RegValve03.ViewModel
 {
@@ -847,10 +848,10 @@ namespace Trainer.Faceplates.RegValve03.ViewModel
                     StateMessages.MessageConfigure(message, this);
                     break;
                 case ControlCommandTypes.BlockCommand:
-                    BlockCommandMessages.MessageConfigure(message, this);
+                    BlockCommandMessages.MessageConfigure(message, (IBlockCommandMessage)this);
                     break;
                 case ControlCommandTypes.Power:
-                    PowerMessages.MessageConfigure(message, this);
+                    PowerMessages.MessageConfigure(message, (IPowerMessage)this);
                     break;
                 default:
                     message.SetDefault($"{controlCommandType} = {value}");

@@ -14,6 +14,7 @@ using Trainer.Model.ViewModel;
 using DataAccess.Service;
 using DataAccess.CommonBinding.ViewModel;
 using Shared.MvvmHelpers;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.Safe01.ViewModel
 {
@@ -359,10 +360,10 @@ namespace Trainer.Faceplates.Safe01.ViewModel
                     DeblockMessage.MessageConfigure(alarm, this, binding);
                     break;
                 case ControlCommandTypes.SafeAccessDeblockSwitch:
-                    DeblockAccessMessages.MessageConfigure(alarm, this);
+                    DeblockAccessMessages.MessageConfigure(alarm, (ISwitchStateMessage)this);
                     break;
                 case ControlCommandTypes.SafeModeSwitch:
-                    ModeMessages.MessageConfigure(alarm, this);
+                    ModeMessages.MessageConfigure(alarm, (ISwitchModeMessage)this);
                     break;
                 default:
                     alarm.SetDefault($"{controlCommandType} = {value}");

@@ -17,6 +17,7 @@ using Trainer.Helpers;
 using Trainer.Model;
 using Trainer.Model.ViewModel;
 using Trainer.Pcs7Trends.ViewModel;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Faceplates.SPID.ViewModel
 {
@@ -327,11 +328,11 @@ namespace Trainer.Faceplates.SPID.ViewModel
           break;
 
         case ControlCommandTypes.BlockCommand:
-          BlockCommandMessages.MessageConfigure(alarmItem, this);
+          BlockCommandMessages.MessageConfigure(alarmItem, (IBlockCommandMessage)this);
           break;
 
         case ControlCommandTypes.PowerCommand:
-          PowerMessages.MessageConfigure(alarmItem, this);
+          PowerMessages.MessageConfigure(alarmItem, (IPowerMessage)this);
           break;
 
         default:

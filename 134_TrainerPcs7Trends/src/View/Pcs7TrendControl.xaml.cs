@@ -12,6 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Controls.Primitives;
+using OxyPlot;
 using Shared.Helpers;
 using Trainer.Pcs7Trends.ViewModel;
 

@@ -1,5 +1,4 @@
 using System;
-using Trainer.Pcs7Trends.Model;
 
 namespace Trainer.Pcs7Trends.ViewModel
 {

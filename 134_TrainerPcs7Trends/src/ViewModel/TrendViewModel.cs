@@ -6,8 +6,8 @@ using System.Threading.Tasks;
 using System.Windows.Media;
 using DataAccess.CommonBinding;
 using Shared.MvvmHelpers;
-using Trainer.Pcs7Trends.Model;
 using Trainer.Trend.Storage;
+using AmbientContext = Trainer.Trend.Storage.AmbientContext;
 
 namespace Trainer.Pcs7Trends.ViewModel
 {

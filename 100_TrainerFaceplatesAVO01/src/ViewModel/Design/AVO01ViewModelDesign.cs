@@ -8,9 +8,7 @@ using Trainer.Faceplates.Base.ViewModel.Design;
 using Trainer.Faceplates.Base;
 using Trainer.Model;
 using Trainer.Model.ViewModel;
-using Trainer.Model.Converter;
 using Trainer.Model.Valves;
-using Trainer.Model.Devices;
 using Trainer.Model.Pumps;
 
 using DataAccess.CommonBinding;

@@ -135,7 +135,7 @@ namespace Trainer.Faceplates.CustomValve01.ViewModel.Design
             IsEnabledCloseLimit = true;
             IsEnabledOpenLimit = true;
 
-            CurrentState = ValveStates.Middle;
+            CurrentState = ValveStates.Intermediate;
             CurrentStateColor = IntermediateColor;
             CurrentStateText = IntermediateText;
             CurrentStateTextColor = IntermediateTextColor;

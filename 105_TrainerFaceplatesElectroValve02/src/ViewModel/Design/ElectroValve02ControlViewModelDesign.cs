@@ -156,7 +156,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel.Design
             IsEnabledOpenLimit = true;       
             
             //текущее состояние задвижки
-            CurrentState = ValveStates.Inetermediate;
+            CurrentState = ValveStates.Intermediate;
             CurrentStateColor = IntermediateColor;
             CurrentStateText = IntermediateText;
             CurrentStateTextColor = IntermediateTextColor;

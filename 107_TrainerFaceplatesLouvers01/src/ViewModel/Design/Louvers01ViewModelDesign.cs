@@ -5,6 +5,7 @@ using DataAccess.CommonBinding;
 using DataAccess.CommonBinding.ViewModel;
 using DataAccess.CommonBinding.ViewModel.Design;
 using Trainer.Faceplates.Base;
+using Trainer.Faceplates.Base.ViewModel;
 using Trainer.Faceplates.Base.ViewModel.Design;
 using Trainer.Faceplates.MessageInfo.ViewModel;
 using Trainer.Faceplates.MessageInfo.ViewModel.Design;

@@ -1,9 +1,7 @@
-using Helpers;
 using System.Windows;
 using System.Windows.Controls;
 using DataAccess.Interfaces;
 using Trainer.CustomEventArgs;
-using Trainer.Faceplates.Model;
 
 namespace Trainer.Faceplates.RegValve03.View.Properties
 {

@@ -1,0 +1,22 @@
+/*
+ * User control whose code-behind only loads its XAML layout, adding no behaviour beyond the
+ * markup.
+ */
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+
+namespace Trainer.Faceplates.Dso01.View
+{
+	/// <summary>
+	/// Interaction logic for Dso01FaceplateView_UPN.xaml
+	/// </summary>
+	public partial class Dso01FaceplateView_UPN : UserControl
+	{
+		public Dso01FaceplateView_UPN()
+		{
+			// Builds the visual tree from markup; named elements exist only afterwards.
+			this.InitializeComponent();
+		}
+	}
+}

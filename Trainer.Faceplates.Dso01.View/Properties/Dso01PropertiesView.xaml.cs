@@ -1,0 +1,21 @@
+/*
+ * WPF user control with an empty code-behind; everything it shows is declared in its XAML.
+ */
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+
+namespace Trainer.Faceplates.Dso01.View.Properties
+{
+	/// <summary>
+	/// Interaction logic for Dso01PropertiesView.xaml
+	/// </summary>
+	public partial class Dso01PropertiesView : UserControl
+	{
+		public Dso01PropertiesView()
+		{
+			// Loads the markup-defined tree; any later constructor code must follow this call.
+			this.InitializeComponent();
+		}
+	}
+}
