@@ -306,7 +306,7 @@ namespace Trainer.App.Viewer
         {
             if (AlarmsViewModel != null)
             {
-                AlarmsViewModel.CurrentPage = AlarmsListPage.NewUnread;
+                AlarmsViewModel.CurrentPage = AlarmsListPage.Incoming;
             }
         }
         #endregion //ShowIncomingAlarmsListCommand
@@ -322,7 +322,7 @@ namespace Trainer.App.Viewer
         {
             if (AlarmsViewModel != null)
             {
-                AlarmsViewModel.CurrentPage = AlarmsListPage.NewUnwhite;
+                AlarmsViewModel.CurrentPage = AlarmsListPage.Unacknowledged;
             }
         }
         #endregion //ShowUnacknowledgedAlarmsListCommand
@@ -354,7 +354,7 @@ namespace Trainer.App.Viewer
         {
             if (AlarmsViewModel != null)
             {
-                AlarmsViewModel.CurrentPage = AlarmsListPage.Gone;
+                AlarmsViewModel.CurrentPage = AlarmsListPage.Inactive;
             }
         }
         #endregion //ShowGoneAlarmsListCommand
@@ -370,7 +370,7 @@ namespace Trainer.App.Viewer
         {
             if (AlarmsViewModel != null)
             {
-                AlarmsViewModel.CurrentPage = AlarmsListPage.Suppressed;
+                AlarmsViewModel.CurrentPage = AlarmsListPage.Hidden;
             }
         }
         #endregion //ShowShelvedAlarmsListCommand
@@ -402,7 +402,7 @@ namespace Trainer.App.Viewer
         {
             if (AlarmsViewModel != null)
             {
-                AlarmsViewModel.CurrentPage = AlarmsListPage.OperatorActions;
+                AlarmsViewModel.CurrentPage = AlarmsListPage.Actions;
             }
         }
         #endregion //ShowOperatorActionsListCommand
@@ -969,7 +969,7 @@ namespace Trainer.App.Viewer
                 IsVisibleBottomPanel1 = false;
                 IsVisibleBottomPanelAlarm = true;
                 if (AlarmsViewModel.CurrentPage == default(AlarmsListPage))
-                    AlarmsViewModel.CurrentPage = AlarmsListPage.NewUnwhite;
+                    AlarmsViewModel.CurrentPage = AlarmsListPage.Unacknowledged;
             }
         }
 
@@ -1115,6 +1115,7 @@ namespace Trainer.App.Viewer
                 Task.Factory.StartNew(() =>
                 {
                     ServiceContext.DataAccessProvider.Start();
+                    ResolveMqVariables(ServiceContext.DataAccessProvider);
                     GetWindow.Invoke().Dispatcher.BeginInvoke(new Action(() => { _starting = false; }));
                 }, TaskCreationOptions.LongRunning);
             });

@@ -344,7 +344,7 @@ public sealed class SecondaryViewModel : ViewModelBase
 
             if (AlarmsViewModel.CurrentPage == AlarmsListPage.None)
             {
-                AlarmsViewModel.CurrentPage = AlarmsListPage.UnacknowledgedAlarms;
+                AlarmsViewModel.CurrentPage = AlarmsListPage.Unacknowledged;
             }
         }
     }
@@ -406,7 +406,7 @@ public sealed class SecondaryViewModel : ViewModelBase
     {
         if (AlarmsViewModel != null)
         {
-            AlarmsViewModel.CurrentPage = AlarmsListPage.IncomingAlarms;
+            AlarmsViewModel.CurrentPage = AlarmsListPage.Incoming;
         }
     }
 
@@ -419,7 +419,7 @@ public sealed class SecondaryViewModel : ViewModelBase
     {
         if (AlarmsViewModel != null)
         {
-            AlarmsViewModel.CurrentPage = AlarmsListPage.UnacknowledgedAlarms;
+            AlarmsViewModel.CurrentPage = AlarmsListPage.Unacknowledged;
         }
     }
 
@@ -432,7 +432,7 @@ public sealed class SecondaryViewModel : ViewModelBase
     {
         if (AlarmsViewModel != null)
         {
-            AlarmsViewModel.CurrentPage = AlarmsListPage.AcknowledgedAlarms;
+            AlarmsViewModel.CurrentPage = AlarmsListPage.Acknowledged;
         }
     }
 
@@ -445,7 +445,7 @@ public sealed class SecondaryViewModel : ViewModelBase
     {
         if (AlarmsViewModel != null)
         {
-            AlarmsViewModel.CurrentPage = AlarmsListPage.GoneAlarms;
+            AlarmsViewModel.CurrentPage = AlarmsListPage.Inactive;
         }
     }
 
@@ -458,7 +458,7 @@ public sealed class SecondaryViewModel : ViewModelBase
     {
         if (AlarmsViewModel != null)
         {
-            AlarmsViewModel.CurrentPage = AlarmsListPage.ShelvedAlarms;
+            AlarmsViewModel.CurrentPage = AlarmsListPage.Hidden;
         }
     }
 
@@ -471,7 +471,7 @@ public sealed class SecondaryViewModel : ViewModelBase
     {
         if (AlarmsViewModel != null)
         {
-            AlarmsViewModel.CurrentPage = AlarmsListPage.ActiveAlarms;
+            AlarmsViewModel.CurrentPage = AlarmsListPage.Active;
         }
     }
 
@@ -484,7 +484,7 @@ public sealed class SecondaryViewModel : ViewModelBase
     {
         if (AlarmsViewModel != null)
         {
-            AlarmsViewModel.CurrentPage = AlarmsListPage.OperatorActions;
+            AlarmsViewModel.CurrentPage = AlarmsListPage.Actions;
         }
     }
 
@@ -778,6 +778,7 @@ public sealed class SecondaryViewModel : ViewModelBase
             InitializeCurrentForm();
 
             InitFuncKeyCommands();
+            OnPropertyChanged(string.Empty);
         }
 
         string workerName = nameof(SecondaryViewModel) + "_" + nameof(EachSecondAction);

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
-using Trainer.App.Viewer.Annotations;
 
 namespace Trainer.App.Viewer
 {

@@ -321,7 +321,7 @@ public sealed class ModelForm
   /// <param name="progressViewModel">Прогресс выполнения.</param>
   /// <param name="openStagesAllowed">Стадии открытия, которые разрешено выполнить.</param>
   /// <returns>Новый экземпляр класса <see cref="ModelForm"/>.</returns>
-  public static ModelForm? Open(string filename, ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.Full)
+  public static ModelForm? Open(string filename, ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.All)
   {
     ModelForm? model = null;
     if (!string.IsNullOrEmpty(filename))
@@ -333,7 +333,7 @@ public sealed class ModelForm
         progressViewModel.IncrementProgress();
         progressViewModel.Text = openedModel.Name;
 
-        if (openStagesAllowed.HasFlag(OpenStages.ChildItemsOnly))
+        if (openStagesAllowed.HasFlag(OpenStages.Items))
         {
           model.OpenGroups(progressViewModel);
           model.OpenItems(progressViewModel);

@@ -239,7 +239,7 @@ namespace Trainer.Model.Project
             project.Save();
             return project;
         }
-        public static async Task<ModelProject> OpenAsync(string filename, ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.OpenBinding | OpenStages.OpenForms)
+        public static async Task<ModelProject> OpenAsync(string filename, ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.OpenBinding | OpenStages.Forms)
         {
             ModelProject project = null;
             if (!string.IsNullOrEmpty(filename))
@@ -259,7 +259,7 @@ namespace Trainer.Model.Project
 
                     TagBindingFactory.OpenBindings();
 
-                    if (openStagesAllowed.HasFlag(OpenStages.OpenForms))
+                    if (openStagesAllowed.HasFlag(OpenStages.Forms))
                     {
                         await project.OpenFormsAsync(progressViewModel, openStagesAllowed);
                     }
@@ -271,7 +271,7 @@ namespace Trainer.Model.Project
         {
             return ModelForm.New(Path.GetDirectoryName(FileName), formName);
         }
-        public async Task OpenFormsAsync(ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.OpenBinding | OpenStages.OpenForms)
+        public async Task OpenFormsAsync(ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.OpenBinding | OpenStages.Forms)
         {
             progressViewModel.Progress = 0;
             progressViewModel.Maximum = GetCountFiles();
@@ -285,7 +285,7 @@ namespace Trainer.Model.Project
 
             progressViewModel.ShowProgress = false;
         }
-        public void OpenForms(ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.OpenBinding | OpenStages.OpenForms)
+        public void OpenForms(ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.OpenBinding | OpenStages.Forms)
         {
             string projectDirectory = Path.GetDirectoryName(FileName);
             var directories = Directory.EnumerateDirectories(projectDirectory);

@@ -136,7 +136,7 @@ namespace Trainer.OPC.CSV
 
             if (item.ControlProcess != null)
             {
-                foreach (PropertyInfo faceplateBinding in Properties.GetProperties(typeof(TagBinding), item.ControlProcess))
+                foreach (PropertyInfo faceplateBinding in item.ControlProcess.GetProperties<TagAttribute>())
                 {
                     var csvItem = csvItems.FirstOrDefault(i => i.NameBinding == faceplateBinding.Name);
                     if (csvItem != null)

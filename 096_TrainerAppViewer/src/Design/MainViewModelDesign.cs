@@ -9,13 +9,11 @@ using Trainer.Alarm.Controls.ViewModel.Design;
 using Trainer.Model.Form.ViewModel;
 using Trainer.Model.Item.Library.BlockArrow.ViewModel.Design;
 using Trainer.Model.Item.Library.Button.ViewModel.Design;
-using Trainer.Model.Item.Library.Pid.ViewModel.Design;
 using Trainer.Model.Item.Library.TextLabel.ViewModel.Design;
 using Trainer.Model.Item.Library.Valve.ViewModel.Design;
 using Trainer.Model.Project.ViewModel;
 using Trainer.Model.Project.ViewModel.Design;
 using Shared.CustomProgress.ViewModel;
-using Trainer.Model.State;
 
 namespace Trainer.App.Viewer.Design
 {

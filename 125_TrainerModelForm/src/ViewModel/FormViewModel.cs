@@ -545,7 +545,7 @@ public class FormViewModel : BaseFormViewModel
 
         if (UsedInViewer)
         {
-            if (viewModel.CustomCommandType == CustomCommand.AckForm)
+            if (viewModel.CustomCommandType == CustomCommand.AckTheForm)
             {
                 viewModel.AckTheFormEvent += AckTheFormEventHandler;
             }
@@ -901,7 +901,7 @@ public class FormViewModel : BaseFormViewModel
                 GroupViewModel copy = (GroupViewModel)baseViewModel;
                 GroupViewModel group = copy.Copy();
                 SetCopyName(group);
-                group.Save(_modelForm.FileName);
+                group.Save(Path.GetDirectoryName(_modelForm.FileName));
                 Groups.Add(group);
                 TreeItems.Add(group);
                 group.AddModelTo(_modelForm.Groups);

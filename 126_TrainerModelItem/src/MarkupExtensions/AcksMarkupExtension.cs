@@ -13,8 +13,8 @@ namespace Trainer.Model.Item.MarkupExtensions
             return new[]
             {
                 AckTypes.None,
-                AckTypes.TypeI,
-                AckTypes.TypeII
+                AckTypes.DeblockAck,
+                AckTypes.TurnOffAck
             };
         }
     }

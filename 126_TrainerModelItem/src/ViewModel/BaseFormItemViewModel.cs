@@ -200,6 +200,16 @@ namespace Trainer.Model.Item.ViewModel
 
         public BaseFormItemViewModel() { }
 
+        public virtual ModelFormItem NewItem(string formFileName, string itemName) => null;
+
+        protected static ModelFormItem New<T>(string formPath, string itemName) where T : ModelFormItem, new() => ModelFormItem.New<T>(formPath, itemName);
+
+        public virtual void Rename(string itemName) { /* Базовая реализация пуста*/ }
+
+        public virtual void AddModelTo(List<ModelFormItem> items) { /* Базовая реализация пуста*/ }
+
+        public virtual void RemoveModelFrom(List<ModelFormItem> items) { /* Базовая реализация пуста*/ }
+
         public virtual void InitAlarms() {  /* Базовая реализация пуста*/}
 
         public virtual BaseFormItemViewModel Copy()

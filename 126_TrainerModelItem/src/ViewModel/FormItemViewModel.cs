@@ -26,6 +26,7 @@ using Trainer.Settings.Common;
 using Trainer.Pano.View;
 using Trainer.Acks.Integrate.View;
 using Trainer.Faceplates.Integrate.View;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Model.Item.ViewModel
 {
@@ -1056,7 +1057,7 @@ namespace Trainer.Model.Item.ViewModel
                     itemDescription = ControlProcess.Description;
                 }
 
-                return new Pcs7Trend(MainBinding.CurrentBinding, itemDescription);
+                return new Pcs7Trend(MainBinding.CurrentBinding, itemDescription, ItemColor);
             }
             else
             {
@@ -1143,14 +1144,14 @@ namespace Trainer.Model.Item.ViewModel
         {
             switch (CustomCommandType)
             {
-                case CustomCommand.GoToForm:
+                case CustomCommand.TransitionToForm:
                     if (!string.IsNullOrEmpty(TransitionToFormName))
                     {
                         _modelItem.EventsBus.OnTransitionToFormEvent(this, new TransitionToFormEventArgs(TransitionToFormName));
                     }
                     break;
 
-                case CustomCommand.GoToFormAndCloseCurrent:
+                case CustomCommand.CloseAndTransitionToForm:
                     Parent.CloseWindowForm();
                     if (!string.IsNullOrEmpty(TransitionToFormName))
                     {
@@ -1165,7 +1166,7 @@ namespace Trainer.Model.Item.ViewModel
                     }
                     break;
 
-                case CustomCommand.ShowAckWindow:
+                case CustomCommand.AckTheForm:
                     OnAckTheFormEvent();
                     break;
 
@@ -1185,32 +1186,32 @@ namespace Trainer.Model.Item.ViewModel
                     _modelItem.EventsBus.OnNextToFormEvent(this, EventArgs.Empty);
                     break;
 
-                case CustomCommand.AckAll:
+                case CustomCommand.AcknowledgeAll:
                     _modelItem.EventsBus.OnAcknowledgeAllEvent(this, EventArgs.Empty);
                     break;
 
-                case CustomCommand.SetVariableFromConstant:
+                case CustomCommand.SettingConstantValueToVariable:
                     SetConstantValueToVariable();
                     break;
 
-                case CustomCommand.SetVariableFromConstantAndCloseCurrent:
+                case CustomCommand.CloseAndSettingConstantValueToVariable:
                     Parent.CloseWindowForm();
                     SetConstantValueToVariable();
                     break;
 
-                case CustomCommand.SetVariableFromOneToAnother:
+                case CustomCommand.CopyingValueFromOneToAnother:
                     CopyValueFromOneToAnother();
                     break;
 
-                case CustomCommand.ShowViewImageWindow:
+                case CustomCommand.ViewImage:
                     PanoDialogView.Show(ViewImageSource);
                     break;
 
-                case CustomCommand.CloseCurrentForm:
+                case CustomCommand.CloseWindowForm:
                     Parent.CloseWindowForm();
                     break;
 
-                case CustomCommand.ShowAckDialogWindow:
+                case CustomCommand.ShowAckWindow:
                     ShowAck();
                     break;
             }
@@ -1684,7 +1685,7 @@ namespace Trainer.Model.Item.ViewModel
         {
             switch (faceplateType)
             {
-                case FaceplateTypes.Analog:
+                case FaceplateTypes.MonAnS:
                     return _configuredFaceplates.FirstOrDefault(e => e.IsAnalog);
 
                 case FaceplateTypes.ElectroValve01:
@@ -1717,7 +1718,7 @@ namespace Trainer.Model.Item.ViewModel
                 case FaceplateTypes.AVO01:
                     return _configuredFaceplates.FirstOrDefault(e => e.IsAVO01);
 
-                case FaceplateTypes.Valve01:
+                case FaceplateTypes.CustomValve01:
                     return _configuredFaceplates.FirstOrDefault(e => e.IsCustomValve01);
 
                 case FaceplateTypes.Louvers01:
@@ -1726,13 +1727,13 @@ namespace Trainer.Model.Item.ViewModel
                 case FaceplateTypes.Louvers02:
                     return _configuredFaceplates.FirstOrDefault(e => e.IsLouvers02);
 
-                case FaceplateTypes.DSO01:
+                case FaceplateTypes.Dso01:
                     return _configuredFaceplates.FirstOrDefault(e => e.IsDso01);
 
-                case FaceplateTypes.Safe:
+                case FaceplateTypes.Safe01:
                     return _configuredFaceplates.FirstOrDefault(e => e.IsSafe01);
 
-                case FaceplateTypes.DSO02:
+                case FaceplateTypes.Dso02:
                     return _configuredFaceplates.FirstOrDefault(e => e.IsDso02);
 
                 case FaceplateTypes.PulseValve01:
@@ -1784,10 +1785,10 @@ namespace Trainer.Model.Item.ViewModel
         {
             switch (ackType)
             {
-                case AckTypes.Deblock:
+                case AckTypes.DeblockAck:
                     return _configuredAcks.FirstOrDefault(e => e.IsDeblockAck);
 
-                case AckTypes.TurnOff:
+                case AckTypes.TurnOffAck:
                     return _configuredAcks.FirstOrDefault(e => e.IsTurnOffAck);
 
                 default:

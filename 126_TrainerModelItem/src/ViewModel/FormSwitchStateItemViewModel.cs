@@ -163,7 +163,7 @@ namespace Trainer.Model.Item.ViewModel
         public override void ResetState()
         {
             _itemSwitchState = SwitchState.Off;
-            _itemSwitchChangeState = SwitchChangeState.Default;
+            _itemSwitchChangeState = SwitchChangeState.None;
             ItemColor = DefaultColors.DefaultColor;
         }
 
@@ -191,7 +191,7 @@ namespace Trainer.Model.Item.ViewModel
             }
             else if (switchSwitchOn != 1 && switchSwitchOff != 1)
             {
-                ItemSwitchChangeState = SwitchChangeState.Default;
+                ItemSwitchChangeState = SwitchChangeState.None;
             }
         }
     }

@@ -84,6 +84,10 @@ namespace Trainer.Model.Project.ViewModel
 
         }
 
+        public virtual ProjectExtension GetExtension() => null;
+
+        public virtual void PasteForm(Form.ViewModel.BaseFormViewModel copy) { }
+
         public override string ToString()
         {
             return "Project";

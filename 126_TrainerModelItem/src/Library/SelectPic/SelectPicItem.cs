@@ -41,10 +41,10 @@ namespace Trainer.Model.Item.Library.SelectPic
 
         public List<PicItem> ImageSources { get; set; }
 
-        [XLSheetColumn(columnIndex: 17, Header = "Способ растягивания")]
+        [XLSheetColumn(columnNumber: 17, Header = "Способ растягивания")]
         public Stretch ImageStretch { get; set; }
 
-        [XLSheetColumn(columnIndex: 18, Header = "Направление растягивания")]
+        [XLSheetColumn(columnNumber: 18, Header = "Направление растягивания")]
         public StretchDirection ImageStretchDirection { get; set; }
 
         [XmlIgnore] 

@@ -8,6 +8,7 @@
  * the selected members to each listed item.
  */
 using Shared.MvvmHelpers;
+using Shared.Reflection.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -11,6 +11,7 @@ using Trainer.Faceplates.MessageInfo.ViewModel;
 using Trainer.Model.Item.ViewModel;
 using Trainer.Model.ViewModel;
 using Trainer.Settings.Common;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 
 namespace Trainer.Model.Item.Library.AlarmLabelSwitch.ViewModel
 {

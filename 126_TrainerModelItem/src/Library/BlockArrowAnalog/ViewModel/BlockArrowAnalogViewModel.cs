@@ -70,7 +70,7 @@ namespace Trainer.Model.Item.Library.BlockArrowAnalog.ViewModel
 
 				switch (_itemState)
 				{
-					case State.Norma:
+					case State.Normal:
 						ItemColor = NormalColor;
 						break;
 					case State.HiHi:
@@ -81,7 +81,7 @@ namespace Trainer.Model.Item.Library.BlockArrowAnalog.ViewModel
 					case State.LoLo:
 						ItemColor = DangerColor;
 						break;
-					case State.Fail:
+					case State.Failure:
 						ItemColor = FailureColor;
 						break;
 					case State.Invalid:

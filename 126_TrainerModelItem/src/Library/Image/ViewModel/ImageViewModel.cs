@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Shared.MvvmHelpers;
-using Trainer.Helpers.Path;
 using Trainer.InputDialogs.StandartDialogs;
 using Trainer.Model.Item.ViewModel;
 using Trainer.Model.ViewModel;

@@ -145,33 +145,33 @@ namespace Trainer.Model.Item.Library.LineAnalogState.ViewModel
 
 				switch (_itemState)
 				{
-					case State.NORMAL:
+					case State.Normal:
 						{
 							ItemColor = NormalColor;
 							break;
 						}
 
-					case State.LOW:
-					case State.HIGH:
+					case State.Lo:
+					case State.Hi:
 						{
 							ItemColor = AlarmColor;
 							break;
 						}
 
-					case State.LOLO:
-					case State.HIHI:
+					case State.LoLo:
+					case State.HiHi:
 						{
 							ItemColor = DangerColor;
 							break;
 						}
 
-					case State.FAILURE:
+					case State.Failure:
 						{
 							ItemColor = FailureColor;
 							break;
 						}
 
-					case State.INVALID:
+					case State.Invalid:
 						{
 							ItemColor = InvalidColor;
 							break;

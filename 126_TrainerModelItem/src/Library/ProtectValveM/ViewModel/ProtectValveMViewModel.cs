@@ -3,7 +3,6 @@ using Trainer.Helpers;
 using Trainer.Model.Item.ViewModel;
 using Trainer.Model.Settings;
 using Trainer.Model.ViewModel;
-using Trainer.Pcs7Trend;
 
 namespace Trainer.Model.Item.Library.ProtectValveM.ViewModel
 {

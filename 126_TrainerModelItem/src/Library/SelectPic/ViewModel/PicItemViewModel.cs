@@ -93,7 +93,7 @@ namespace Trainer.Model.Item.Library.SelectPic.ViewModel
 
         private void ExecuteOpenImageCommand(object parameter)
         {
-            string fileName = WindowsDialogs.SelectFileToOpen(_settings.LastOpenedItemImage, filter: "Images|*.bmp;*.gif;*.jpg;*.png");
+            string fileName = WindowsDialogs.SelectFileToOpen(_settings.LastOpenedItemImage, defaultExt: string.Empty, filter: "Images|*.bmp;*.gif;*.jpg;*.png");
 
             if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName)) return;
 

@@ -20,8 +20,8 @@ public sealed class ValueLabelViewModel : FormStateItemViewModel
         {
             switch (ItemState)
             {
-                case State.Undefined:
-                case State.OK:
+                case State.Unknown:
+                case State.Normal:
                 case State.Alarm:
                 case State.Alarm1:
                 case State.Danger:
@@ -203,7 +203,7 @@ public sealed class ValueLabelViewModel : FormStateItemViewModel
             SetValue(ref _itemState, value);
             switch (_itemState)
             {
-                case State.OK:
+                case State.Normal:
                     ItemColor = NormalColor;
                     ValueColor = ValueNormalColor;
                     break;

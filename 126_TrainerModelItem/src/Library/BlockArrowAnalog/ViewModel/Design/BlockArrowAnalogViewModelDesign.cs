@@ -41,7 +41,7 @@ namespace Trainer.Model.Item.Library.BlockArrowAnalog.ViewModel.Design
 			ItemHeight = 14;
 			ItemColor = DefaultColors.DefaultColor;
 
-			ItemState = State.Norma;
+			ItemState = State.Normal;
 		}
 		public override string ToString()
 		{

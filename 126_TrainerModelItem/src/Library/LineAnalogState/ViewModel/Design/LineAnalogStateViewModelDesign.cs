@@ -92,7 +92,7 @@ namespace Trainer.Model.Item.Library.LineAnalogState.ViewModel.Design
 			ItemWidth = 42;
 			ItemHeight = 53;
 			ItemColor = DefaultColors.DefaultColor;
-			ItemState = State.NORMAL;
+			ItemState = State.Normal;
 		}
 
 		/// <summary>

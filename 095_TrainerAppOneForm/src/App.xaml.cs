@@ -1,0 +1,14 @@
+using System.Windows;
+
+namespace Trainer.App.OneForm
+{
+    public partial class App : Application
+    {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            MainWindow = new MainWindow();
+            MainWindow.Show();
+        }
+    }
+}
