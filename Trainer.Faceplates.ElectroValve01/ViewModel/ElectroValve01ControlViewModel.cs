@@ -563,6 +563,9 @@ namespace Trainer.Faceplates.ElectroValve01.ViewModel
 
             #endregion
 
+            Variants = GetVariants();
+            SelectedVariant = Variants.Find(variant => variant.Variant == Variant);
+
             InitState();
             InitCommand();
             InitErrors();

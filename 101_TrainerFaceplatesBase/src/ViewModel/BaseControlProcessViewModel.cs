@@ -625,7 +625,7 @@ namespace Trainer.Faceplates.Base.ViewModel
 
         private bool CanValveCommand(object parameter)
         {
-            return UsedInViewer && IsManModeSelected && MANMode.IsEnabled && !IsLocalModeSelected && !IsDetachModeSelected;
+            return UsedInViewer && IsManModeSelected && MANMode.IsEnabled && IsRemoteModeSelected;
         }
 
         private static ValveCommands ToValveCommand(object parameter)
