@@ -94,12 +94,13 @@ namespace Trainer.MQ.Connection
             string connectionString = string.Empty;
             string host = IsServer ? "*" : HostName;
 
-            if (Protocol == Protocols.TCP)
+            // DA3, the data server's protocol that 067 gives its new clients, is its NetMQ router over TCP.
+            if (Protocol == Protocols.TCP || Protocol == Protocols.DA3)
             {
                 connectionString = $"tcp://{host}:{Port}";
             }
 
-            // Any protocol other than TCP gives an empty string.
+            // Any other protocol (WebSocket: NetMQ has no such transport) gives an empty string.
             return connectionString;
         }
 

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Input;
+using DataAccess.CommonBinding;
 using DataAccess.ViewService;
 using Shared.CustomProgress.ViewModel;
 using Shared.MvvmHelpers;
@@ -14,9 +16,11 @@ using Trainer.Model.Form.Interface;
 using Trainer.Model.Interface;
 using Trainer.Model.Project;
 using Trainer.Model.Project.Interface;
+using Trainer.Model.Project.ViewModel;
 using Trainer.Model.ViewModel;
 using Trainer.OPC.CSV;
 using Trainer.Settings;
+using Trainer.Settings.Common;
 
 namespace Trainer.App.Editor;
 
@@ -127,7 +131,9 @@ public sealed class MainViewModel : ViewModelBase, IEditorMainViewModel
         string file = WindowsDialogs.SelectFilePathToSave("project", ProjectFilter);
         if (!string.IsNullOrEmpty(file))
         {
-            SetProject(ModelProject.New(file));
+            ModelProject project = ModelProject.New(file);
+            UseProjectDirectory(project.FileName);
+            SetProject(project);
         }
     }
 
@@ -136,8 +142,19 @@ public sealed class MainViewModel : ViewModelBase, IEditorMainViewModel
         string file = WindowsDialogs.SelectFileToOpen(_settings.LastOpenedProject, "project", ProjectFilter);
         if (!string.IsNullOrEmpty(file))
         {
+            UseProjectDirectory(file);
             SetProject(await ModelProject.OpenAsync(file, Progress, OpenStages.Project));
         }
+    }
+
+    /// <summary>
+    /// Bindings are read from and saved to the Bindings folder of the project's directory (TagBindingFactory.BindingsDirectory),
+    /// as the viewer's boot sets it; the bindings of a project opened before are dropped.
+    /// </summary>
+    private static void UseProjectDirectory(string projectFile)
+    {
+        TagBindingFactory.Reset();
+        CommonSettings.ProjectDirectory = Path.GetDirectoryName(Path.GetFullPath(projectFile));
     }
 
     private void SetProject(ModelProject? project)
@@ -148,6 +165,25 @@ public sealed class MainViewModel : ViewModelBase, IEditorMainViewModel
         }
 
         _project = project;
+        InitializeViewService(project);
+        _settings.LastOpenedProject = project.FileName;
+        TrainerEditorSettings.Save(_settings);
+
+        OpenedForms.Clear();
+        SelectedEntities.Clear();
+        SelectedEntity = null;
+        Projects.Clear();
+        CurrentOpenedProject = project.GetViewModel(_eventsBus) as BaseViewModel;
+        CurrentOpenedProject.PropertyChanged += ProjectPropertyChangedHandler;
+        Projects.Add(CurrentOpenedProject);
+        OnPropertyChanged(nameof(Title));
+    }
+
+    /// <summary>
+    /// The tag pickers and the source check (TagBindingViewModel) use the project's connection of its type.
+    /// </summary>
+    private static void InitializeViewService(ModelProject project)
+    {
         switch (project.ConnectionType)
         {
             case DataAccessEngineType.OPC:
@@ -160,15 +196,40 @@ public sealed class MainViewModel : ViewModelBase, IEditorMainViewModel
                 ViewServiceContext.Initialize(project.OpcUAConnection);
                 break;
         }
-        _settings.LastOpenedProject = project.FileName;
-        TrainerEditorSettings.Save(_settings);
+    }
 
-        OpenedForms.Clear();
-        SelectedEntities.Clear();
-        Projects.Clear();
-        CurrentOpenedProject = project.GetViewModel(_eventsBus) as BaseViewModel;
-        Projects.Add(CurrentOpenedProject);
-        OnPropertyChanged(nameof(Title));
+    /// <summary>
+    /// The project selected in the tree becomes the selected entity, so that its properties panel opens;
+    /// a new connection type is used by the tag pickers at once.
+    /// </summary>
+    private void ProjectPropertyChangedHandler(object? sender, PropertyChangedEventArgs e)
+    {
+        if (sender is not BaseViewModel project || !ReferenceEquals(project, CurrentOpenedProject))
+        {
+            return;
+        }
+
+        if (e.PropertyName == nameof(BaseViewModel.Selected))
+        {
+            if (project.Selected)
+            {
+                foreach (BaseViewModel entity in SelectedEntities.ToArray())
+                {
+                    entity.Selected = false;
+                }
+                SelectedEntities.Clear();
+                SelectedEntities.Add(project);
+                SelectedEntity = project;
+            }
+            else
+            {
+                SelectedEntities.Remove(project);
+            }
+        }
+        else if (e.PropertyName == nameof(BaseProjectViewModel.ConnectionType))
+        {
+            InitializeViewService(_project!);
+        }
     }
 
     private async void Save()

@@ -22,4 +22,12 @@ public partial class MainWindow : Window
     {
         _viewModel.IsMultiSelected = Keyboard.IsKeyDown(Key.LeftCtrl);
     }
+
+    /// <summary>
+    /// The clicked form or item takes the keyboard focus, so that its key bindings (Delete, arrows, Ctrl+C/V, F2, Ctrl+G) reach it.
+    /// </summary>
+    private void FocusOnMouseDown(object sender, MouseButtonEventArgs e)
+    {
+        ((UIElement)sender).Focus();
+    }
 }

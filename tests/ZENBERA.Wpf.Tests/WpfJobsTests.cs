@@ -131,6 +131,43 @@ namespace ZENBERA.Wpf.Tests
             Assert.IsType<DaDoubleValue>(loaded.Group.Items[0].Value);
         }
 
+        /// <summary>This test's data server; the new client's dialog moves its default port here.</summary>
+        private const ushort NewClientPort = 17872;
+
+        [Fact]
+        public void AgentsApp_NewClientWithTheDefaults_ConnectsToTheRouter_AndAfterSaveAndOpen()
+        {
+            // The connection dialog of 067 NewClient starts from its defaults: DA3 to localhost on the
+            // port the data server's router opens by default (Router, 035 Router.json).
+            var dialog = new EditClientViewModel();
+            Assert.Equal((Protocols.DA3, "localhost", new Router().Connection.Port),
+                (dialog.Connection.Protocol, dialog.Connection.HostName, dialog.Connection.Port));
+            Assert.Equal($"tcp://localhost:{new Router().Connection.Port}", dialog.Connection.Address);
+
+            var root = new DAServerGroup { Name = "Root" };
+            root.Items.Add(new DAItem { Name = "R1", Value = new DaDoubleValue() });
+            using var server = StartServer(NewClientPort, root);
+
+            // Only the port is edited (the router here listens on this test's own port), then OK:
+            // NewClientExecute makes the client from what EditClientWindow.ShowWindow returns.
+            dialog.Connection.Port = NewClientPort;
+            dialog.OKCommand.Execute(null);
+            var client = new ClientViewModel(new ConnectionClient(dialog.Connection.GetConnectionDetails()));
+            client.Agent.RunAgentCommand.Execute(null);
+            WaitFor(() => client.State == ConnectionState.Connected);
+
+            // Saved, then opened as MainViewModel.OpenClient does, which runs the agent at once.
+            client.FilePath = Path.Combine(Directory.GetCurrentDirectory(), "new.client");
+            client.SaveClientCommand.Execute(null);
+            client.Stop();
+            var loaded = JsonSerializator.Deserialize<ConnectionClient>(client.FilePath, ConnectionClient.SharedKnownTypes);
+            Assert.Equal((Protocols.DA3, "localhost", NewClientPort), (loaded.Connection.Protocol, loaded.Connection.HostName, loaded.Connection.Port));
+            var opened = new ClientViewModel(loaded);
+            opened.Agent.RunAgentCommand.Execute(null);
+            WaitFor(() => opened.State == ConnectionState.Connected);
+            opened.Stop();
+        }
+
         [Fact]
         public void AgentsApp_SettingsKeepTheRecentListAcrossARestart()
         {

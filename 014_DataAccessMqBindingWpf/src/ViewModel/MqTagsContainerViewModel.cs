@@ -14,6 +14,8 @@ namespace DataAccess.MqBinding.Wpf.ViewModel
     {
         private DAAgent _agent;
         private System.Timers.Timer _receivedTimer;
+        private Action<Action> _dispatcherInvoke;
+        private GetGroupsRequest _rootReply;
         public ObservableCollection<MqTagsGroupViewModel> Groups { get; private set; }
         public bool HasGroupsReceivedHandlers
         {
@@ -29,7 +31,18 @@ namespace DataAccess.MqBinding.Wpf.ViewModel
 
         public Action SaveAction { get; set; }
         public Action CancelAction { get; set; }
-        public Action<Action> DispatcherInvoke { get; set; }
+        /// <summary>
+        /// A root reply that arrives before this is set is kept and handled when it is set.
+        /// </summary>
+        public Action<Action> DispatcherInvoke
+        {
+            get { return _dispatcherInvoke; }
+            set
+            {
+                _dispatcherInvoke = value;
+                GroupsReceivedHandler(this, null);
+            }
+        }
 
         public MqTagsContainerViewModel(MqClient.MqClientConnection client)
         {
@@ -91,8 +104,12 @@ namespace DataAccess.MqBinding.Wpf.ViewModel
 
         private void GroupsReceivedHandler(object sender, GetGroupsRequest e)
         {
-            if (DispatcherInvoke != null && e != null && e.Groups != null && e.Request != null && e.Request.Length == 0)
+            if (e != null && e.Groups != null && e.Request != null && e.Request.Length == 0)
+                _rootReply = e;
+            // Whichever comes second, the root reply or the dispatcher, takes the reply once.
+            if (DispatcherInvoke != null && System.Threading.Interlocked.Exchange(ref _rootReply, null) is { } reply)
             {
+                e = reply;
                 _agent.GroupsReceived -= GroupsReceivedHandler;
                 MqTagsGroupViewModel rootGroup = new MqTagsGroupViewModel(e.Groups[0], _agent, null, true) { IsExpanded = true, DispatcherInvoke = DispatcherInvoke };
                 if (DispatcherInvoke != null)

@@ -15,6 +15,8 @@ namespace DataAccess.MqBinding.Wpf.ViewModel
         private string[] _path;
         private MqTagsItemViewModel _selectedItem;
         private bool _isSelected;
+        private Action<Action> _dispatcherInvoke;
+        private GetGroupsRequest _reply;
 
         public ObservableCollection<MqTagsGroupViewModel> Groups { get; private set; }
 
@@ -39,7 +41,18 @@ namespace DataAccess.MqBinding.Wpf.ViewModel
 
         public bool HasGroups { get; private set; }
 
-        public Action<Action> DispatcherInvoke { get; set; }
+        /// <summary>
+        /// A reply that arrives before this is set is kept and handled when it is set.
+        /// </summary>
+        public Action<Action> DispatcherInvoke
+        {
+            get { return _dispatcherInvoke; }
+            set
+            {
+                _dispatcherInvoke = value;
+                _agent_GroupsReceived(this, null);
+            }
+        }
 
         public MqTagsGroupViewModel(string name, DAAgent agent, MqTagsGroupViewModel owner, bool hasGroups)
             : base(name)
@@ -114,8 +127,12 @@ namespace DataAccess.MqBinding.Wpf.ViewModel
 
         private void _agent_GroupsReceived(object sender, GetGroupsRequest e)
         {
-            if (DispatcherInvoke != null && e != null && e.Groups != null && e.Request != null && e.HasGroups != null && e.Request.SequenceEqual(_path))
+            if (e != null && e.Groups != null && e.Request != null && e.HasGroups != null && e.Request.SequenceEqual(_path))
+                _reply = e;
+            // Whichever comes second, the reply or the dispatcher, takes the reply once.
+            if (DispatcherInvoke != null && System.Threading.Interlocked.Exchange(ref _reply, null) is { } reply)
             {
+                e = reply;
                 _agent.GroupsReceived -= _agent_GroupsReceived;
                 for (int i = 0; i < e.Groups.Length && i < e.HasGroups.Length; i++)
                 {

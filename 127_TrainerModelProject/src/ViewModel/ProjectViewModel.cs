@@ -76,7 +76,7 @@ namespace Trainer.Model.Project.ViewModel
         public override bool ShowOnlyUnacknowledgedAlarms { get => Project.ShowOnlyUnacknowledgedAlarms; set => Project.ShowOnlyUnacknowledgedAlarms = value; }
         public override bool IsLockedItems { get => Project.IsLockedItems; set => IsGlobalLockedItems = Project.IsLockedItems = value; }
         public override NumberDecimalSeparators NumberDecimalSeparator { get => Project.NumberDecimalSeparator; set => Project.NumberDecimalSeparator = value; }
-        public override DataAccessEngineType ConnectionType { get => Project.ConnectionType; set => Project.ConnectionType = value; }
+        public override DataAccessEngineType ConnectionType { get => Project.ConnectionType; set { Project.ConnectionType = value; OnPropertyChanged(); } }
         public override bool UseLocalFileDbForMessages { get => Project.UseLocalFileDbForMessages; set => Project.UseLocalFileDbForMessages = value; }
         public override int ReadInterval { get => Project.ReadInterval; set => Project.ReadInterval = value; }
         public override int TrendStorageMaximumSizeInMb { get => Project.TrendStorageMaximumSizeInMb; set => Project.TrendStorageMaximumSizeInMb = value; }
