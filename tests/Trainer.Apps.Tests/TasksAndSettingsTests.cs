@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Trainer.CommonMessage;
 using Trainer.Settings;
@@ -13,6 +14,8 @@ namespace Trainer.Apps.Tests
         [Fact]
         public async Task TheProtocolHoldsOnlyTheMessagesOfTheRunningTask()
         {
+            // No UI thread here: the view model updates its lists at once rather than through the test runner's context.
+            SynchronizationContext.SetSynchronizationContext(null);
             var protocol = new ProtocolViewModel();
             protocol.Run();
             var message = new CommonMessageItem { Name = "P1", Message = "Pump started", TaskTimeSeconds = 12 };
