@@ -239,7 +239,7 @@ internal sealed class NotifyApplicationContext : ApplicationContext
             // construction.
             if (_serviceController == null)
             {
-                var arguments = $"create \"{DAServerServiceInteractive.ServiceName}\" start=auto binpath=\"{_serviceBinPath}\"";
+                var arguments = $"create \"{DAServerServiceInteractive.ServiceName}\" start= auto binpath= \"{_serviceBinPath}\"";
                 
                 var processStartInfo = new ProcessStartInfo("sc.exe", arguments)
                 {

@@ -9,6 +9,7 @@ using DataAccess.CommonBinding;
 using DataAccess.ViewService;
 using Shared.CustomProgress.ViewModel;
 using Shared.MvvmHelpers;
+using Shared.Other;
 using Trainer.Helpers;
 using Trainer.InputDialogs.StandartDialogs;
 using Trainer.Model;
@@ -30,7 +31,6 @@ namespace Trainer.App.Editor;
 public sealed class MainViewModel : ViewModelBase, IEditorMainViewModel
 {
     private const string ProjectFilter = "Файл проекта тренажера (*.project)|*.project";
-    private const string LogicsViewExecutable = "Logics.View.exe";
 
     private readonly TrainerEditorSettings _settings = TrainerEditorSettings.Open();
     private readonly WeakEventsBus _eventsBus = new WeakEventsBus();
@@ -53,7 +53,7 @@ public sealed class MainViewModel : ViewModelBase, IEditorMainViewModel
         SaveCommand = new ViewCommand(Save, () => _project != null);
         NewItemCommand = new ViewCommand(NewItem, () => SelectedOpenedForm is IFormViewModel);
         RunViewerCommand = new ViewCommand(RunViewer, () => _project != null);
-        RunLogicsHandlerCommand = new ViewCommand(RunLogicsHandler, () => File.Exists(LogicsViewExecutable));
+        RunLogicsHandlerCommand = new ViewCommand(RunLogicsHandler, () => File.Exists(TrainerViewerSettings.Open().LogicsViewExecutable));
         OpenSettingsCommand = new ViewCommand(OpenSettings);
         ExportOpcCsvCommand = new ViewCommand(ExportOpcCsv, () => _project != null);
         ImportOpcCsvCommand = new ViewCommand(ImportOpcCsv, () => _project != null);
@@ -140,7 +140,8 @@ public sealed class MainViewModel : ViewModelBase, IEditorMainViewModel
     private async void Open()
     {
         string file = WindowsDialogs.SelectFileToOpen(_settings.LastOpenedProject, "project", ProjectFilter);
-        if (!string.IsNullOrEmpty(file))
+        // A file that is no project leaves the open project its directory and bindings.
+        if (!string.IsNullOrEmpty(file) && SerializeHelperXML.Deserialize(typeof(ModelProject), file) is ModelProject)
         {
             UseProjectDirectory(file);
             SetProject(await ModelProject.OpenAsync(file, Progress, OpenStages.Project));
@@ -267,7 +268,7 @@ public sealed class MainViewModel : ViewModelBase, IEditorMainViewModel
 
     private void RunLogicsHandler()
     {
-        Process.Start(new ProcessStartInfo(LogicsViewExecutable) { UseShellExecute = true });
+        Process.Start(new ProcessStartInfo(TrainerViewerSettings.Open().LogicsViewExecutable) { UseShellExecute = true });
     }
 
     private void ExportOpcCsv()

@@ -236,6 +236,7 @@ namespace Trainer.Model.Project
             string newFileName = Path.Combine(directory, Path.GetFileName(filename));
             project.FileName = newFileName;
             project.Name = name;
+            project.InitFuncKeys();
             project.Save();
             return project;
         }

@@ -508,7 +508,7 @@ namespace ZENBERA.Server.Service.App.ViewModels {
         private async void CreateServiceCommandExecute(object parameter) {
             try {
                 if(this._serviceController is null) {
-                    string arguments = $"create \"{DAServerServiceInteractive.ServiceName}\" start=auto binpath=\"{this._serviceBinPath}\"";
+                    string arguments = $"create \"{DAServerServiceInteractive.ServiceName}\" start= auto binpath= \"{this._serviceBinPath}\"";
                     using Process? process = Process.Start(new ProcessStartInfo("sc.exe", arguments) {
                         CreateNoWindow = true,
                         UseShellExecute = true,

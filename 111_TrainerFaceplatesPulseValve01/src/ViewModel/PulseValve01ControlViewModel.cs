@@ -304,6 +304,7 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
 
                 if (MVBinding.IsSet)
                 {
+                    ServiceContext.DataAccessProvider.AddWriteBinding(MVBinding.CurrentBinding);
                     MVBinding.ValueReaded += MVReadedHandler;
                 }
 
@@ -553,6 +554,42 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
                     break;
                 default:
                     return;
+            }
+        }
+
+        /// <summary>
+        /// Команда пишется в MV так, как её читает CommandProcessing: открыть - максимум шкалы, закрыть - минимум, стоп - середина.
+        /// </summary>
+        public override void WriteValveCommand(ValveCommands command)
+        {
+            CurrentCommand = command;
+
+            if (!MVBinding.IsSet)
+            {
+                return;
+            }
+
+            double mv;
+            switch (command)
+            {
+                case ValveCommands.Open:
+                    mv = MVBinding.Scale.Maximum;
+                    break;
+                case ValveCommands.Close:
+                    mv = MVBinding.Scale.Minimum;
+                    break;
+                case ValveCommands.Stop:
+                    mv = (MVBinding.Scale.Maximum - MVBinding.Scale.Minimum) / 2.0 + MVBinding.Scale.Minimum;
+                    break;
+                default:
+                    return;
+            }
+
+            ServiceContext.DataAccessProvider.Write(MVBinding.CurrentBinding, mv);
+
+            if (IsEnabledAlarmsLog)
+            {
+                AddMessage(ControlCommandTypes.SetOpen, mv, DateTime.Now.Ticks, MVBinding);
             }
         }
 

@@ -722,6 +722,8 @@ public class FormViewModel : BaseFormViewModel
             }
 
             _modelForm.MoveItemsToGroup(group, childrenItems);
+            // The group is selected in place of its items, which are selected through it from now on.
+            group.ViewModel.Selected = true;
         }
     }
 

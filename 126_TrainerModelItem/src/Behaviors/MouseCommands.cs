@@ -40,7 +40,8 @@ namespace Trainer.Model.Item.Behaviors
                         Delegate handler = routedEvent.HandlerType == typeof(MouseButtonEventHandler)
                             ? new MouseButtonEventHandler(Execute)
                             : new MouseEventHandler(Execute);
-                        element.AddHandler(routedEvent, handler);
+                        // MouseDown comes even when a control inside (a Button) has handled it, so the editor still selects and drags the item.
+                        element.AddHandler(routedEvent, handler, routedEvent == UIElement.MouseDownEvent);
                     }
                 }));
             return property;

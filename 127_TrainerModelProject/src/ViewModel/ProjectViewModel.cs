@@ -1,12 +1,16 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
 using DataAccess.CommonBinding.ViewModel;
 using DataAccess.MongoDb.Connection.Wpf.ViewModel;
 using DataAccess.OpcConnection.Wpf.ViewModel;
 using DataAccess.OpcUA.OpcUAConnection.Wpf.ViewModel;
 using Shared.Format;
+using Shared.MvvmHelpers;
 using Trainer.Helpers;
+using Trainer.InputDialogs.InputStringDialog.ViewModel;
 using Trainer.Model.Form;
 using Trainer.Model.Form.Interface;
 using Trainer.Model.Form.ViewModel;
@@ -57,7 +61,14 @@ namespace Trainer.Model.Project.ViewModel
             MessagesDbConnection = new MongoDbConnectionDetailsViewModel(project.MessagesDbConnection);
 
             TopScreens = new TopScreensPanelViewModel(this, eventsBus);
+
+            NewFormCommand = new ViewCommand(NewForm);
+            PasteFormCommand = new ViewCommand(() => PasteForm((BaseFormViewModel)CopyService.Copy!), () => CopyService.Copy is BaseFormViewModel);
         }
+
+        public ICommand NewFormCommand { get; }
+
+        public ICommand PasteFormCommand { get; }
 
         #region Project settings
 
@@ -98,6 +109,9 @@ namespace Trainer.Model.Project.ViewModel
             }
 
             form.Name = name;
+            // The copy registered itself under the copied form's name: both names point to their own forms again.
+            SharedForms.AddOrUpdate(copy);
+            SharedForms.AddOrUpdate(form);
             form.Save(Project.FileName);
             form.AddModelTo(Project.Forms);
             AddForm(form);
@@ -132,6 +146,22 @@ namespace Trainer.Model.Project.ViewModel
 
         public override void ShowCopyFaceplateSettings(BaseViewModel viewModel) => CopyFaceplateSettingsViewModel.Show((IFormItemViewModel)viewModel, this);
 
+        /// <summary> Новая форма под именем, которого нет у других форм; записывается с проектом. </summary>
+        private void NewForm()
+        {
+            string name = new InputStringViewModel("Form")
+            {
+                ForbiddenStrings = Forms.Select(e => e.Name).ToList()
+            }.GetString();
+
+            if (!string.IsNullOrEmpty(name))
+            {
+                ModelForm form = Project.NewForm(name + ".form");
+                Project.Forms.Add(form);
+                AddForm(form.GetViewModel(this, _eventsBus));
+            }
+        }
+
         private void AddForm(IFormViewModel form)
         {
             Forms.Add(form);
@@ -139,6 +169,18 @@ namespace Trainer.Model.Project.ViewModel
             {
                 NoWindowForms.Add(form);
             }
+
+            form.ProjectForms = Forms;
+            form.RemovedEvent += FormRemovedHandler;
+        }
+
+        /// <summary> Удалённая форма уходит из дерева и из проекта, чтобы запись проекта её не вернула. </summary>
+        private void FormRemovedHandler(object sender, EventArgs e)
+        {
+            IFormViewModel form = (IFormViewModel)sender;
+            Forms.Remove(form);
+            NoWindowForms.Remove(form);
+            ((BaseFormViewModel)form).RemoveModelFrom(Project.Forms);
         }
     }
 }
