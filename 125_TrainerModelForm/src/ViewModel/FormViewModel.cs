@@ -1032,7 +1032,7 @@ public class FormViewModel : BaseFormViewModel
         {
             string newFileName = newName + ".group";
             ModelGroup group = _modelForm.NewGroup(newFileName);
-            GroupViewModel groupViewModel = group.GetViewModel(this, _eventsBus);
+            GroupViewModel groupViewModel = group.GetViewModel(_project, _eventsBus);
             Groups.Add(groupViewModel);
             TreeItems.Add(groupViewModel);
             _modelForm.Groups.Add(group);

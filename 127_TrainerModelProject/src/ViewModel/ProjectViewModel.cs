@@ -114,6 +114,7 @@ namespace Trainer.Model.Project.ViewModel
             SharedForms.AddOrUpdate(form);
             form.Save(Project.FileName);
             form.AddModelTo(Project.Forms);
+            Project.Forms[^1].Save(out _);
             AddForm(form);
         }
 
@@ -146,7 +147,7 @@ namespace Trainer.Model.Project.ViewModel
 
         public override void ShowCopyFaceplateSettings(BaseViewModel viewModel) => CopyFaceplateSettingsViewModel.Show((IFormItemViewModel)viewModel, this);
 
-        /// <summary> Новая форма под именем, которого нет у других форм; записывается с проектом. </summary>
+        /// <summary> Новая форма под именем, которого нет у других форм; её файл пишется сразу, как у открытой формы. </summary>
         private void NewForm()
         {
             string name = new InputStringViewModel("Form")
@@ -157,6 +158,7 @@ namespace Trainer.Model.Project.ViewModel
             if (!string.IsNullOrEmpty(name))
             {
                 ModelForm form = Project.NewForm(name + ".form");
+                form.Save(out _);
                 Project.Forms.Add(form);
                 AddForm(form.GetViewModel(this, _eventsBus));
             }
