@@ -21,6 +21,7 @@ namespace ZENBERA.Agent
 
         private Requester _requester;
         private Stopwatch _stopWatch = new Stopwatch();
+        private readonly object _stopWatchLock = new object();
         private Timer _scanTimer;
 
         /// <summary>
@@ -277,7 +278,10 @@ namespace ZENBERA.Agent
                     Body = messageBody.Body
                 };
 
-                _stopWatch.Restart();
+                lock (_stopWatchLock)
+                {
+                    _stopWatch.Restart();
+                }
                 _requester.Request(message);
             }
         }
@@ -363,8 +367,11 @@ namespace ZENBERA.Agent
         private async Task GetValueResponseHandlerAsync(MQMessage message)
         {
             var msgBody = await MQMessage.GetEntityAsync<GetValueRequest>(message, GetValueRequest.SharedKnownTypes);
-            _stopWatch.Stop();
-            ElapsedTimeOfReadProcessInMs = _stopWatch.ElapsedMilliseconds;
+            lock (_stopWatchLock)
+            {
+                _stopWatch.Stop();
+                ElapsedTimeOfReadProcessInMs = _stopWatch.ElapsedMilliseconds;
+            }
 
             if (msgBody != null)
             {
