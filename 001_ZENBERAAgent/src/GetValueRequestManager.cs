@@ -14,6 +14,7 @@ namespace ZENBERA.Agent
         private ConcurrentDictionary<uint, List<TagBinding>> _variablesById;
         private ConcurrentDictionary<int, ConcurrentDictionary<uint, List<TagBinding>>> _variablesByScanRate;
         private ConcurrentDictionary<int, uint[]> _requestsByScanRate;
+        private readonly object _requestLock = new object();
         
         /// <summary>
         /// Если равно true, то на данный момент список переменных пуст, иначе - false.
@@ -47,9 +48,12 @@ namespace ZENBERA.Agent
                     ConcurrentDictionary<uint, List<TagBinding>> variablesById;
                     if (_variablesByScanRate.TryGetValue(scanRate, out variablesById))
                     {
-                        uint[] request = variablesById.Values.Select(bindings => bindings.First().Descriptor.Id).ToArray();
+                        lock (_requestLock)
+                        {
+                            uint[] request = variablesById.Values.Select(bindings => bindings.First().Descriptor.Id).ToArray();
 
-                        _requestsByScanRate.TryAdd(scanRate, request);
+                            _requestsByScanRate.TryAdd(scanRate, request);
+                        }
                     }
                 }
             }
@@ -81,6 +85,8 @@ namespace ZENBERA.Agent
                     _variablesByScanRate.TryAdd(scanRate, variablesById);
                 }
 
+                lock (_requestLock)
+                {
                 ConcurrentDictionary<uint, List<TagBinding>> variablesById2;
                 if (_variablesByScanRate.ContainsKey(scanRate) && 
                     _variablesByScanRate.TryGetValue(scanRate, out variablesById2) && 
@@ -91,6 +97,7 @@ namespace ZENBERA.Agent
                         uint[] request;
                         _requestsByScanRate.TryRemove(scanRate, out request);
                     }
+                }
                 }
             }
         }
@@ -110,6 +117,11 @@ namespace ZENBERA.Agent
                 {
                     lock (bindings)
                     {
+                        List<TagBinding> current;
+                        if (variablesById.TryGetValue(variable.Descriptor.Id, out current) == false || current != bindings)
+                        {
+                            return AddVariableHelper(variable, variablesById);
+                        }
                         if (bindings.Contains(variable) == false)
                         {
                             bindings.Add(variable);
