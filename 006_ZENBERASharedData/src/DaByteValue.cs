@@ -25,8 +25,9 @@ namespace ZENBERA.Shared.Data
 
         public override bool TryParseValue(string input, out object output)
         {
-            output = Convert.ChangeType(input, TypeCode.Byte, CultureInfo.InvariantCulture);
-            return output != null;
+            bool parsed = byte.TryParse(input, NumberStyles.Integer, CultureInfo.InvariantCulture, out byte val);
+            output = parsed ? (object)val : null;
+            return parsed;
         }
 
         public override void SetValue(DateTime time, IComparable value)
