@@ -12,7 +12,7 @@ namespace ZENBERA.Shared.Data
 
         public override void SetWithParseValue(DateTime time, string value)
         {
-            if (double.TryParse(value, out double val))
+            if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double val) || double.TryParse(value, out val))
             {
                 this.SetValue(time, val);
             }
@@ -25,8 +25,14 @@ namespace ZENBERA.Shared.Data
 
         public override bool TryParseValue(string input, out object output)
         {
-            output = Convert.ChangeType(input, TypeCode.Double, CultureInfo.InvariantCulture);
-            return output != null;
+            if (double.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double val))
+            {
+                output = val;
+                return true;
+            }
+
+            output = null;
+            return false;
         }
 
         public override void SetValue(DateTime time, IComparable value)
