@@ -12,7 +12,7 @@ namespace ZENBERA.Shared.Data
 
         public override void SetWithParseValue(DateTime time, string value)
         {
-            if (float.TryParse(value, out float val))
+            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float val) || float.TryParse(value, out val))
             {
                 this.SetValue(time, val);
             }
@@ -26,8 +26,9 @@ namespace ZENBERA.Shared.Data
 
         public override bool TryParseValue(string input, out object output)
         {
-            output = Convert.ChangeType(input, TypeCode.Single, CultureInfo.InvariantCulture);
-            return output != null;
+            bool ok = float.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float val);
+            output = ok ? (object)val : null;
+            return ok;
         }
 
         public override void SetValue(DateTime time, IComparable value)
