@@ -25,8 +25,9 @@ namespace ZENBERA.Shared.Data
 
         public override bool TryParseValue(string input, out object output)
         {
-            output = Convert.ChangeType(input, TypeCode.Int32, CultureInfo.InvariantCulture);
-            return output != null;
+            bool parsed = int.TryParse(input, NumberStyles.Integer, CultureInfo.InvariantCulture, out int val);
+            output = parsed ? (object)val : null;
+            return parsed;
         }
 
         public override void SetValue(DateTime time, IComparable value)
