@@ -25,8 +25,9 @@ namespace ZENBERA.Shared.Data
 
         public override bool TryParseValue(string input, out object output)
         {
-            output = Convert.ChangeType(input, TypeCode.Int64, CultureInfo.InvariantCulture);
-            return output != null;
+            bool parsed = long.TryParse(input, NumberStyles.Integer, CultureInfo.InvariantCulture, out long val);
+            output = parsed ? (object)val : null;
+            return parsed;
         }
 
         public override void SetValue(DateTime time, IComparable value)
