@@ -25,8 +25,9 @@ namespace ZENBERA.Shared.Data
 
         public override bool TryParseValue(string input, out object output)
         {
-            output = Convert.ChangeType(input, TypeCode.UInt32, CultureInfo.InvariantCulture);
-            return output != null;
+            bool ok = uint.TryParse(input, NumberStyles.Integer, CultureInfo.InvariantCulture, out uint val);
+            output = ok ? (object)val : null;
+            return ok;
         }
 
         public override void SetValue(DateTime time, IComparable value)
