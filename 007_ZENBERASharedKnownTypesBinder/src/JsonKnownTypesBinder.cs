@@ -20,7 +20,10 @@ namespace ZENBERA.Shared.KnownTypesBinder
 
         public Type BindToType(string assemblyName, string typeName)
         {
-            return this._knownTypes.SingleOrDefault(t => t.Name == typeName);
+            lock (this._lockerKnownTypes)
+            {
+                return this._knownTypes.SingleOrDefault(t => t.Name == typeName);
+            }
         }
 
         public void BindToName(Type serializedType, out string assemblyName, out string typeName)
