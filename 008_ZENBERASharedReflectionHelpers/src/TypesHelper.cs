@@ -84,7 +84,8 @@ namespace ZENBERA.Shared.ReflectionHelpers
                 PropertyInfo property = type.GetProperty(propertyName, BindingFlags.FlattenHierarchy | BindingFlags.Instance | BindingFlags.Public);
                 if (property != null)
                 {
-                    object instance = type.GetConstructor(Type.EmptyTypes).Invoke(null);
+                    ConstructorInfo constructor = type.GetConstructor(Type.EmptyTypes);
+                    object instance = constructor != null ? constructor.Invoke(null) : null;
                     if (instance != null)
                     {
                         object propertyValue = property.GetValue(instance);
