@@ -145,11 +145,14 @@ namespace DataAccess.CommonBinding
 
         public void ResetValue()
         {
-            if (_value != null)
+            lock (_lockObject)
             {
-                _value = null;
-                _ticks = null;
-                _forceValueReadedInvokeEnabled = true;
+                if (_value != null)
+                {
+                    _value = null;
+                    _ticks = null;
+                    _forceValueReadedInvokeEnabled = true;
+                }
             }
         }
 
@@ -298,7 +301,7 @@ namespace DataAccess.CommonBinding
                 {
                 }
             }
-            return Value.ToString();
+            return Value?.ToString() ?? string.Empty;
         }
 
         public string ToFormattedString(IComparable value)
