@@ -123,6 +123,7 @@ namespace DataAccess.CommonBinding
         public static void SaveBindingContainers()
         {
             var groups = _storage.Values.ToLookup(ToBindingLookupKey);
+            bool allSaved = true;
             foreach(IGrouping<string, TagBinding> group in groups)
             {
                 string file = Path.Combine(BindingsDirectory, group.Key + ".bindings");
@@ -132,10 +133,14 @@ namespace DataAccess.CommonBinding
                 }
                 catch
                 {
+                    allSaved = false;
                 }
             }
 
-            DeleteOldFormatBindingFiles();
+            if (allSaved)
+            {
+                DeleteOldFormatBindingFiles();
+            }
         }
 
         /// <summary>
