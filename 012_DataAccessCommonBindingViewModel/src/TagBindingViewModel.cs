@@ -211,11 +211,15 @@ namespace DataAccess.CommonBinding.ViewModel
 
                 if (_currentBinding.Scale != null)
                     Scale = new ValueScaleViewModel(_currentBinding.Scale);
+                else
+                    Scale = null;
 
                 if (_currentBinding.Limits == null && IsEnabledClampLimits)
                     _currentBinding.Limits = new AlarmLimits();
                 if (_currentBinding.Limits != null)
                     Limits = new AlarmLimitsViewModel(_currentBinding.Limits);
+                else
+                    Limits = null;
             }
             else
             {
@@ -298,11 +302,18 @@ namespace DataAccess.CommonBinding.ViewModel
                 Timeout = CheckSourceTimeout
             };
 
-            var result = await CheckDataAccessSourceRequestAsync?.Invoke(assets);
-            if (result)
+            try
             {
-                ReplaceBinding(TagBindingFactory.GetOrAdd(Source));
-                OnPropertyChanged(string.Empty);
+                var request = CheckDataAccessSourceRequestAsync?.Invoke(assets);
+                var result = request != null && await request;
+                if (result)
+                {
+                    ReplaceBinding(TagBindingFactory.GetOrAdd(Source));
+                    OnPropertyChanged(string.Empty);
+                }
+            }
+            catch (Exception)
+            {
             }
 
             _checkInProgress = false;
