@@ -54,7 +54,7 @@ namespace DataAccess.MqBinding.Wpf.View
                 el.UpdateLayout();
                 Point pt = el.TranslatePoint(new Point(0, 0), MqTreeViewScroll);
                 if (MqTreeViewScroll.ActualHeight < pt.Y || pt.Y < 0)
-                    MqTreeViewScroll.ScrollToVerticalOffset(pt.Y);
+                    MqTreeViewScroll.ScrollToVerticalOffset(MqTreeViewScroll.VerticalOffset + pt.Y);
             }
         }
     }
