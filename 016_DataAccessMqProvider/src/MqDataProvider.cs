@@ -162,6 +162,7 @@ namespace DataAccess.MqProvider
 
             _agent.GetValueRequestPrepared -= GetValueRequestPreparedHandler;
             _getValueByAddressRequestSendTime = null;
+            _idResolverRequestSended = false;
 
             _agent.Stop();
         }
@@ -244,6 +245,9 @@ namespace DataAccess.MqProvider
                             ReadBindings[i].ForceValueReadedInvoke();
                         }
                     }
+
+                    while (_injectsQueue.TryDequeue(out Action? inject))
+                        inject.Invoke();
 
                     _getValueRequestHandling = false;
                 }
