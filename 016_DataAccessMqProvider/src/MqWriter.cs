@@ -87,7 +87,12 @@ namespace DataAccess.MqProvider
 
         private void SetValueResponseReceivedHandler(object sender, SetValueRequest e)
         {
-            _lastSetValueRequest = null;
+            // The reply is the sent request read back, so it is matched by its values: a late reply
+            // to an earlier request leaves a newer pending one to be resent.
+            SetValueRequest? pending = _lastSetValueRequest;
+            if (pending != null && e?.Request != null &&
+                e.Request.Select(v => (v?.Id, v?.Ticks, v?.Value)).SequenceEqual(pending.Request.Select(v => (v?.Id, v?.Ticks, v?.Value))))
+                Interlocked.CompareExchange(ref _lastSetValueRequest, null, pending);
         }
     }
 }
