@@ -58,7 +58,7 @@ namespace DataAccess.OpcBinding.Wpf.View
             var p = source.TranslatePoint(new Point(0, 0), OpcTreeViewScroll);
             if (OpcTreeViewScroll.ActualHeight < p.Y || p.Y < 0)
             {
-                OpcTreeViewScroll.ScrollToVerticalOffset(p.Y);
+                OpcTreeViewScroll.ScrollToVerticalOffset(OpcTreeViewScroll.VerticalOffset + p.Y);
             }
         }
     }
