@@ -99,7 +99,22 @@ public sealed class OpcBrowseViewModel : ViewModelBase {
 		foreach (var host in hostViewModels)
 		{
 			// Get all remote OPC servers on specified host
-			var remoteServers = await Task.Run(() => enumerator.GetAvailableServers(Specification.COM_DA_20, host.Host, null));
+			var remoteServers = await Task.Run(() =>
+			{
+				try
+				{
+					return enumerator.GetAvailableServers(Specification.COM_DA_20, host.Host, null);
+				}
+				catch (Exception)
+				{
+					// Host is unreachable or denies access, skip it
+					return null;
+				}
+			});
+			if (remoteServers == null)
+			{
+				continue;
+			}
 			foreach (var remoteServer in remoteServers)
 			{
 				var serverViewModel = new ServerViewModel((Server)remoteServer, this);
