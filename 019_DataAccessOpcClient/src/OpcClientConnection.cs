@@ -86,11 +86,7 @@ namespace DataAccess.OpcClient
                 try
                 {
                     _server.Connect(new ConnectData(
-                        new NetworkCredential
-                        {
-                            Domain = Environment.UserDomainName,
-                            UserName = Environment.UserName
-                        }));
+                        CredentialCache.DefaultNetworkCredentials));
                 }
                 catch (Exception ex)
                 {
