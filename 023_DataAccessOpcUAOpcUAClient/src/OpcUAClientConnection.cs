@@ -105,9 +105,9 @@ namespace DataAccess.OpcUA.OpcUAClient
                 ConfigSectionName = "DataAccessClient",
             };
 
-            // Any exception from loading the configuration or checking the certificate is
-            // discarded, so construction always completes and OpcUaApplication is always assigned,
-            // whatever ApplicationConfiguration then holds.
+            // Any exception from loading the configuration or checking the certificate, or a
+            // certificate check that reports failure, propagates to the caller, so a constructed
+            // instance always holds a loaded configuration.
             try
             {
                 // Wait blocks because a constructor cannot await; the configuration is loaded
@@ -115,10 +115,15 @@ namespace DataAccess.OpcUA.OpcUAClient
                 opcUaApplication.LoadApplicationConfiguration(false).Wait();
 
                 // check the application certificate.
-                opcUaApplication.CheckApplicationInstanceCertificate(false, 0).Wait();
+                if (!opcUaApplication.CheckApplicationInstanceCertificate(false, 0).Result)
+                {
+                    throw new InvalidOperationException("Application instance certificate invalid.");
+                }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Utils.LogError(e, "Failed to load client application configuration.");
+                throw;
             }
 
             // Assigned only after both steps, so Name and the connect methods see the loaded
