@@ -302,7 +302,7 @@ public sealed class OpcUAConnectionDetailsViewModel : ViewModelBase
             await _currentFetchTask;
         }
 
-        _currentFetchTask = Task.Factory.StartNew(FetchNamespaceTableAsync);
+        _currentFetchTask = Task.Factory.StartNew(FetchNamespaceTableAsync).Unwrap();
     }
 
     /// <summary>
@@ -348,6 +348,9 @@ public sealed class OpcUAConnectionDetailsViewModel : ViewModelBase
             }
 
             client.Disconnect();
+        }
+        catch (OperationCanceledException)
+        {
         }
         catch (Exception)
         {
