@@ -167,8 +167,9 @@ namespace DataAccess.OpcUA.OpcUAProvider
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError("OpcUAReader notification handling failed: " + ex);
             }
         }
     }
