@@ -91,8 +91,9 @@ namespace DataAccess.OpcUA.OpcUAProvider
                 }
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    System.Diagnostics.Trace.TraceError("OpcUAWriter write cycle failed, values were not written: " + ex);
                 }
 
                 if (cancellationToken.IsCancellationRequested)
