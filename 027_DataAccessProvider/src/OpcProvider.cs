@@ -221,6 +221,7 @@ internal class OpcReader : CommonWorker
 		}
 		catch (Exception ex)
 		{
+			Trace.TraceError($"{_subscriptionName}: failed to create read subscription: {ex}");
 		}
 
 		if (subscription == null)
@@ -288,6 +289,7 @@ internal class OpcReader : CommonWorker
 			}
 			catch (Exception ex)
 			{
+				Trace.TraceError($"{_subscriptionName}: read cycle failed: {ex}");
 				
 			}
 
@@ -571,6 +573,7 @@ internal class OpcWriter : CommonWorker
 		}
 		catch (Exception ex)
 		{
+			Trace.TraceError($"{_subscriptionName}: failed to create write subscription: {ex}");
 		}
 
 		if (subscription == null)
@@ -596,6 +599,7 @@ internal class OpcWriter : CommonWorker
 			}
 			catch (Exception ex)
 			{
+				Trace.TraceError($"{_subscriptionName}: write cycle failed, values were not written: {ex}");
 				
 			}
 			
