@@ -37,6 +37,9 @@ namespace DataAccess.Services.MqFetcher
       EventHandler<GetGroupsRequest> handler = null;
       handler = async (sender, e) =>
       {
+        if (e == null || e.Request == null || !e.Request.SequenceEqual(_path))
+          return;
+
         _agent.GroupsReceived -= handler;
 
         if (e != null &&
@@ -81,7 +84,17 @@ namespace DataAccess.Services.MqFetcher
 
       _agent.GroupsReceived += handler;
 
-      await _agent.GetGroupsAsync(_getGroupsRequest);
+      try
+      {
+        await _agent.GetGroupsAsync(_getGroupsRequest);
+      }
+      catch
+      {
+        _agent.GroupsReceived -= handler;
+        object removed;
+        _fetcherStructure.GetGroupsRequests.TryRemove(_getGroupsRequest, out removed);
+        throw;
+      }
 
       try
       {
