@@ -32,7 +32,7 @@ namespace DataAccess.Services.OpcUAFetcher
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
