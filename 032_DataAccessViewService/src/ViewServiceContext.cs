@@ -53,8 +53,15 @@ namespace DataAccess.ViewService
             OpcClientConnection client = new OpcClientConnection(opcConnection);
 
             client.Connect();
-            TagBinding binding = OpcTagsView.GetBinding(client);
-            client.Disconnect();
+            TagBinding binding;
+            try
+            {
+                binding = OpcTagsView.GetBinding(client);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
 
             return binding;
         }
@@ -64,15 +71,31 @@ namespace DataAccess.ViewService
             MqClientConnection client = new MqClientConnection(mqConnection);
 
             client.Connect();
-            TagBinding binding = MqTagsView.GetBinding(client);
-            client.Disconnect();
+            TagBinding binding;
+            try
+            {
+                binding = MqTagsView.GetBinding(client);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
 
             return binding;
         }
 
         public static TagBinding GetSourceBinding(OpcUAConnectionDetails opcUAConnection)
         {
-            OpcUAClientConnection client = new OpcUAClientConnection(opcUAConnection);
+            OpcUAClientConnection client;
+            try
+            {
+                client = new OpcUAClientConnection(opcUAConnection);
+            }
+            catch (Exception e)
+            {
+                ClientUtils.HandleException(opcUAConnection.ServerUrl, e);
+                return null;
+            }
 
             try
             {
@@ -102,11 +125,16 @@ namespace DataAccess.ViewService
 
             client.Connect();
 
-            bool streamResult = await client.CheckDataAccessSourceAsync(assets);
+            try
+            {
+                bool streamResult = await client.CheckDataAccessSourceAsync(assets);
 
-            client.Disconnect();
-
-            return streamResult;
+                return streamResult;
+            }
+            finally
+            {
+                client.Disconnect();
+            }
         }
 
         public static async Task<bool> CheckDataAccessSourceAsync(CheckSourceAssets assets, MqConnectionDetails mqConnection)
@@ -115,11 +143,16 @@ namespace DataAccess.ViewService
 
             client.Connect();
 
-            bool streamResult = await client.CheckDataAccessSourceAsync(assets);
+            try
+            {
+                bool streamResult = await client.CheckDataAccessSourceAsync(assets);
 
-            client.Disconnect();
-
-            return streamResult;
+                return streamResult;
+            }
+            finally
+            {
+                client.Disconnect();
+            }
         }
 
         public static async Task<bool> CheckDataAccessSourceAsync(CheckSourceAssets assets, OpcUAConnectionDetails opcUaConnection)
@@ -128,11 +161,16 @@ namespace DataAccess.ViewService
 
             client.Connect();
 
-            var streamResult = await client.CheckDataAccessSourceAsync(assets);
+            try
+            {
+                var streamResult = await client.CheckDataAccessSourceAsync(assets);
 
-            client.Disconnect();
-
-            return streamResult;
+                return streamResult;
+            }
+            finally
+            {
+                client.Disconnect();
+            }
         }
 
         public static async Task<List<string>> FetchAllDataAccessSourcesAsync(OpcConnectionDetails opcConnection)
@@ -143,13 +181,18 @@ namespace DataAccess.ViewService
 
             List<string>? opcSourcesNames = new List<string>();
 
-            OpcFetcherContainer opcFetcher = new OpcFetcherContainer(client);
+            try
+            {
+                OpcFetcherContainer opcFetcher = new OpcFetcherContainer(client);
 
-            await opcFetcher.FetchAsync();
+                await opcFetcher.FetchAsync();
 
-            opcSourcesNames = opcFetcher.GetBindings();
-
-            client.Disconnect();
+                opcSourcesNames = opcFetcher.GetBindings();
+            }
+            finally
+            {
+                client.Disconnect();
+            }
 
             return opcSourcesNames;
         }
@@ -162,13 +205,18 @@ namespace DataAccess.ViewService
 
             List<string>? mqSourcesNames = new List<string>();
 
-            FetcherStructure mqFetcher = new FetcherStructure(client.Agent);
+            try
+            {
+                FetcherStructure mqFetcher = new FetcherStructure(client.Agent);
 
-            await mqFetcher.FetchAsync();
+                await mqFetcher.FetchAsync();
 
-            mqSourcesNames = mqFetcher.GetBindings();
-
-            client.Disconnect();
+                mqSourcesNames = mqFetcher.GetBindings();
+            }
+            finally
+            {
+                client.Disconnect();
+            }
 
             return mqSourcesNames;
         }
@@ -181,13 +229,18 @@ namespace DataAccess.ViewService
 
             List<string>? opcSourcesNames = new List<string>();
 
-            OpcUAFetcherContainer opcFetcher = new OpcUAFetcherContainer(client);
+            try
+            {
+                OpcUAFetcherContainer opcFetcher = new OpcUAFetcherContainer(client);
 
-            await opcFetcher.FetchAsync();
+                await opcFetcher.FetchAsync();
 
-            opcSourcesNames = opcFetcher.GetBindings();
-
-            client.Disconnect();
+                opcSourcesNames = opcFetcher.GetBindings();
+            }
+            finally
+            {
+                client.Disconnect();
+            }
 
             return opcSourcesNames;
         }
