@@ -81,11 +81,14 @@ namespace ZENBERA.Shared.Structure.Services.Fetcher
             if (e != null && e.Groups != null && e.Request != null && e.Request.Length == 0)
             {
                 _agent.GroupsReceived -= _agent_GroupsReceived;
-                FetcherGroup grp = new FetcherGroup(e.Groups[0], _agent, null, this, true);
-                Groups.Add(grp);
-                if (e.ResponseWithVariables && e.Variables != null)
-                    for (int j = 0; j < e.Variables[0].Length; j++)
-                        grp.AddItem(e.Variables[0][j]);
+                if (e.Groups.Any())
+                {
+                    FetcherGroup grp = new FetcherGroup(e.Groups[0], _agent, null, this, true);
+                    Groups.Add(grp);
+                    if (e.ResponseWithVariables && e.Variables != null)
+                        for (int j = 0; j < e.Variables[0].Length; j++)
+                            grp.AddItem(e.Variables[0][j]);
+                }
                 // Removed after the root group registered its own request, so completion is not
                 // reported before the tree below it has answered.
                 object obj;
