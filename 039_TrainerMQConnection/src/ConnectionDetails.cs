@@ -50,6 +50,11 @@ namespace Trainer.MQ.Connection
         [JsonProperty]
         public bool IsServer { get; set; }
 
+        [JsonConstructor]
+        private ConnectionDetails()
+        {
+        }
+
 
         /// <summary>
         /// Parameterised constructor used when configuring server
