@@ -256,6 +256,8 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Agent
                 Groups.Add(group);
 
                 _model.Groups.Add(model);
+
+                _monitor.Add(this);
             }
         }
 
@@ -315,6 +317,9 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Agent
             if (result == MessageBoxResult.Yes)
             {
                 // Очищает все теги из группы, делает их не активными
+                foreach (var group in Groups)
+                    group.ClearAllItems();
+
                 foreach (var item in Items.ToList())
                     Items.Remove(item); // Items_CollectionChanged
 
@@ -325,6 +330,15 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Agent
 
                 _monitor.Add(this);
             }
+        }
+
+        private void ClearAllItems()
+        {
+            foreach (var group in Groups)
+                group.ClearAllItems();
+
+            foreach (var item in Items.ToList())
+                Items.Remove(item); // Items_CollectionChanged
         }
 
         /// <summary>
