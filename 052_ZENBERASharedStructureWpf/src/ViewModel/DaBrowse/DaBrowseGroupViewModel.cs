@@ -166,6 +166,11 @@ public sealed class DaBrowseGroupViewModel : DaBrowseBaseItemViewModel {
         return group;
     }
 
+    public void Cancel() {
+        _agent.GroupsReceived -= _agent_GroupsReceived;
+        foreach (var group in Groups) group.Cancel();
+    }
+
     public void AddItem(DAItem item) {
         var itemViewModel = new DaBrowseItemViewModel(item, this)
         {

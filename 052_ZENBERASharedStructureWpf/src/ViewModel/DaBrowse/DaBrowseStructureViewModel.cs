@@ -133,6 +133,8 @@ public sealed class DaBrowseStructureViewModel : NotifyPropertyChanged {
 
     public void Cancel() {
         _receivedTimer.Stop();
+        _agent.GroupsReceived -= GroupsReceivedHandler;
+        foreach (var group in Groups) group.Cancel();
     }
 
     private void Search(string searchQuery, ISearchResultCollection collection) {
