@@ -123,8 +123,13 @@ public sealed class OpcBrowseViewModel : NotifyPropertyChanged {
 
         // Pozyskaj serwery każdego znalezionego hosta i dodaj je do modelu
         foreach (var host in hosts) {
-            var hostServers = await Task.Run(() =>
-                enumerator.GetAvailableServers(Specification.COM_DA_20, host.Host, null));
+            var hostServers = await Task.Run(() => {
+                try {
+                    return enumerator.GetAvailableServers(Specification.COM_DA_20, host.Host, null);
+                } catch (Exception) {
+                    return null;
+                }
+            });
             if (_isCanceled) return;
             if (null == hostServers) continue;
             foreach (var server in hostServers) {
