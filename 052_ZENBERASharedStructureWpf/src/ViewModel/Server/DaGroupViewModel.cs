@@ -204,13 +204,13 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Server
       return result;
     }
     /// <summary>
-    /// Matches by substring of the source, and the first hit wins, searching this group's items
+    /// Matches the whole source or its trailing dotted segments, and the first hit wins, searching this group's items
     /// before recursing into subgroups. The text "P1" matches a source of "Root.Pumps.P1", and so
     /// does "Pumps.P1".
     /// </summary>
     private DaItemViewModel GetVariable(string source)
     {
-      var result = Items.FirstOrDefault(e => e.Model.Value.Source.Contains(source));
+      var result = Items.FirstOrDefault(e => e.Model.Value.Source == source || e.Model.Value.Source.EndsWith("." + source));
       if (result != null)
       {
         return result;
