@@ -86,6 +86,20 @@ public sealed class OpcGroupViewModel : DaGroupViewModel
 	{
 		string oldHost = _model.Host;
 		Guid oldClsId = _model.CLSID;
+		if (group.UpdateRate != _model.UpdateRate)
+		{
+			OpcServer oldServer = OpcProvider.GetServer(_model.Host, _model.CLSID);
+			if (oldServer != null)
+			{
+				oldServer.Stop();
+				foreach (OpcItem item in _model.Items)
+				{
+					oldServer.RemoveReadBinding((uint)_model.UpdateRate, item.Binding);
+					oldServer.AddReadBinding((uint)group.UpdateRate, item.Binding);
+				}
+				oldServer.Start();
+			}
+		}
 		Name = group.Name;
 		_model.UpdateRate = group.UpdateRate;
 		_model.Host = group.Host;
@@ -238,9 +252,9 @@ public sealed class OpcGroupViewModel : DaGroupViewModel
 			break;
 		}
 		case NotifyCollectionChangedAction.Remove:
-			// Nothing changes unless the group's server is found. Each removed item's model leaves
-			// the group model and DAItem's variables, and its read binding, keyed by the current
-			// update rate, and its write binding are removed.
+			// Each removed item's model leaves the group model and DAItem's variables. When the
+			// group's server is found, its read binding, keyed by the current update rate, and its
+			// write binding are removed.
 			if (e.OldItems != null)
 			{
 				OpcServer server = OpcProvider.GetServer(_model.Host, _model.CLSID);
@@ -258,6 +272,15 @@ public sealed class OpcGroupViewModel : DaGroupViewModel
 						}
 					}
 					server.Start();
+					Instance.Add(this);
+				}
+				else
+				{
+					foreach (OpcItemViewModel item in e.OldItems.OfType<OpcItemViewModel>())
+					{
+						_model.Items.Remove(item.Model);
+						DAItem.RemoveVariable(item.Model);
+					}
 					Instance.Add(this);
 				}
 			}
