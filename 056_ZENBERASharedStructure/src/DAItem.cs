@@ -12,6 +12,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace ZENBERA.Shared.Structure
 {
@@ -79,6 +80,17 @@ namespace ZENBERA.Shared.Structure
             Value = new DaStringValue(string.Empty, DateTime.Now, "0");
             Id = GetNextId();
             if (Id != 0)
+                AddVariable(this);
+        }
+        [OnDeserializing]
+        private void OnDeserializingItem(StreamingContext context)
+        {
+            RemoveVariable(this);
+        }
+        [OnDeserialized]
+        private void OnDeserializedItem(StreamingContext context)
+        {
+            if (MaxId != null && Id != 0)
                 AddVariable(this);
         }
         #endregion 
