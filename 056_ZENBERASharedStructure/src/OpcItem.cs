@@ -80,7 +80,7 @@ namespace ZENBERA.Shared.Structure
         {
             // The request is dropped silently when there is no write server or when the text does
             // not parse to the value's type.
-            if (Binding.WriteServer != null )
+            if (Binding?.WriteServer != null )
                 if (Value.TryParseValue(requestValue.Value, out var typedValue))
                     Binding.WriteServer.Writer.WriteAsync(Binding, typedValue);
         }
