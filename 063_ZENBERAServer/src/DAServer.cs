@@ -670,7 +670,7 @@ namespace ZENBERA.Server
                     {
                         // An address such as Root.Pumps.P1.Speed splits into root Root, groups
                         // Pumps and P1, and variable Speed.
-                        string[] sourceSplit = request.Request[i].Split('.');
+                        string[] sourceSplit = request.Request[i]?.Split('.') ?? System.Array.Empty<string>();
                         // An address with no dot has no variable part and is skipped for this
                         // entry only.
                         if (sourceSplit.Length > 1)
