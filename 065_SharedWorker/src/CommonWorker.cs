@@ -11,14 +11,14 @@ namespace Shared.Worker
     {
         private CancellationTokenSource _cancellationTokenSource;
 
-        public virtual bool IsStarted => _cancellationTokenSource != null &&
-                                         !_cancellationTokenSource.IsCancellationRequested;
+        public virtual bool IsStarted => _cancellationTokenSource is { IsCancellationRequested: false };
 
         public virtual void Start(Action<CancellationToken> action)
         {
             // A cancelled source counts as stopped, so Start can launch a new run before the old
             // action returns.
-            if (_cancellationTokenSource == null || _cancellationTokenSource.IsCancellationRequested) {
+            var currentSource = _cancellationTokenSource;
+            if (currentSource == null || currentSource.IsCancellationRequested) {
                 // start the main loop in a worker task.
                 var cancellationTokenSource = new CancellationTokenSource();
                 _cancellationTokenSource = cancellationTokenSource;
@@ -34,8 +34,13 @@ namespace Shared.Worker
 
         public virtual void Stop()
         {
-            if (_cancellationTokenSource != null && !_cancellationTokenSource.IsCancellationRequested) {
-                _cancellationTokenSource.Cancel();
+            var currentSource = _cancellationTokenSource;
+            if (currentSource != null && !currentSource.IsCancellationRequested) {
+                try {
+                    currentSource.Cancel();
+                } catch (ObjectDisposedException) {
+                    // the run already finished and released its source.
+                }
             }
         }
     }
