@@ -172,7 +172,8 @@ public sealed class MainViewModel : NotifyPropertyChanged
             SelectedClient.SaveClientCommand.Execute(parameter);
             // FilePath is read after the save runs, so the path the client holds at that point is
             // the one recorded.
-            NewFileConnectionCreatedHandler(SelectedClient.FilePath);
+            if (!string.IsNullOrEmpty(SelectedClient.FilePath))
+                NewFileConnectionCreatedHandler(SelectedClient.FilePath);
         }
     }
     private bool CanSaveClient(object parameter)
@@ -185,7 +186,8 @@ public sealed class MainViewModel : NotifyPropertyChanged
         if (SelectedClient != null)
         {
             SelectedClient.SaveAsClientCommand.Execute(parameter);
-            NewFileConnectionCreatedHandler(SelectedClient.FilePath);
+            if (!string.IsNullOrEmpty(SelectedClient.FilePath))
+                NewFileConnectionCreatedHandler(SelectedClient.FilePath);
         }
     }
     private bool CanSaveAsClient(object parameter)
@@ -209,7 +211,8 @@ public sealed class MainViewModel : NotifyPropertyChanged
                     if (c.SaveClientCommand != null && c.SaveClientCommand.CanExecute(parameter))
                     {
                         c.SaveClientCommand.Execute(parameter);
-                        NewFileConnectionCreatedHandler(c.FilePath);
+                        if (!string.IsNullOrEmpty(c.FilePath))
+                            NewFileConnectionCreatedHandler(c.FilePath);
                     }
                 }
             }
