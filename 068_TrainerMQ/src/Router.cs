@@ -186,7 +186,7 @@ namespace Trainer.MQ
             var multipartMessage = new NetMQMessage(4);
 
             //Router Part
-            multipartMessage.Append(sendMessage.Identity);
+            multipartMessage.Append(sendMessage.Identity, Encoding.GetEncoding("iso-8859-1"));
             multipartMessage.AppendEmptyFrame();
             multipartMessage.Append(sendMessage.PublicTopic.ToString());
             if (_encoding != null)
@@ -212,7 +212,7 @@ namespace Trainer.MQ
             if (receiveMessage.FrameCount == 4)
             {
                 //Router Part                
-                identity = receiveMessage[0].ConvertToString();
+                identity = receiveMessage[0].ConvertToString(Encoding.GetEncoding("iso-8859-1"));
                 // Frame 1 is the empty delimiter and is skipped.
                 type = receiveMessage[2].ConvertToString();
                 if (_encoding != null)
