@@ -6,6 +6,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Threading.Tasks;
 using System.Windows;
 
 using ZENBERA.Shared.Diagnostics;
@@ -47,7 +48,7 @@ namespace ZENBERA.Agents.App
 		}
 		protected override void OnExit(ExitEventArgs e)
 		{
-			ServiceHost?.StopAsync();
+			Task.Run(() => ServiceHost?.StopAsync() ?? Task.CompletedTask).GetAwaiter().GetResult();
 
 			Log.CloseAndFlush();
 			base.OnExit(e);

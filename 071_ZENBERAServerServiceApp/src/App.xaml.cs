@@ -41,7 +41,7 @@ public partial class App : Application {
   }
 
   protected override void OnExit(ExitEventArgs e) {
-    ServiceHost?.StopAsync();
+    Task.Run(() => ServiceHost?.StopAsync() ?? Task.CompletedTask).GetAwaiter().GetResult();
     Log.CloseAndFlush();
     base.OnExit(e);
   }
