@@ -127,8 +127,8 @@ public sealed class DiagnosticsViewModel : NotifyPropertyChanged
         _model.LogEventReceived += LogEventReceivedHandler;
         _model.ReadLogs();
 
-        // The initial list wraps every entry the model holds after ReadLogs.
-        LogEvents = new ObservableRangeCollection<LogEventViewModel>(_model.LogEvents.Select(e => new LogEventViewModel(e)));
+        // The initial list wraps the last MaxViewLogEvents entries the model holds after ReadLogs.
+        LogEvents = new ObservableRangeCollection<LogEventViewModel>(_model.LogEvents.Skip(_model.LogEvents.Length - MaxViewLogEvents).Select(e => new LogEventViewModel(e)));
 
 
         CopyCommand = new DelegateCommand(ExecuteCopy, CanCopy);
