@@ -248,7 +248,11 @@ namespace ZENBERA.Shared.Data
         {
             // Reads the runtime type of the current boxed value. For example, a DaIntValue gives
             // TypeCode.Int32 and a DaDoubleValue gives TypeCode.Double.
-            return Type.GetTypeCode(GetValue().GetType());
+            var value = GetValue();
+            if (value != null)
+                return Type.GetTypeCode(value.GetType());
+            var valuePropInfo = GetType().GetProperty("Value", BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
+            return Type.GetTypeCode(valuePropInfo?.PropertyType);
         }
 
         /// <summary>

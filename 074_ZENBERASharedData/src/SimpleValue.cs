@@ -92,7 +92,7 @@ namespace ZENBERA.Shared.Data
         public SimpleValueWithTypeCode(uint id, DABaseValue value) : base(id, value)
         {
             // Taken from the runtime type of the current value, so a DaIntValue sends 9 (Int32).
-            ValueType = (int)Type.GetTypeCode(value.GetValue().GetType());
+            ValueType = (int)value.GetTypeCode();
         }
 
         public IComparable ToComparable() => ToComparable(ValueTypeCode);
