@@ -30,7 +30,7 @@ namespace ZENBERA.Shared.Data
         public DaByteValue(DaByteValue origin)
             : base(origin)
         {
-            High = 100;
+            High = origin.High;
         }
 
         /// <summary>
@@ -96,8 +96,9 @@ namespace ZENBERA.Shared.Data
         {
             // Converts with the invariant culture, so "200" yields a boxed byte 200 that callers
             // receive as an object.
-            output = Convert.ChangeType(input, TypeCode.Byte, CultureInfo.InvariantCulture);
-            return output != null;
+            bool parsed = byte.TryParse(input, NumberStyles.Integer, CultureInfo.InvariantCulture, out byte val);
+            output = parsed ? (object)val : null;
+            return parsed;
         }
 
         /// <summary>
