@@ -30,7 +30,7 @@ namespace ZENBERA.Shared.Data
         public DaDoubleValue(DaDoubleValue origin)
             : base(origin)
         {
-            High = 100;
+            High = origin.High;
         }
 
         /// <summary>
@@ -50,10 +50,10 @@ namespace ZENBERA.Shared.Data
         /// <param name="value">значение</param>
         public override void SetWithParseValue(DateTime time, string value)
         {
-            // double.TryParse here uses the current culture, while the string getters below format
-            // with the invariant culture. Text such as "1e3" parses to 1000. Unparsable text
-            // changes nothing and raises no event.
-            if (double.TryParse(value, out double val))
+            // The invariant culture, like the string getters below, is tried first, then the
+            // current culture the editors show the value in. Text such as "1e3" parses to 1000.
+            // Unparsable text changes nothing and raises no event.
+            if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double val) || double.TryParse(value, out val))
                 SetValue(time, val);
         }
 
@@ -64,7 +64,7 @@ namespace ZENBERA.Shared.Data
         public override void SetWithParseLow(string low)
         {
             // Invalid text keeps the old Low, and changing a limit raises no event.
-            if (double.TryParse(low, out double val))
+            if (double.TryParse(low, NumberStyles.Float, CultureInfo.InvariantCulture, out double val) || double.TryParse(low, out val))
                 Low = val;
         }
 
@@ -74,7 +74,7 @@ namespace ZENBERA.Shared.Data
         /// <param name="high">верхнее значение</param>
         public override void SetWithParseHigh(string high)
         {
-            if (double.TryParse(high, out double val))
+            if (double.TryParse(high, NumberStyles.Float, CultureInfo.InvariantCulture, out double val) || double.TryParse(high, out val))
                 High = val;
         }
 
@@ -96,8 +96,9 @@ namespace ZENBERA.Shared.Data
         {
             // Converts with the invariant culture, so "2.5" yields a boxed double 2.5 whatever the
             // current culture is.
-            output = Convert.ChangeType(input, TypeCode.Double, CultureInfo.InvariantCulture);
-            return output != null;
+            bool ok = double.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double val);
+            output = ok ? (object)val : null;
+            return ok;
         }
 
         /// <summary>
