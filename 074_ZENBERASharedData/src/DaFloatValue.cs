@@ -30,7 +30,7 @@ namespace ZENBERA.Shared.Data
         public DaFloatValue(DaFloatValue origin)
             : base(origin)
         {
-            High = 100;
+            High = origin.High;
         }
 
         /// <summary>
@@ -50,10 +50,10 @@ namespace ZENBERA.Shared.Data
         /// <param name="value">значение</param>
         public override void SetWithParseValue(DateTime time, string value)
         {
-            // float.TryParse here uses the current culture, while the string getters format with
-            // the invariant culture. A parsed value is rounded to single precision, so "0.1" is
-            // stored as the nearest float. Unparsable text changes nothing.
-            if (float.TryParse(value, out float val))
+            // The invariant culture, like the string getters, is tried first, then the current
+            // culture. A parsed value is rounded to single precision, so "0.1" is stored as the
+            // nearest float. Unparsable text changes nothing.
+            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float val) || float.TryParse(value, out val))
                 SetValue(time, val);
         }
 
@@ -64,7 +64,7 @@ namespace ZENBERA.Shared.Data
         public override void SetWithParseLow(string low)
         {
             // Invalid text keeps the old Low, and changing a limit raises no event.
-            if (float.TryParse(low, out float val))
+            if (float.TryParse(low, NumberStyles.Float, CultureInfo.InvariantCulture, out float val) || float.TryParse(low, out val))
                 Low = val;
         }
 
@@ -74,7 +74,7 @@ namespace ZENBERA.Shared.Data
         /// <param name="high">верхнее значение</param>
         public override void SetWithParseHigh(string high)
         {
-            if (float.TryParse(high, out float val))
+            if (float.TryParse(high, NumberStyles.Float, CultureInfo.InvariantCulture, out float val) || float.TryParse(high, out val))
                 High = val;
         }
 
@@ -96,7 +96,8 @@ namespace ZENBERA.Shared.Data
         {
             // Converts with the invariant culture, so "2.5" yields a boxed float 2.5 whatever the
             // current culture is.
-            output = Convert.ChangeType(input, TypeCode.Single, CultureInfo.InvariantCulture);
+            bool parsed = float.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float val);
+            output = parsed ? (object)val : null;
             return output != null;
         }
 
