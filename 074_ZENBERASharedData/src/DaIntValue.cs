@@ -30,7 +30,7 @@ namespace ZENBERA.Shared.Data
         public DaIntValue(DaIntValue origin)
             : base(origin)
         {
-            High = 100;
+            High = origin.High;
         }
 
         /// <summary>
@@ -95,8 +95,9 @@ namespace ZENBERA.Shared.Data
         public override bool TryParseValue(string input, out object output)
         {
             // Converts with the invariant culture, so "-42" yields a boxed int -42.
-            output = Convert.ChangeType(input, TypeCode.Int32, CultureInfo.InvariantCulture);
-            return output != null;
+            bool parsed = int.TryParse(input, NumberStyles.Integer, CultureInfo.InvariantCulture, out int val);
+            output = parsed ? (object)val : null;
+            return parsed;
         }
 
         /// <summary>
