@@ -30,7 +30,7 @@ namespace ZENBERA.Shared.Data
         public DaLongValue(DaLongValue origin)
             : base(origin)
         {
-            High = 100;
+            High = origin.High;
         }
 
         /// <summary>
@@ -95,8 +95,9 @@ namespace ZENBERA.Shared.Data
         public override bool TryParseValue(string input, out object output)
         {
             // Converts with the invariant culture, so "5000000000" yields a boxed long 5000000000.
-            output = Convert.ChangeType(input, TypeCode.Int64, CultureInfo.InvariantCulture);
-            return output != null;
+            bool ok = long.TryParse(input, NumberStyles.Integer, CultureInfo.InvariantCulture, out long val);
+            output = ok ? (object)val : null;
+            return ok;
         }
 
         /// <summary>
