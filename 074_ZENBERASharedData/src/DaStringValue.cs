@@ -1,7 +1,8 @@
 /*
  * A text-typed process variable. Any string is a valid value, so the parse methods store their
- * input directly and always report success. Every constructor sets Low and High to empty strings
- * instead of leaving them null. Values still reach the state only through
+ * input directly and always report success. The copy constructor takes Low and High from the
+ * original; every other constructor sets them to empty strings instead of leaving them null.
+ * Values still reach the state only through
  * DAValue<string>.SetValue, which updates Time and Value together and raises ValueChanged.
  */
 using System;
@@ -31,8 +32,8 @@ namespace ZENBERA.Shared.Data
         public DaStringValue(DaStringValue origin)
             : base(origin)
         {
-            Low = string.Empty;
-            High = string.Empty;
+            Low = origin.Low;
+            High = origin.High;
         }
 
         /// <summary>
