@@ -30,7 +30,7 @@ namespace ZENBERA.Shared.Data
         public DaUIntValue(DaUIntValue origin)
             : base(origin)
         {
-            High = 100;
+            High = origin.High;
         }
 
         /// <summary>
@@ -95,8 +95,9 @@ namespace ZENBERA.Shared.Data
         {
             // Converts with the invariant culture, so "4294967295" yields a boxed uint at its
             // maximum.
-            output = Convert.ChangeType(input, TypeCode.UInt32, CultureInfo.InvariantCulture);
-            return output != null;
+            bool ok = uint.TryParse(input, NumberStyles.Integer, CultureInfo.InvariantCulture, out uint parsed);
+            output = ok ? (object)parsed : null;
+            return ok;
         }
 
         /// <summary>
