@@ -49,16 +49,16 @@ namespace ZENBERA.Shared.JsonHelpers
     {
       try
       {
+        // StreamWriter overwrites any existing file, and TypeNameHandling.Objects writes $type
+        // for objects but not for arrays or primitives.
+        string jsonString = JsonConvert.SerializeObject(entity, Formatting.None, new JsonSerializerSettings()
+        {
+          TypeNameHandling = TypeNameHandling.Objects,
+          SerializationBinder = entity.KnownTypes
+        });
+
         using (StreamWriter dbDestination = new StreamWriter(filePath))
         {
-          // StreamWriter overwrites any existing file, and TypeNameHandling.Objects writes $type
-          // for objects but not for arrays or primitives.
-          string jsonString = JsonConvert.SerializeObject(entity, Formatting.None, new JsonSerializerSettings()
-          {
-            TypeNameHandling = TypeNameHandling.Objects,
-            SerializationBinder = entity.KnownTypes
-          });
-
           dbDestination.Write(jsonString);
         }
       }
@@ -88,9 +88,9 @@ namespace ZENBERA.Shared.JsonHelpers
     {
       try
       {
+        string jsonString = JsonConvert.SerializeObject(entity, Formatting.None);
         using (StreamWriter dbDestination = new StreamWriter(filePath))
         {
-          string jsonString = JsonConvert.SerializeObject(entity, Formatting.None);
           dbDestination.Write(jsonString);
         }
       }
