@@ -108,8 +108,11 @@ namespace ZENBERA.Shared.Requests
                         // Every list under a key holds items with that key's id, so the first
                         // item's Id is the key itself. The order follows dictionary enumeration
                         // and is not sorted.
-                        uint[] request = variables.Values.Select(e => e.First().Id).ToArray();
-                        _requestsByScanRate.TryAdd(scanRate, request);
+                        lock (_requestsByScanRate)
+                        {
+                            uint[] request = variables.Values.Select(e => e.First().Id).ToArray();
+                            _requestsByScanRate.TryAdd(scanRate, request);
+                        }
                     }
                 }
             }
@@ -149,9 +152,12 @@ namespace ZENBERA.Shared.Requests
                     {
                         if (AddVariableHelper(variable, variablesById))
                         {
-                            if (_requestsByScanRate.ContainsKey(scanRate))
+                            lock (_requestsByScanRate)
                             {
-                                _requestsByScanRate.TryRemove(scanRate, out var requests);
+                                if (_requestsByScanRate.ContainsKey(scanRate))
+                                {
+                                    _requestsByScanRate.TryRemove(scanRate, out var requests);
+                                }
                             }
                         }
                     }
@@ -179,6 +185,10 @@ namespace ZENBERA.Shared.Requests
                     // happen together under a lock on the list.
                     lock (variables)
                     {
+                        if (!variablesById.TryGetValue(variable.Id, out var current) || current != variables)
+                        {
+                            return AddVariableHelper(variable, variablesById);
+                        }
                         if (!variables.Contains(variable))
                         {
                             variables.Add(variable);
@@ -205,9 +215,12 @@ namespace ZENBERA.Shared.Requests
                     {
                         if (RemoveVariableHelper(variable, variablesById))
                         {
-                            if (_requestsByScanRate.ContainsKey(scanRate))
+                            lock (_requestsByScanRate)
                             {
-                                _requestsByScanRate.TryRemove(scanRate, out var requests);
+                                if (_requestsByScanRate.ContainsKey(scanRate))
+                                {
+                                    _requestsByScanRate.TryRemove(scanRate, out var requests);
+                                }
                             }
                         }
                     }
