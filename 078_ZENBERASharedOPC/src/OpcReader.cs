@@ -16,7 +16,6 @@ namespace ZENBERA.Shared.OPC
 {
     public sealed class OpcReader
     {
-        private Stopwatch _stopWatch = new Stopwatch();
         private readonly List<Task> _tasks = new List<Task>();
         /// <summary>
         /// Scan rate in milliseconds, then item source name, then every binding that reads that
@@ -117,6 +116,8 @@ namespace ZENBERA.Shared.OPC
                 }
             }
 
+            _cancellationTokenSource.Dispose();
+
             _tasks.Clear();
         }
 
@@ -137,7 +138,7 @@ namespace ZENBERA.Shared.OPC
 
             while (!cancellationToken.IsCancellationRequested)
             {
-                _stopWatch.Restart();
+                Stopwatch stopWatch = Stopwatch.StartNew();
 
                 // A failed read is swallowed so one bad poll does not end the loop; the next
                 // attempt comes after the usual sleep.
@@ -167,9 +168,9 @@ namespace ZENBERA.Shared.OPC
                     //ignored
                 }
 
-                _stopWatch.Stop();
+                stopWatch.Stop();
 
-                Log.Verbose("Host:{@Host}, ProgId:{ProgId}, Read timeout = {@ElapsedMilliseconds} ms", Server.Host, Server.ProgId, _stopWatch.ElapsedMilliseconds);
+                Log.Verbose("Host:{@Host}, ProgId:{ProgId}, Read timeout = {@ElapsedMilliseconds} ms", Server.Host, Server.ProgId, stopWatch.ElapsedMilliseconds);
 
                 if (cancellationToken.IsCancellationRequested)
                     break;
