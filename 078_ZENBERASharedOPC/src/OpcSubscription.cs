@@ -177,7 +177,7 @@ namespace ZENBERA.Shared.OPC
                             subscriptionItem.IsReadable = true;
                         }
                     }
-                    else
+                    else if (!addItems.Any(a => a.ItemName == item.ItemName))
                     {
                         addItems.Add(item);
                     }
@@ -197,6 +197,10 @@ namespace ZENBERA.Shared.OPC
                         IsReadable = true
                     };
                     _items.Add(addItems[i].ItemName, subscriptionItem);
+                }
+                foreach (var item in opcItems)
+                {
+                    item.ServerHandle = _items[item.ItemName].OpcItem.ServerHandle;
                 }
 
                 // Rebuilt from the whole table, so write-only tags (IsReadable false) and rejected
