@@ -15,6 +15,18 @@ public static FontWeight GetFontWeight(string name)
         return FontWeights.Bold;
     if (FontWeights.ExtraBold.ToString() == name)
         return FontWeights.ExtraBold;
+    if (FontWeights.Thin.ToString() == name)
+        return FontWeights.Thin;
+    if (FontWeights.ExtraLight.ToString() == name)
+        return FontWeights.ExtraLight;
+    if (FontWeights.Light.ToString() == name)
+        return FontWeights.Light;
+    if (FontWeights.Medium.ToString() == name)
+        return FontWeights.Medium;
+    if (FontWeights.Black.ToString() == name)
+        return FontWeights.Black;
+    if (FontWeights.ExtraBlack.ToString() == name)
+        return FontWeights.ExtraBlack;
     return FontWeights.Normal;
 }
 
