@@ -155,7 +155,10 @@ namespace Shared.Pdf.Content.Components
 		{
 			double k;
 
-			double sectionPageWidthValue = (section.PageSetup.PageWidth.Value - section.PageSetup.LeftMargin.Value) - section.PageSetup.RightMargin.Value;
+			PageSetup pageSetup = section.PageSetup;
+			PageSetup defaults = section.Document?.DefaultPageSetup ?? pageSetup;
+
+			double sectionPageWidthValue = (ToCentimeter(pageSetup.PageWidth, defaults.PageWidth) - ToCentimeter(pageSetup.LeftMargin, defaults.LeftMargin)) - ToCentimeter(pageSetup.RightMargin, defaults.RightMargin);
 
 			if (section.PageSetup.Orientation == Orientation.Portrait)
 			{
@@ -167,6 +170,11 @@ namespace Shared.Pdf.Content.Components
 			}
 
 			return Unit.FromCentimeter(sectionPageWidthValue * k);
+		}
+
+		private static double ToCentimeter(Unit value, Unit defaultValue)
+		{
+			return (value.IsEmpty ? defaultValue : value).Centimeter;
 		}
 	}
 }
