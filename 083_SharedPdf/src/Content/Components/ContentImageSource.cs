@@ -53,7 +53,7 @@ namespace Shared.Pdf.Content.Components
 			if (string.IsNullOrEmpty(caption)) { throw new ArgumentNullException(nameof(caption)); }
 			_caption = caption;
 
-			if (!Uri.IsWellFormedUriString(imagePath, UriKind.RelativeOrAbsolute)) { throw new ArgumentNullException(nameof(imagePath)); }
+			if (string.IsNullOrEmpty(imagePath)) { throw new ArgumentNullException(nameof(imagePath)); }
 			_imagePath = imagePath;
 
 			_isCaptionBold = isCaptionBold;
@@ -71,7 +71,7 @@ namespace Shared.Pdf.Content.Components
 				font.Color = ForegroundColor.GetRenderColor();
 			}
 
-			if (Uri.IsWellFormedUriString(ImagePath, UriKind.RelativeOrAbsolute) && cell.Table != null && cell.Column != null)
+			if (!string.IsNullOrEmpty(ImagePath) && cell.Table != null && cell.Column != null)
 			{
 				Image image = paragraph.AddImage(ImagePath);
 
@@ -148,7 +148,8 @@ namespace Shared.Pdf.Content.Components
 		{
 			double k;
 
-			double sectionPageWidthValue = (section.PageSetup.PageWidth.Value - section.PageSetup.LeftMargin.Value) - section.PageSetup.RightMargin.Value;
+			PageSetup defaults = PageSetup.DefaultPageSetup;
+			double sectionPageWidthValue = (GetCentimeters(section.PageSetup.PageWidth, defaults.PageWidth) - GetCentimeters(section.PageSetup.LeftMargin, defaults.LeftMargin)) - GetCentimeters(section.PageSetup.RightMargin, defaults.RightMargin);
 
 			if (section.PageSetup.Orientation == Orientation.Portrait)
 			{
@@ -160,6 +161,14 @@ namespace Shared.Pdf.Content.Components
 			}
 
 			return Unit.FromCentimeter(sectionPageWidthValue * k);
+		}
+
+		/// <summary>
+		/// Возвращает значение в сантиметрах, либо значение по умолчанию, если оно не задано.
+		/// </summary>
+		private static double GetCentimeters(Unit value, Unit defaultValue)
+		{
+			return (value.IsEmpty ? defaultValue : value).Centimeter;
 		}
 	}
 }
