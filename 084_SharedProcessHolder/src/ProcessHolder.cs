@@ -29,7 +29,7 @@ public class ProcessHolder
                 process.StartInfo.UseShellExecute = true;
                 process.StartInfo.FileName = fileName;
                 process.Start();
-                _processes.Add(fileName, process);
+                _processes[fileName] = process;
             }
             catch { }
         }
@@ -38,9 +38,17 @@ public class ProcessHolder
     {
         try
         {
-            if (_processes.TryGetValue(fileName, out var process) && process.StartTime < DateTime.Now && process.CloseMainWindow())
+            if (_processes.TryGetValue(fileName, out var process) && process.HasExited)
             {
-                return _processes.Remove(fileName);
+                _processes.Remove(fileName);
+                process.Dispose();
+                return false;
+            }
+            if (process != null && process.StartTime < DateTime.Now && process.CloseMainWindow())
+            {
+                var removed = _processes.Remove(fileName);
+                process.Dispose();
+                return removed;
             }
         }
         catch { }
