@@ -84,7 +84,7 @@ namespace Shared.Reflection.Helpers
                 PropertyInfo propertyInfo = type.GetProperty(propertyName, BindingFlags.FlattenHierarchy | BindingFlags.Public | BindingFlags.Instance);
                 if (propertyInfo != null)
                 {
-                    var instance = type.GetConstructor(System.Type.EmptyTypes).Invoke(null);
+                    var instance = type.GetConstructor(System.Type.EmptyTypes)?.Invoke(null);
                     if (instance != null)
                     {
                         var propertyValue = propertyInfo.GetValue(instance);
