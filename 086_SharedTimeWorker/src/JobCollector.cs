@@ -27,7 +27,9 @@ namespace Shared.TimeWorker {
         }
 
         public bool Contains(string jobName) {
-            return _jobs.ContainsKey(jobName);
+            lock (_jobs) {
+                return _jobs.ContainsKey(jobName);
+            }
         }
 
         public void Run(ElapsedEventArgs args) {
