@@ -58,7 +58,7 @@ public partial class CommonAckView : Window
     {
         Closed -= ClosedHandler;
 
-        if (_ackView != null)
+        if (_ackView == this)
         {
             _ackView = null;
         }
