@@ -148,7 +148,7 @@ namespace Trainer.Acks.TurnOff.ViewModels
         public override void ResetState()
         {
             base.ResetState();
-            _currentSwitchCommand = SwitchCommand.TurnOnCommand;
+            SwitchTurnOffCommand(SwitchCommand.TurnOnCommand);
         }
 
         private void WriteCommand(SwitchCommand command)
