@@ -576,7 +576,10 @@ namespace Trainer.Alarm.Controls.ViewModel
             using (var stream = new MemoryStream())
             {
                 var resource = GetResourceStream(uri);
-                resource.Stream.CopyTo(stream);
+                using (var resourceStream = resource.Stream)
+                {
+                    resourceStream.CopyTo(stream);
+                }
 
                 return stream.ToArray();
             }
@@ -883,7 +886,10 @@ namespace Trainer.Alarm.Controls.ViewModel
         {
             if (!_pause)
             {
-                UpdateItem(e.Alarm);
+                SafeBeginInvoke(() =>
+                {
+                    UpdateItem(e.Alarm);
+                }, DispatcherPriority.Normal);
             }
         }
 
@@ -891,7 +897,10 @@ namespace Trainer.Alarm.Controls.ViewModel
         {
             if (!_pause)
             {
-                UpdateItems(e.ItemArgsCollection);
+                SafeBeginInvoke(() =>
+                {
+                    UpdateItems(e.ItemArgsCollection);
+                }, DispatcherPriority.Normal);
             }
         }
 
@@ -899,7 +908,10 @@ namespace Trainer.Alarm.Controls.ViewModel
         {
             if (!_pause)
             {
-                RemoveItems(e.ItemArgsCollection);
+                SafeBeginInvoke(() =>
+                {
+                    RemoveItems(e.ItemArgsCollection);
+                }, DispatcherPriority.Normal);
             }
         }
 
