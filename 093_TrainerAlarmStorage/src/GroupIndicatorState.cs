@@ -100,7 +100,7 @@ namespace Trainer.Alarm.Storage {
                 if (alarm.Status == AlarmStatus.Active && alarm.Shelve == AlarmShelve.Unshelved) {
                     if (alarm.Condition == AlarmCondition.HiHi) {
                         if (MainProcessIndicatorState != null) {
-                            if (MainProcessIndicatorState.Value != AlarmState.Acknowledged && alarm.State != AlarmState.Normal)
+                            if (MainProcessIndicatorState.Value != AlarmState.Acknowledged || alarm.State != AlarmState.Normal)
                                 continue;
                         }
 
@@ -118,7 +118,7 @@ namespace Trainer.Alarm.Storage {
                         MainProcessAlarm = alarm;
                     } else if (alarm.Condition == AlarmCondition.Hi) {
                         if (SecondProcessIndicatorState != null) {
-                            if (SecondProcessIndicatorState.Value != AlarmState.Acknowledged && alarm.State != AlarmState.Normal)
+                            if (SecondProcessIndicatorState.Value != AlarmState.Acknowledged || alarm.State != AlarmState.Normal)
                                 continue;
                         }
 
