@@ -169,7 +169,7 @@ public sealed class SettingsTrainerViewerViewModel : ViewModelBase
             _settingsViewer = TrainerViewerSettings.Open(settingsViewerPath, true);
 
             RebuildScreens();
-            OnPropertyChanged(nameof(ReopenSettingsViewer));
+            OnPropertyChanged(string.Empty);
         }
     }
     private void RebuildScreens()
@@ -200,7 +200,7 @@ public sealed class SettingsTrainerViewerViewModel : ViewModelBase
     private void SelectOfflineEstimationFilesPath()
     {
         // Создаем экземпляр FolderBrowserDialog
-        var folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
+        using var folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
 
         // Устанавливаем владельца окна
         var owner = new System.Windows.Forms.NativeWindow();
@@ -211,5 +211,7 @@ public sealed class SettingsTrainerViewerViewModel : ViewModelBase
         {
             TorleriaOfflineEstimationFilesPath = folderBrowserDialog.SelectedPath;
         }
+
+        owner.ReleaseHandle();
     }
 }
