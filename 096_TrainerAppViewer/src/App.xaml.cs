@@ -155,7 +155,10 @@ namespace Trainer.App.Viewer
             ServiceContext.SystemDataAccessProvider?.Stop();
             ServiceContext.DataAccessProvider?.Stop();
             ServiceContext.DataAccessClient?.Close();
-            await TrendStorageContext.Storage?.CloseAsync();
+            if (TrendStorageContext.Storage != null)
+            {
+                await TrendStorageContext.Storage.CloseAsync();
+            }
 
             AlarmStorageContext.Storage?.Close();
 
