@@ -86,7 +86,7 @@ namespace Trainer.App.Viewer
                 }
             }
 
-            var viewModel = _currentProject.GetViewModel(EventsBus);
+            var viewModel = _currentProject?.GetViewModel(EventsBus);
             Completed?.Invoke(this, EventArgs.Empty);
 
             return viewModel;
