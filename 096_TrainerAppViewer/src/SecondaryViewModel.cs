@@ -714,7 +714,13 @@ public sealed class SecondaryViewModel : ViewModelBase
 
     void AcknowledgeScreenAlarms(object obj)
     {
-        AlarmsViewModel?.AcknowledgeAll();
+        if (IsVisibleBottomPanelAlarm)
+        {
+            AlarmsViewModel?.AcknowledgePageCommand.Execute(obj);
+            return;
+        }
+
+        CurrentForm?.Acknowledge();
     }
 
     bool CanGoToBottomPanel1()
