@@ -101,6 +101,7 @@ namespace Trainer.Faceplates.Base
                 StoppedColor = this.StoppedColor,
                 CmdSetSource = this.CmdSetSource,
                 AlarmSource = this.AlarmSource,
+                LocalModeMessage = this.LocalModeMessage,
                 ModeMessages = this.ModeMessages?.Copy(),
                 PumpCommandMessages = this.PumpCommandMessages?.Copy(),
                 StateMessages = this.StateMessages?.Copy(),
