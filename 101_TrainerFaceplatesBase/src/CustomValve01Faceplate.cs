@@ -147,6 +147,7 @@ namespace Trainer.Faceplates.Base
         {
             CustomValve01Faceplate result = new CustomValve01Faceplate
             {
+                ItemSize = this.ItemSize,
                 STTSource = this.STTSource,
                 ClosedColor = this.ClosedColor,
                 IntermediateColor = this.IntermediateColor,
