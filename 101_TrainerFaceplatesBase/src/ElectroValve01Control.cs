@@ -22,7 +22,7 @@ namespace Trainer.Faceplates.Base
         [XLSheetColumn(43, Header = "Цвет в состоянии Закрыт")]
         public System.Windows.Media.Color ClosedColor { get; set; }
 
-        [XLSheetColumn(45, Header = "Цвет в состоянии Промежуточное")]
+        [XLSheetColumn(44, Header = "Цвет в состоянии Промежуточное")]
         public System.Windows.Media.Color IntermediateColor { get; set; }
 
         [XLSheetColumn(45, Header = "Цвет в состоянии Открыт")]
