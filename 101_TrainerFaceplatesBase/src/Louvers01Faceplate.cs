@@ -103,12 +103,15 @@ namespace Trainer.Faceplates.Base
             var newC = new Louvers01Faceplate
             {
                 STTSource = STTSource,
+                WorkingColor = WorkingColor,
+                StoppedColor = StoppedColor,
                 OpenedColor = OpenedColor,
                 IntermediateColor = IntermediateColor,
                 ClosedColor = ClosedColor,
                 CmdSetSource = CmdSetSource,
                 AlarmSource = AlarmSource,
                 ModeMessages = ModeMessages?.Copy(),
+                PumpCommandMessages = PumpCommandMessages?.Copy(),
                 ValveCommandMessages = ValveCommandMessages?.Copy(),
                 StateMessages = StateMessages?.Copy(),
                 SetMVMessage = SetMVMessage?.Copy(),
