@@ -315,8 +315,8 @@ namespace Trainer.Faceplates.Base
             ValveCommandMessages = new ValveCommandMessages();
             StateMessages = new ValveStateMessages();
 
-            SetMVMessage = MessageViewInfo.EventDefault("Контроль - {MV}");
-            SetCVMessage = MessageViewInfo.EventDefault("Выход - {CV}");
+            SetMVMessage = MessageViewInfo.EventDefault("Выход - {MV}");
+            SetCVMessage = MessageViewInfo.EventDefault("Контроль - {CV}");
 
             PidFaceplateDisplayButton = new FaceplateDisplayButton();
         }
