@@ -295,7 +295,7 @@ namespace Trainer.Faceplates.Base
 
             MANMode = new TextDiscreteState { IsEnabled = true, Text = "Ручной", Code = 0 };
             AUTOMode = new TextDiscreteState { IsEnabled = true, Text = "Автоматический", Code = 1 };
-            CASMode = new TextDiscreteState { IsEnabled = true, Text = "Автоматический", Code = 2 };
+            CASMode = new TextDiscreteState { IsEnabled = true, Text = "Каскадный", Code = 2 };
 
             CVText = "Эхоконтроль";
             MVText = "Выход";
