@@ -619,6 +619,8 @@ namespace Trainer.Faceplates.CustomValve01.ViewModel
                         CurrentStateTextColor = OpenedTextColor;
                         break;
                     }
+                case ValveStates.Opening:
+                case ValveStates.Closing:
                 case ValveStates.Intermediate:
                     {
                         CurrentStateColor = IntermediateColor;
@@ -967,7 +969,7 @@ namespace Trainer.Faceplates.CustomValve01.ViewModel
                     processingState = StateProcessing(pv);
                 }
             }
-            catch { }
+            catch { return; }
             if (STTBinding.IsSet)
             {
                 ServiceContext.DataAccessProvider.Write(STTBinding.CurrentBinding, (int)processingState);
