@@ -59,9 +59,9 @@ public sealed class Dso01ViewModelDesign : BaseControlProcessViewModelDesign
         CurrentSwitchState = SwitchState.On;
         CurrentSwitchStateColor = OnColor;
         CurrentSwitchCommand = SwitchCommand.On;
-        CurrentSwitchCommandColor = OffColor;
-        CurrentCommandText = CommandMessages.OffMessage.Message;
-        CurrentStateText = StateMessages.OffMessage.Message;
+        CurrentSwitchCommandColor = OnColor;
+        CurrentCommandText = CommandMessages.OnMessage.Message;
+        CurrentStateText = StateMessages.OnMessage.Message;
         Variant = 1;
         Variants = GetVariants();
         SelectedVariant = Variants.FirstOrDefault(variant => variant.Variant == Variant);
