@@ -25,8 +25,10 @@ public sealed class Dso01SwitchViewModel : SwitchViewModel
   protected override void ExecuteApplyCommand()
   {
     if (!this.Pinned)
+    {
       this._faceplate.Switch = null;
-    this._faceplate.PropertyChanged -= new PropertyChangedEventHandler(this.Dso01PropertyChanged);
+      this._faceplate.PropertyChanged -= new PropertyChangedEventHandler(this.Dso01PropertyChanged);
+    }
     if (!BaseViewModel.UsedInViewer)
       return;
     if (this.IsEnabledChecked)
