@@ -347,7 +347,8 @@ public sealed class Dso01ViewModel :
         {
             var sttCode = args.ToInt();
             CurrentSwitchState = SttProcessing(sttCode);
-            AddMessage(ControlCommandTypes.SwitchState, sttCode, args.Ticks, STTBinding);
+            if (base.IsEnabledAlarmsLog)
+                AddMessage(ControlCommandTypes.SwitchState, sttCode, args.Ticks, STTBinding);
         }
         catch { }
     }
