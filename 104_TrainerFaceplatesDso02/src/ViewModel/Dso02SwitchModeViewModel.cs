@@ -22,8 +22,10 @@ namespace Trainer.Faceplates.Dso02.ViewModel
         protected override void ExecuteApplyCommand()
         {
             if (!Pinned)
+            {
                 _faceplate.ChangeSwitchMode = null;
-            _faceplate.PropertyChanged -= Safe01PropertyChanged;
+                _faceplate.PropertyChanged -= Safe01PropertyChanged;
+            }
             if (BaseViewModel.UsedInViewer)
             {
                 if (IsEnabledChecked)
