@@ -888,8 +888,8 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
             base.ResetState();
 
             SetValue(ref _selectedRMode, RemoteMode, nameof(SelectedRMode));
-            _hasErrorClose = false;
-            _hasErrorOpen = false;
+            HasErrorClose = false;
+            HasErrorOpen = false;
             _currentState = ValveStates.Closed;
             CurrentStateColor = ClosedColor;
             CurrentStateText = ClosingText;
