@@ -67,7 +67,7 @@ public sealed class PumpCommandMessagesViewModel : ViewModelBase
         MessageConfigure(message, commandState, NoCmdMessage);
         break;
 
-      case ValveCommands.DigitalRun:
+      case ValveCommands.Stop:
         MessageConfigure(message, commandState, CmdStopMessage);
         break;
     }
