@@ -2149,7 +2149,8 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
                 }
                 catch (Exception)
                 {
-
+                    IsOuterFailed = true;
+                    FailOuterAlarm();
                 }
             }
         }
