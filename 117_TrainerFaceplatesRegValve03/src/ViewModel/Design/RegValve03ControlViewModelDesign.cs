@@ -126,8 +126,8 @@ public sealed class RegValve03ControlViewModelDesign : BaseControlProcessViewMod
 			this.ModeMessages = new ModeMessagesViewModelDesign();
 			this.ValveCommandMessages = new ValveCommandMessagesViewModelDesign();
 			this.StateMessages = new ValveStateMessagesViewModelDesign();
-			this.SetMVMessage = new MessageViewInfoViewModelDesign("Изменение MV", "Контроль - {MV}");
-			this.SetCVMessage = new MessageViewInfoViewModelDesign("Изменение CV", "Выход - {CV}");
+			this.SetMVMessage = new MessageViewInfoViewModelDesign("Изменение MV", "Выход - {MV}");
+			this.SetCVMessage = new MessageViewInfoViewModelDesign("Изменение CV", "Контроль - {CV}");
 
 			this.PidFaceplateDisplayButton = new FaceplateDisplayButtonViewModelDesign() { Text = "РЕГУЛЯТОР" };
 
@@ -197,7 +197,7 @@ public sealed class RegValve03ControlViewModelDesign : BaseControlProcessViewMod
 
 			this.MANMode = new TextDiscreteState() { IsEnabled = true, Text = "Ручной", Code = 0 }.ViewModel;
 			this.AUTOMode = new TextDiscreteState() { IsEnabled = true, Text = "Автоматический", Code = 1 }.ViewModel;
-			this.CASMode = new TextDiscreteState() { IsEnabled = true, Text = "Автоматический", Code = 2 }.ViewModel;
+			this.CASMode = new TextDiscreteState() { IsEnabled = true, Text = "Каскадный", Code = 2 }.ViewModel;
 
 			this.SelectedMode = this.MANMode;
 
