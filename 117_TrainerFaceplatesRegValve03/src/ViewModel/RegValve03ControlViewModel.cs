@@ -555,17 +555,17 @@ namespace Trainer.Faceplates.RegValve03.ViewModel
 
         private ValveCommands CommandProcessing(double mv)
         {
-            var mid = ((MVBinding.Scale.Maximum - MVBinding.Scale.Minimum) / 2) + MVBinding.Scale.Minimum;
+            var mid = ((MVCmdBinding.Scale.Maximum - MVCmdBinding.Scale.Minimum) / 2) + MVCmdBinding.Scale.Minimum;
             if (DoubleUtil.AreClose(mv, mid))
                 return ValveCommands.Stop;
             else if (mv > mid)
             {
-                if (DoubleUtil.AreClose(mv, MVBinding.Scale.Maximum))
+                if (DoubleUtil.AreClose(mv, MVCmdBinding.Scale.Maximum))
                     return ValveCommands.Opening;
             }
             else if (mv < mid)
             {
-                if (DoubleUtil.AreClose(mv, MVBinding.Scale.Minimum))
+                if (DoubleUtil.AreClose(mv, MVCmdBinding.Scale.Minimum))
                     return ValveCommands.Closing;
             }
 
@@ -1052,7 +1052,7 @@ namespace Trainer.Faceplates.RegValve03.ViewModel
                     processingState = StateProcessing(pv);
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { return; }
 
             #region Update STT
             if (STTBinding.IsSet)
