@@ -427,7 +427,10 @@ namespace Trainer.Faceplates.Safe01.ViewModel
             {
                 int sttCode = args.ToInt();
                 CurrentSwitchState = SttProcessing(sttCode);
-                AddMessage(ControlCommandTypes.SafeAccessDeblockSwitch, sttCode, args.Ticks, STTBinding);
+                if (IsEnabledAlarmsLog == true)
+                {
+                    AddMessage(ControlCommandTypes.SafeAccessDeblockSwitch, sttCode, args.Ticks, STTBinding);
+                }
             }
             catch { }
         }
