@@ -129,7 +129,7 @@ namespace Trainer.Faceplates.SPID.ViewModel.Design
 
       MANMode = new TextDiscreteState() { IsEnabled = true, Text = "Ручной", Code = 0 }.ViewModel;
       AUTOMode = new TextDiscreteState() { IsEnabled = true, Text = "Автоматический", Code = 1 }.ViewModel;
-      CASMode = new TextDiscreteState() { IsEnabled = true, Text = "Автоматический", Code = 2 }.ViewModel;
+      CASMode = new TextDiscreteState() { IsEnabled = true, Text = "Каскадный", Code = 2 }.ViewModel;
 
       SelectedMode = MANMode;
 
