@@ -175,6 +175,8 @@ namespace Trainer.GroupIndicator.ViewModels
 
 				MainProcessIndicator.ForegroundColor = _foregroundColorIndicators.Get();
 				MainProcessIndicator.BackgroundColor = _backgroundColorIndicators.Get();
+
+				MainProcessIndicator.SetAlarm(null);
 			}
 
 			// Second process indicator.
@@ -204,6 +206,8 @@ namespace Trainer.GroupIndicator.ViewModels
 
 				SecondProcessIndicator.ForegroundColor = _foregroundColorIndicators.Get();
 				SecondProcessIndicator.BackgroundColor = _backgroundColorIndicators.Get();
+
+				SecondProcessIndicator.SetAlarm(null);
 			}
 		}
 
@@ -230,6 +234,9 @@ namespace Trainer.GroupIndicator.ViewModels
 			SecondProcessIndicator.IndicatorText = string.Empty;
 			SecondProcessIndicator.ForegroundColor = _foregroundColorIndicators.Get();
 			SecondProcessIndicator.BackgroundColor = _backgroundColorIndicators.Get();
+
+			MainProcessIndicator.SetAlarm(null);
+			SecondProcessIndicator.SetAlarm(null);
 
 			_groupState = null;
 		}
