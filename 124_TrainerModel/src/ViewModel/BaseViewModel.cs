@@ -369,7 +369,7 @@ namespace Trainer.Model.ViewModel
             {
                 if (usingFullPaths)
                 {
-                    return Path.GetFullPath(path);
+                    return GetFullPath(path);
                 }
             }
             return path;
