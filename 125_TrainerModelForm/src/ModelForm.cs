@@ -219,11 +219,19 @@ public sealed class ModelForm
     foreach (var group in Groups)
     {
       group.Save(out canceled);
+      if (canceled)
+      {
+        return;
+      }
     }
 
     foreach (var item in Items)
     {
       item.Save(out canceled);
+      if (canceled)
+      {
+        return;
+      }
     }
   }
 
@@ -370,8 +378,10 @@ public sealed class ModelForm
       ActualizesFileNameGroups();
       ActualizesFileNameItems();
     }
-    catch (Exception)
-    { }
+    catch (Exception ex)
+    {
+      MessageBox.Show(ex.Message, "Переименование " + Name, MessageBoxButton.OK, MessageBoxImage.Warning);
+    }
   }
 
   /// <summary>
@@ -573,8 +583,10 @@ public sealed class ModelForm
 
         group.ActualizesFileNameItems();
       }
-      catch (Exception)
-      { }
+      catch (Exception ex)
+      {
+        MessageBox.Show(ex.Message, "Перемещение элементов в группу " + group.Name, MessageBoxButton.OK, MessageBoxImage.Warning);
+      }
     }
   }
 
@@ -620,8 +632,10 @@ public sealed class ModelForm
 
         ActualizesFileNameItems();
       }
-      catch (Exception)
-      { }
+      catch (Exception ex)
+      {
+        MessageBox.Show(ex.Message, "Перемещение элементов из группы " + group.Name, MessageBoxButton.OK, MessageBoxImage.Warning);
+      }
     }
   }
 
