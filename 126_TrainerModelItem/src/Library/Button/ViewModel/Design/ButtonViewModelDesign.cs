@@ -27,7 +27,7 @@ namespace Trainer.Model.Item.Library.Button.ViewModel.Design
          ItemHeight = 25;
          ItemColor = Colors.Fuchsia;
          Text = "Button";
-         ItemColor = Colors.Black;
+         TextColor = Colors.Black;
          FontFamilyName = new System.Windows.Media.FontFamily("Segoe UI");
          FontSize = 12;
          TextFontWeight = FontWeights.Normal;
