@@ -190,8 +190,14 @@ namespace Trainer.Model.Item.Library.CustomValve01.ViewModel
 
          var state = StateProcessing();
 
-         if (state == null || !STTBinding.IsSet)
+         if (state == null)
             return;
+
+         if (!STTBinding.IsSet)
+         {
+            SwitchValveState(state.Value);
+            return;
+         }
 
          ServiceContext.DataAccessProvider.Write(STTBinding.CurrentBinding, (int)state);
       }
@@ -208,8 +214,14 @@ namespace Trainer.Model.Item.Library.CustomValve01.ViewModel
 
          var state = StateProcessing();
 
-         if (state == null || !STTBinding.IsSet)
+         if (state == null)
             return;
+
+         if (!STTBinding.IsSet)
+         {
+            SwitchValveState(state.Value);
+            return;
+         }
 
          ServiceContext.DataAccessProvider.Write(STTBinding.CurrentBinding, (int)state);
       }
