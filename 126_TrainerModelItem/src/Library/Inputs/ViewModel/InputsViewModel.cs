@@ -67,8 +67,7 @@ namespace Trainer.Model.Item.Library.Inputs.ViewModel
 					return;
 				}
 
-				_unlockingKey ^= InvertTrue;
-				var buffer = Convert.ToInt32(_unlockingKey);
+				var buffer = Convert.ToInt32(_unlockingKey ^ InvertTrue);
 				ServiceContext.DataAccessProvider.Write(MainBinding.CurrentBinding, buffer);
 			}
 		}
