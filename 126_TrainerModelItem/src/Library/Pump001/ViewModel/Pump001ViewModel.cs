@@ -117,9 +117,9 @@ namespace Trainer.Model.Item.Library.Pump001.ViewModel
                     VariableFrequencyDriveColor = Colors.White;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                System.Diagnostics.Trace.TraceError($"{nameof(Pump001ViewModel)} failed to read {nameof(VariableFrequencyDriveAllowedSource)}: {ex}");
             }
         }
     }
