@@ -111,6 +111,11 @@ namespace Trainer.Model.Item.Library.SelectPic.ViewModel
 
             _selectPicItem.ImageSources.Remove(model);
 
+            if (SelectedImage == viewModel)
+            {
+                SelectedImage = null;
+            }
+
             foreach (var i in ImageSources)
             {
                 i.OnPropertyChanged(nameof(PicItemViewModel.Title));
@@ -128,7 +133,7 @@ namespace Trainer.Model.Item.Library.SelectPic.ViewModel
 
             _selectPicItem.ImageSources.Add(picItem);
 
-            ImageSources.Add(new PicItemViewModel(picItem, this));
+            ImageSources.Add(new PicItemViewModel(picItem, this) { UsingFullPaths = UsingFullPaths });
         }
 
         private void ExecuteClearImages(object parameter)
