@@ -194,7 +194,7 @@ namespace Trainer.Model.Item.Library.TextLabelDiscrete.ViewModel
                 }
                 else if (_itemValue5 == Discrete5 && CanSetItemState(Priority5))
                 {
-                    ItemColor = Colors.Black;
+                    ItemColor = Color5;
                     ItemBackgroundColor = BackgroundColor5;
                     ItemText = Text5;
                 }
@@ -233,7 +233,7 @@ namespace Trainer.Model.Item.Library.TextLabelDiscrete.ViewModel
                 }
                 else if (_itemValue5 == Discrete5 && CanSetItemState(Priority5))
                 {
-                    ItemColor = Colors.Black;
+                    ItemColor = Color5;
                     ItemBackgroundColor = BackgroundColor5;
                     ItemText = Text5;
                 }
@@ -272,7 +272,7 @@ namespace Trainer.Model.Item.Library.TextLabelDiscrete.ViewModel
                 }
                 else if (_itemValue5 == Discrete5 && CanSetItemState(Priority5))
                 {
-                    ItemColor = Colors.Black;
+                    ItemColor = Color5;
                     ItemBackgroundColor = BackgroundColor5;
                     ItemText = Text5;
                 }
@@ -311,7 +311,7 @@ namespace Trainer.Model.Item.Library.TextLabelDiscrete.ViewModel
                 }
                 else if (_itemValue5 == Discrete5 && CanSetItemState(Priority5))
                 {
-                    ItemColor = Colors.Black;
+                    ItemColor = Color5;
                     ItemBackgroundColor = BackgroundColor5;
                     ItemText = Text5;
                 }
@@ -326,7 +326,7 @@ namespace Trainer.Model.Item.Library.TextLabelDiscrete.ViewModel
                 SetValue(ref _itemValue5, value);
                 if (_itemValue5 == Discrete5 && CanSetItemState(Priority5))
                 {
-                    ItemColor = Colors.Black;
+                    ItemColor = Color5;
                     ItemBackgroundColor = BackgroundColor5;
                     ItemText = Text5;
                 }
