@@ -96,6 +96,7 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel
             TextFontStyle = FontStyles.Normal.ToString();
 
             FailureText = "*****";
+            LimitValueInCaseFailure = true;
 
             ValueColor = Colors.Black;
             BackgroundColor = Colors.Gray;

@@ -330,7 +330,6 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel.ViewModel
             BorderColorBinding = new TagBindingViewModel(BorderColorSource).Subscribe(
                 source => 
                     BorderColorSource = source);
-            LimitValueInCaseFailure = true;
 
             if (!UsedInViewer) ShowAlarmBorder = true;
 
