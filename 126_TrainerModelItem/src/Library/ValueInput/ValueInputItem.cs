@@ -68,6 +68,7 @@ public sealed class ValueInputItem : ModelFormStateItem
         Name = ItemName;
         Value = 0;
         FailureText = "*****";
+        LimitValueInCaseFailure = true;
         FontFamilyName = "Arial";
         FontSize = 15;
         TextFontWeight = System.Windows.FontWeights.Normal.ToString();

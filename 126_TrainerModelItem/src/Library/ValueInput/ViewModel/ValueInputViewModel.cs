@@ -271,7 +271,6 @@ namespace Trainer.Model.Item.Library.ValueInput.ViewModel
         public ValueInputViewModel(ValueInputItem model) : base(model)
         {
             _model = model ?? throw new ArgumentNullException("ValueInputViewModel argument model is null.");
-            LimitValueInCaseFailure = true;
             SetValueMessage = new MessageViewInfoViewModel("Ввод значения", _model.SetValueMessage);
             if (UsedInViewer && MainBinding.IsSet)
             {
