@@ -61,6 +61,7 @@ public sealed class ValueLabelItem : ModelFormStateItem
         Name = ItemName;
         Value = 0;
         FailureText = "*****";
+        LimitValueInCaseFailure = true;
         FontFamilyName = "Times New Roman";
         FontSize = 15;
         TextFontWeight = System.Windows.FontWeights.Normal.ToString();

@@ -273,7 +273,6 @@ public sealed class ValueLabelViewModel : FormStateItemViewModel
     {
         _valueLabelItem = valueLabelItem ?? throw
             new ArgumentNullException($"ValueLabelViewModel argument {nameof(valueLabelItem)} is null.");
-        LimitValueInCaseFailure = true;
 
         if (BaseViewModel.UsedInViewer && MainBinding.IsSet)
         {
