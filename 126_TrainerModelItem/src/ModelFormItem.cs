@@ -257,9 +257,10 @@ namespace Trainer.Model.Item
                 {
                     System.IO.File.Delete(FileName);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-                    // ignored
+                    MessageBox.Show(e.Message, $"Удаление {FileName}", MessageBoxButton.OK,
+                        MessageBoxImage.Warning);
                 }
             }
         }
@@ -351,9 +352,10 @@ namespace Trainer.Model.Item
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                // ignored
+                MessageBox.Show(e.Message, $"Переименование {FileName}", MessageBoxButton.OK,
+                    MessageBoxImage.Warning);
             }
         }
         
