@@ -185,6 +185,7 @@ namespace Trainer.Model.Item.Valves.ViewModel
         public override void ResetState()
         {
             _currentState = ValveStates.Closed;
+            OnPropertyChanged(nameof(CurrentState));
             CurrentStateColor = ClosedColor;
         }
 
