@@ -333,7 +333,7 @@ namespace Trainer.Model.Item.ViewModel
                     _selectedAck = value;
                     this.AddConfiguredAck(AckOperator);
                     AckOperator = this.GetAck(_selectedAck);
-                    AckOperatorViewModel = AcksViewModelManager.GetViewModel(AckOperator, _modelItem.EventsBus);
+                    AckOperatorViewModel = AckOperatorViewModel ?? AcksViewModelManager.GetViewModel(AckOperator, _modelItem.EventsBus);
                     this.OnPropertyChanged("SelectedAck");
                     this.OnPropertyChanged("AckOperatorViewModel");
                 }
@@ -350,6 +350,7 @@ namespace Trainer.Model.Item.ViewModel
                     if (AckOperator != null && AckOperatorViewModel != null)
                     {
                         WeakEventManager<AckBaseViewModel, EventArgs>.RemoveHandler(AckOperatorViewModel, "AckKindChanged", AckKindChangedHandler);
+                        AckOperatorViewModel = null;
                     }
 
                     _modelItem.AckOperator = value;
@@ -1644,7 +1645,7 @@ namespace Trainer.Model.Item.ViewModel
 
         public override void EachPulseAction(System.Timers.ElapsedEventArgs e)
         {
-            if (ControlProcess.ViewModel != null)
+            if (ControlProcess != null && ControlProcess.ViewModel != null)
             {
                 ControlProcess.ViewModel.GroupIndicator.EachPulseAction(e);
             }
