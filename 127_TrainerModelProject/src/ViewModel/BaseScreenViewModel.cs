@@ -189,6 +189,7 @@ namespace Trainer.Model.Project.ViewModel
                     _currentScreenForm.GroupIndicator = null;
                     _container?.RemoveScreenFromIndex(this);
                 }
+                FormDescription = null;
                 _currentScreenForm = _project.GetForm(FormName) as IFormViewModel;
                 if (_currentScreenForm != null)
                 {
