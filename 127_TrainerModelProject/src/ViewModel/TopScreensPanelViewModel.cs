@@ -200,7 +200,7 @@ namespace Trainer.Model.Project.ViewModel
                 {
                     screen.IsChecked = true;
                 }
-                SharedForms.ProjectFormsNames.CollectionChanged += ProjectFormsNamesChangedHandler;
+                CollectionChangedEventManager.AddHandler(SharedForms.ProjectFormsNames, ProjectFormsNamesChangedHandler);
             }
         }
 
@@ -344,7 +344,7 @@ namespace Trainer.Model.Project.ViewModel
 
         private bool CanRight(object parameter)
         {
-            return SelectedTopScreen != null && SelectedTopScreen.Column < PanelColumns;
+            return SelectedTopScreen != null && SelectedTopScreen.Column < PanelColumns - 1;
         }
 
         private void Right(object parameter)
@@ -363,7 +363,7 @@ namespace Trainer.Model.Project.ViewModel
 
         private bool CanDown(object parameter)
         {
-            return SelectedTopScreen != null && SelectedTopScreen.Row < PanelRows;
+            return SelectedTopScreen != null && SelectedTopScreen.Row < PanelRows - 1;
         }
 
         private void Down(object parameter)
