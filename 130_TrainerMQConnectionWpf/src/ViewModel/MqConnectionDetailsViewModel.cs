@@ -10,6 +10,9 @@ namespace Trainer.MQ.Connection.Wpf.ViewModel
     {
         private MqConnectionDetails _connectionDetails;
         private Func<Task> _addAllBindingsToFactoryAsync;
+        private Protocols _savedProtocol;
+        private string _savedHostName = string.Empty;
+        private ushort _savedPort;
 
         public string Address
         {
@@ -89,6 +92,8 @@ namespace Trainer.MQ.Connection.Wpf.ViewModel
 
             this._addAllBindingsToFactoryAsync = addAllBindingsToFactoryAsync;
 
+            this.StoreSavedValues();
+
             this.EditConnectionCommand = new ViewCommand(this.ExecuteEditConnection, this.CanEditConnection);
             this.SaveCommand = new ViewCommand(this.ExecuteSave, this.CanSave);
             this.CancelCommand = new ViewCommand(this.ExecuteCancel, this.CanCancel);
@@ -99,8 +104,16 @@ namespace Trainer.MQ.Connection.Wpf.ViewModel
             return this._connectionDetails;
         }
 
+        private void StoreSavedValues()
+        {
+            this._savedProtocol = this._connectionDetails.Protocol;
+            this._savedHostName = this._connectionDetails.HostName;
+            this._savedPort = this._connectionDetails.Port;
+        }
+
         private void ExecuteEditConnection(object parameter)
         {
+            this.StoreSavedValues();
             MqConnectionDetailsView.Edit(viewModel: this);
         }
 
@@ -111,6 +124,7 @@ namespace Trainer.MQ.Connection.Wpf.ViewModel
 
         private void ExecuteSave(object parameter)
         {
+            this.StoreSavedValues();
             SaveAction?.Invoke();
 
             this._addAllBindingsToFactoryAsync?.Invoke();
@@ -123,6 +137,9 @@ namespace Trainer.MQ.Connection.Wpf.ViewModel
 
         private void ExecuteCancel(object parameter)
         {
+            this.Protocol = this._savedProtocol;
+            this.HostName = this._savedHostName;
+            this.Port = this._savedPort;
             CancelAction?.Invoke();
         }
 
