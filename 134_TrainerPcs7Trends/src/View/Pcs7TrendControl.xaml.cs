@@ -28,6 +28,7 @@ public partial class Pcs7TrendControl : UserControl
   #region Private fields
   
   private Pcs7TrendRulerLegendWindow _trendRulerLegendWindow;
+  private bool _rulerHiddenByHandler;
 
   #endregion
 
@@ -72,17 +73,20 @@ public partial class Pcs7TrendControl : UserControl
 
   private void HideTrendHandler()
   {
-    // Hide and show follow the ruler toggle, so the legend reappears only if the user had it open.
+    // Hide remembers whether the ruler toggle was on, so the legend reappears only if the user had it open.
     if(RulerButton.IsChecked == true)
     {
+      _rulerHiddenByHandler = true;
       HideRulerWindow();
     }
   }
 
   private void ShowTrendHandler()
   {
-    if(RulerButton.IsChecked == true)
+    if(_rulerHiddenByHandler || RulerButton.IsChecked == true)
     {
+      _rulerHiddenByHandler = false;
+      RulerButton.IsChecked = true;
       ShowRulerWindow();
     }
   }
