@@ -388,7 +388,7 @@ public class Pcs7TrendCollectionViewModel : ViewModelBase, IDisposable
         // the plot. Going from two to three trends moves the old axes from 70 and 10 to 130 and
         // 70.
         var newViewModelIndex = TrendViewModels.IndexOf(viewModel);
-        foreach (var axis in Model.Axes.OfType<LinearAxis>())
+        foreach (var axis in Model.Axes.OfType<LinearAxis>().Where(a => a != XAxis))
         {
             var axisColor = viewModel.Color;
             // An axis whose key parses as an index moves to its new distance and takes the colour
@@ -589,6 +589,8 @@ public class Pcs7TrendCollectionViewModel : ViewModelBase, IDisposable
         }
 
         _isPointsLoadingInProgress = true;
+        try
+        {
         // Bounded by both counts, so a list longer than the series collection does not index past
         // it.
         for (var i = 0; i < TrendViewModels.Count && i < Model.Series.Count; i++)
@@ -611,7 +613,11 @@ public class Pcs7TrendCollectionViewModel : ViewModelBase, IDisposable
         }
         
         Model.InvalidatePlot(updateData: true);
-        _isPointsLoadingInProgress = false;
+        }
+        finally
+        {
+            _isPointsLoadingInProgress = false;
+        }
     }
     
     /// <summary>
@@ -627,6 +633,8 @@ public class Pcs7TrendCollectionViewModel : ViewModelBase, IDisposable
 
         _isPointsLoadingInProgress = true;
         
+        try
+        {
         var i = TrendViewModels.IndexOf(trend);
         var series = Model.Series[i];
 
@@ -644,7 +652,11 @@ public class Pcs7TrendCollectionViewModel : ViewModelBase, IDisposable
         }
 
         Model.InvalidatePlot(updateData: true);
-        _isPointsLoadingInProgress = false;
+        }
+        finally
+        {
+            _isPointsLoadingInProgress = false;
+        }
     }
 
     /// <summary>
