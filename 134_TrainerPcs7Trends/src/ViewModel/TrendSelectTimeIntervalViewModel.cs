@@ -32,9 +32,8 @@ namespace Trainer.Pcs7Trends.ViewModel
 			IEnumerable<TrendViewModel> trends, TrendViewModel selectedItem = null)
 		{
 			Items = trends.ToList();
-			if (selectedItem == null)
-				return;
-			SelectedItem = selectedItem;
+			if (selectedItem != null)
+				SelectedItem = selectedItem;
 			TimeRangeSelectionEnabled = true;
 			StartDateTime = startDateTime;
 			UpdateInterval(startDateTime, endDateTime);
