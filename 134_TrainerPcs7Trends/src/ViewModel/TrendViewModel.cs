@@ -93,6 +93,8 @@ namespace Trainer.Pcs7Trends.ViewModel
 			if (_isPointsLoadingInProgress)
 				return;
 			_isPointsLoadingInProgress = true;
+			try
+			{
 			_rawTrendPoints = await Task.Factory.StartNew(() =>
 				AmbientContext.TrendStorageContext.Storage.Get(
 					TagConnection,
@@ -101,7 +103,11 @@ namespace Trainer.Pcs7Trends.ViewModel
 					2).OrderBy(point => point.Time).ToImmutableList()
 			);
 			Points = _rawTrendPoints;
+			}
+			finally
+			{
 			_isPointsLoadingInProgress = false;
+			}
 		}
 
 		public TrendViewModel(Pcs7Trend trend)
@@ -147,6 +153,7 @@ namespace Trainer.Pcs7Trends.ViewModel
 
 			if (time < localPoints[0].Time) return null;
 			if (time > localPoints[localPoints.Count - 1].Time) return null;
+			if (time == localPoints[localPoints.Count - 1].Time) return TagBinding.ToDouble(localPoints[localPoints.Count - 1].ComparableValue);
 			if (time == localPoints[0].Time) return TagBinding.ToDouble(localPoints[0].ComparableValue);
 
 			for (var i = 1; i < localPoints.Count; ++i)
