@@ -76,20 +76,9 @@ public sealed class CopyFaceplateSettingsViewModel : SelectedItemDialogViewModel
           {
               SetValue(ref _isAllPropertiesSelected,value);
 
-              foreach ( var form in Forms )
+              foreach ( var property in SourceProperties )
               {
-                   foreach ( SelectedGroupViewModel selectedGroup in form.Groups )
-                   {
-                        foreach ( var group in selectedGroup.Items )
-                        {
-                             ( (CopyFaceplateSettingsItemViewModel)group ).IsChecked = _isAllItemsChecked;
-                        }
-                   }
-
-                   foreach ( var item in form.Items )
-                   {
-                        ( (CopyFaceplateSettingsItemViewModel)item ).IsChecked = _isAllItemsChecked;
-                   }
+                   property.IsSelected = _isAllPropertiesSelected;
               }
 
           }
