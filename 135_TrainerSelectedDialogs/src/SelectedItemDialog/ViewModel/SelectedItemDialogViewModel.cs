@@ -2,8 +2,8 @@
  * Builds a tree of project forms, their groups and their items, shows it modally and returns the
  * picked item. Selection travels through the static SelectedItem, which the node setters write.
  * Save is enabled only when that node is an item, and saving runs the close action the window
- * supplied, which ends ShowDialog with true. Because SelectedItem is static, it keeps its value
- * from one dialog instance to the next.
+ * supplied, which ends ShowDialog with true. Because SelectedItem is static, each new dialog
+ * instance clears it before building the tree.
  */
 using Shared.MvvmHelpers;
 using System;
@@ -60,6 +60,7 @@ namespace Trainer.SelectedDialogs.SelectedItemDialog.ViewModel
         /// <param name="project">Проект</param>
         public SelectedItemDialogViewModel(BaseViewModel project) : this()
         {
+            SelectedItem = null;
             // Добавить формы
             foreach (var form in project.GetForms())
             {
