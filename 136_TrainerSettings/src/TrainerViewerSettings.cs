@@ -153,7 +153,7 @@ namespace Trainer.Settings
 		// открыть файл настроек
 		public static TrainerViewerSettings Open(string settingsFile, bool forcedOpen = false)
 		{
-		  if (_settings == null || forcedOpen)
+		  if (_settings == null || forcedOpen || !string.Equals(SettingsFile, settingsFile, StringComparison.OrdinalIgnoreCase))
 		  {
 				_settings = SerializeHelperXML.Deserialize(typeof(TrainerViewerSettings), settingsFile) as TrainerViewerSettings
 					?? new TrainerViewerSettings();
