@@ -94,6 +94,10 @@ namespace Trainer.Model.GroupItems
             foreach (var item in Items)
             {
                 item.Save(out canceled);
+                if (canceled)
+                {
+                    return;
+                }
             }
         }
 
