@@ -434,6 +434,9 @@ namespace Trainer.Faceplates.Pump03.ViewModel
                 case 0:
                     cmd = ValveCommands.Closing;
                     break;
+                case 1:
+                    cmd = ValveCommands.Working;
+                    break;
                 case 2:
                     cmd = ValveCommands.Reset;
                     break;
@@ -488,6 +491,9 @@ namespace Trainer.Faceplates.Pump03.ViewModel
                         {
                             case 0:
                                 valveCommands = ValveCommands.Closing;
+                                break;
+                            case 1:
+                                valveCommands = ValveCommands.Working;
                                 break;
                             case 2:
                                 valveCommands = ValveCommands.Reset;
