@@ -96,6 +96,7 @@ namespace Trainer.Faceplates.Base
         {
             var faceplate = new AVO01Faceplate
             {
+                ItemSize = this.ItemSize,
                 STTSource = this.STTSource,
                 WorkingColor = this.WorkingColor,
                 StoppedColor = this.StoppedColor,

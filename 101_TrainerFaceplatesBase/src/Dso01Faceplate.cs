@@ -66,6 +66,7 @@ namespace Trainer.Faceplates.Base
         {
             Dso01Faceplate result = new Dso01Faceplate
             {
+                ItemSize = this.ItemSize,
                 STTSource = this.STTSource,
                 OnColor = this.OnColor,
                 OffColor = this.OffColor,

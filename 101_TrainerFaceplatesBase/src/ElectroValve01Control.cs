@@ -118,6 +118,7 @@ namespace Trainer.Faceplates.Base
         {
             ElectroValve01Control result = new ElectroValve01Control
             {
+                ItemSize = this.ItemSize,
                 STTSource = this.STTSource,
                 ClosedColor = ClosedColor,
                 IntermediateColor = this.IntermediateColor,

@@ -179,6 +179,7 @@ namespace Trainer.Faceplates.Base
         {
             ElectroValve02Control result = new ElectroValve02Control
             {
+                ItemSize = this.ItemSize,
                 STTSource = this.STTSource,
                 ClosedColor = this.ClosedColor,
                 IntermediateColor = this.IntermediateColor,

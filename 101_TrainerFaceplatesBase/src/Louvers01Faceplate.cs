@@ -102,6 +102,7 @@ namespace Trainer.Faceplates.Base
         {
             var newC = new Louvers01Faceplate
             {
+                ItemSize = ItemSize,
                 STTSource = STTSource,
                 WorkingColor = WorkingColor,
                 StoppedColor = StoppedColor,

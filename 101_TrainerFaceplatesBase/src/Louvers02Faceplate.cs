@@ -118,6 +118,7 @@ namespace Trainer.Faceplates.Base
         {
             var newC = new Louvers02Faceplate
             {
+                ItemSize = ItemSize,
                 STTSource = STTSource,
                 ClosedColor = ClosedColor,
                 IntermediateColor = IntermediateColor,

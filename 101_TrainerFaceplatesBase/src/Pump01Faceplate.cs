@@ -112,6 +112,7 @@ namespace Trainer.Faceplates.Base
         {
             var clone = new Pump01Faceplate
             {
+                ItemSize = ItemSize,
                 STTSource = STTSource,
                 WorkingColor = WorkingColor,
                 StoppedColor = StoppedColor,

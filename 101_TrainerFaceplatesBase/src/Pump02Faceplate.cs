@@ -76,6 +76,7 @@ namespace Trainer.Faceplates.Base
         {
             var clone = new Pump02Faceplate
             {
+                ItemSize = ItemSize,
                 STTSource = STTSource,
                 WorkingColor = WorkingColor,
                 StoppedColor = StoppedColor,

@@ -83,6 +83,7 @@ namespace Trainer.Faceplates.Base
         {
             var clone = new Pump03Faceplate
             {
+                ItemSize = ItemSize,
                 STTSource = STTSource,
                 WorkingColor = WorkingColor,
                 StoppedColor = StoppedColor,

@@ -201,6 +201,7 @@ namespace Trainer.Faceplates.Base
         {
             var item = new RegValve01Control()
             {
+                ItemSize = ItemSize,
                 STTSource = STTSource,
 
                 ClosedColor = ClosedColor,

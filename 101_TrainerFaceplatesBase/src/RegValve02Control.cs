@@ -201,6 +201,7 @@ namespace Trainer.Faceplates.Base
         {
             var item = new RegValve02Control()
             {
+                ItemSize = ItemSize,
                 STTSource = STTSource,
 
                 ClosedColor = ClosedColor,
