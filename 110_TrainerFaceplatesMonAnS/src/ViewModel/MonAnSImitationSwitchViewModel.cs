@@ -25,9 +25,8 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
 			if (!Pinned)
 			{
 				_faceplate.Switch = null;
+				_faceplate.PropertyChanged -= MonAnSPropertyChanged;
 			}
-
-			_faceplate.PropertyChanged -= MonAnSPropertyChanged;
 
 			if (BaseViewModel.UsedInViewer)
 			{

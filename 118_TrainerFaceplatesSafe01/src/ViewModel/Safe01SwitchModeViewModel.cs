@@ -27,9 +27,8 @@ namespace Trainer.Faceplates.Safe01.ViewModel
             if (Pinned == false)
             {
                 _faceplate.ChangeSwitchMode = null;
+                _faceplate.PropertyChanged -= Safe01PropertyChanged;
             }
-
-            _faceplate.PropertyChanged -= Safe01PropertyChanged;
 
             if (BaseViewModel.UsedInViewer == true)
             {
