@@ -1179,8 +1179,8 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
             base.ResetState();
 
             SetValue(ref _selectedRMode, RemoteMode, "SelectedRMode");
-            _hasErrorClose = false;
-            _hasErrorOpen = false;
+            HasErrorClose = false;
+            HasErrorOpen = false;
             _currentState = ValveStates.Closed;
             _currentStateColor = ClosedColor;
             _currentStateText = ClosedText;

@@ -718,8 +718,8 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
         {
             base.ResetState();
             SetValue(ref _selectedRMode, RemoteMode, nameof(SelectedRMode));
-            _hasErrorClose = false;
-            _hasErrorOpen = false;
+            HasErrorClose = false;
+            HasErrorOpen = false;
             _currentState = ValveStates.Closed;
             _currentStateColor = ClosedColor;
             _currentStateText = ClosingText;
