@@ -726,7 +726,8 @@ namespace Trainer.Faceplates.Pump03.ViewModel
                 var STTCode = args.ToInt();
                 CurrentState = (PumpStates)STTCode;
 
-                AddMessage(ControlCommandTypes.PumpStateChange, STTCode, args.Ticks, STTBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.PumpStateChange, STTCode, args.Ticks, STTBinding);
             }
             catch { }
         }
@@ -757,7 +758,8 @@ namespace Trainer.Faceplates.Pump03.ViewModel
                 var AlarmCode = args.ToInt();
                 SwitchAlarmState(AlarmCode);
 
-                AddMessage(ControlCommandTypes.BlockCommandChange, AlarmCode, args.Ticks, AlarmBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.BlockCommandChange, AlarmCode, args.Ticks, AlarmBinding);
             }
             catch { }
         }

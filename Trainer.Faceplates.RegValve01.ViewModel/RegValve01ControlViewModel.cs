@@ -732,7 +732,8 @@ namespace Trainer.Faceplates.RegValve01.ViewModel
                 var status = args.ToInt();
                 CurrentState = (ValveStates) status;
                 // ReSharper disable once ArrangeThisQualifier
-                this.AddMessage(ControlCommandTypes.ValveStatus, status, args.Ticks, STTBinding);
+                if (this.IsEnabledAlarmsLog)
+                    this.AddMessage(ControlCommandTypes.ValveStatus, status, args.Ticks, STTBinding);
             }
             catch
             {

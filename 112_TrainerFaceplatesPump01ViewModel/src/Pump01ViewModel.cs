@@ -691,7 +691,8 @@ namespace Trainer.Faceplates.Pump01.ViewModel
                 int state = args.ToInt();
 
                 this.CurrentState = (PumpStates)state;
-                this.AddMessage(ControlCommandTypes.ST, state, args.Ticks, this.STTBinding);
+                if (this.IsEnabledAlarmsLog)
+                    this.AddMessage(ControlCommandTypes.ST, state, args.Ticks, this.STTBinding);
             }
             catch { }
         }
@@ -727,7 +728,8 @@ namespace Trainer.Faceplates.Pump01.ViewModel
                 int alarmCode = args.ToInt();
 
                 this.SwitchAlarmState(alarmCode);
-                this.AddMessage(ControlCommandTypes.AL, alarmCode, args.Ticks, this.AlarmBinding);
+                if (this.IsEnabledAlarmsLog)
+                    this.AddMessage(ControlCommandTypes.AL, alarmCode, args.Ticks, this.AlarmBinding);
             }
             catch { }
         }

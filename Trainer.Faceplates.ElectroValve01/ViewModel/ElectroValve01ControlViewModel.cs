@@ -1101,7 +1101,8 @@ namespace Trainer.Faceplates.ElectroValve01.ViewModel
             {
                 int val = args.ToInt();
                 CurrentState = (ValveStates)val;
-                AddMessage(ControlCommandTypes.ValveState, val, args.Ticks, STTBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.ValveState, val, args.Ticks, STTBinding);
             }
             catch
             {

@@ -982,7 +982,8 @@ namespace Trainer.Faceplates.CustomValve01.ViewModel
             {
                 int sttInt = args.ToInt();
                 CurrentState = (ValveStates)sttInt;
-                AddMessage(ControlCommandTypes.WRITE_INTERMEDIATE_STATE, sttInt, args.Ticks, STTBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.WRITE_INTERMEDIATE_STATE, sttInt, args.Ticks, STTBinding);
             }
             catch { }
         }

@@ -1284,7 +1284,8 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
             {
                 int val = args.ToInt();
                 CurrentState = (ValveStates)val;
-                AddMessage(ControlCommandTypes.ValveState, val, args.Ticks, STTBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.ValveState, val, args.Ticks, STTBinding);
             }
             catch
             {

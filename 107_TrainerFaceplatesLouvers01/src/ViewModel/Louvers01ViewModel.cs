@@ -170,7 +170,8 @@ namespace Trainer.Faceplates.Louvers01.ViewModel
                         break;
                 }
 
-                AddMessage(ControlCommandTypes.StateChanged, code, args.Ticks, STTBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.StateChanged, code, args.Ticks, STTBinding);
             }
             catch { }
         }
@@ -204,7 +205,8 @@ namespace Trainer.Faceplates.Louvers01.ViewModel
                 int code = args.ToInt();
                 SwitchAlarmState(code);
 
-                AddMessage(ControlCommandTypes.BlockCommandStateChanged, code, args.Ticks, AlarmBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.BlockCommandStateChanged, code, args.Ticks, AlarmBinding);
             }
             catch { }
         }

@@ -986,7 +986,8 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
                 var processingState = args.ToInt();
                 CurrentState = (ValveStates)processingState;
 
-                AddMessage(ControlCommandTypes.ValveState, processingState, args.Ticks, STTBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.ValveState, processingState, args.Ticks, STTBinding);
             }
             catch
             {

@@ -2208,7 +2208,8 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
             {
                 var value = args.ToInt();
                 IsImitationMode = (value == ImitationEnabled);
-                AddMessage(ControlCommandTypes.ImitationModeChange, value, args.Ticks, ImitationBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.ImitationModeChange, value, args.Ticks, ImitationBinding);
             }
             catch (Exception)
             {

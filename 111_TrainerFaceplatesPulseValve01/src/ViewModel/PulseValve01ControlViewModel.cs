@@ -805,7 +805,8 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
             {
                 var pvResult = args.ToInt();
                 CurrentState = (ValveStates)pvResult;
-                AddMessage(ControlCommandTypes.ChangeValveState, pvResult, args.Ticks, STTBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.ChangeValveState, pvResult, args.Ticks, STTBinding);
             }
             catch
             {

@@ -1069,7 +1069,8 @@ namespace Trainer.Faceplates.RegValve03.ViewModel
                 var state = args.ToInt();
 
                 CurrentState = CodeToValveState(state);
-                AddMessage(ControlCommandTypes.State, state, args.Ticks, STTBinding);
+                if (IsEnabledAlarmsLog)
+                    AddMessage(ControlCommandTypes.State, state, args.Ticks, STTBinding);
             }
             catch (Exception) { }
         }
