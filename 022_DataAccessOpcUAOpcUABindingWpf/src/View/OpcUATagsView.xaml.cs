@@ -61,7 +61,7 @@ namespace DataAccess.OpcUA.OpcUABinding.Wpf.View
             // make sure the treeview does not scroll to left.
             if (OpcTreeViewScroll.ActualHeight < location.Y || location.Y < 0)
             {
-                OpcTreeViewScroll.ScrollToVerticalOffset(location.Y);
+                OpcTreeViewScroll.ScrollToVerticalOffset(OpcTreeViewScroll.VerticalOffset + location.Y);
             }
         }
     }

@@ -74,7 +74,7 @@ namespace ZENBERA.Shared.Structure.Wpf.View.Agent
 
 		/// <summary>
 		/// Scrolls only when the node's top lies above the viewport (negative Y) or below its
-		/// visible height; a node at Y 450 in a viewer 400 high sets the offset to 450.
+		/// visible height; a node at Y 450 in a viewer 400 high moves the offset down by 450.
 		/// </summary>
 		private void StructureTreeViewSelectedHandler(object sender, RoutedEventArgs e)
         {
@@ -85,7 +85,7 @@ namespace ZENBERA.Shared.Structure.Wpf.View.Agent
                 var point = src.TranslatePoint(new Point(0.0, 0.0), StructureTreeViewScroll);
                 if (StructureTreeViewScroll.ActualHeight < point.Y || point.Y < 0.0)
                 {
-                    StructureTreeViewScroll.ScrollToVerticalOffset(point.Y);
+                    StructureTreeViewScroll.ScrollToVerticalOffset(StructureTreeViewScroll.VerticalOffset + point.Y);
                 }
             }
         }
