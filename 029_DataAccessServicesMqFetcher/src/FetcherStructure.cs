@@ -33,9 +33,12 @@ namespace DataAccess.Services.MqFetcher
       EventHandler<GetGroupsRequest> handler = null;
       handler = async (sender, e) =>
       {
+        if (e == null || e.Request == null || e.Request.Length != 0)
+          return;
+
         _agent.GroupsReceived -= handler;
 
-        if (e != null && e.Groups != null && e.Request != null && e.Request.Length == 0)
+        if (e.Groups != null && e.Groups.Length > 0)
         {
           var group = new FetcherGroup(e.Groups[0], _agent, null, this, true);
           Groups.Add(group);
@@ -66,7 +69,17 @@ namespace DataAccess.Services.MqFetcher
 
       _agent.GroupsReceived += handler;
 
-      await _agent.GetGroupsAsync(_getGroupsRequest);
+      try
+      {
+        await _agent.GetGroupsAsync(_getGroupsRequest);
+      }
+      catch
+      {
+        _agent.GroupsReceived -= handler;
+        object removed;
+        GetGroupsRequests.TryRemove(_getGroupsRequest, out removed);
+        throw;
+      }
 
       try
       {
