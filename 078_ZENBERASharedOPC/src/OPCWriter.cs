@@ -229,6 +229,7 @@ namespace ZENBERA.Shared.OPC
                         _cancellationTokenSource?.Dispose();
                     }
                 }
+                _cancellationTokenSource.Dispose();
                 // Tasks are forgotten even if they did not finish within the wait.
                 _tasks.Clear();
             }
