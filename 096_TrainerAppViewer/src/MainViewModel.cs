@@ -672,7 +672,13 @@ namespace Trainer.App.Viewer
 
         private void AcknowledgeScreenAlarms(object obj)
         {
-            AlarmsViewModel?.AcknowledgeAll();
+            if (IsVisibleBottomPanelAlarm)
+            {
+                AlarmsViewModel?.AcknowledgePageCommand.Execute(obj);
+                return;
+            }
+
+            CurrentForm?.Acknowledge();
         }
         #endregion //AcknowledgeScreenAlarmsCommand
 
