@@ -122,7 +122,7 @@ namespace Trainer.Acks.Deblock.ViewModels
         public override void ResetState()
         {
             base.ResetState();
-            _currentSwitchCommand = SwitchCommand.Off;
+            SwitchDeblockCommand(SwitchCommand.Off);
         }
 
         void WriteCommand(SwitchCommand command)
