@@ -10,6 +10,9 @@ namespace DataAccess.OpcConnection.Wpf.ViewModel
     {
         private readonly OpcConnectionDetails _opcConnection;
         private readonly Func<Task> _addAllBindingsToFactoryAsync;
+        private string _savedHost;
+        private string _savedProgId;
+        private Guid _savedClsId;
 
         public string Host
         {
@@ -60,6 +63,9 @@ namespace DataAccess.OpcConnection.Wpf.ViewModel
 
         private void ExecuteEditOpcConnection(object parameter)
         {
+            _savedHost = Host;
+            _savedProgId = ProgId;
+            _savedClsId = ClsId;
             View.OpcConnectionDetailsView.Edit(this);
         }
 
@@ -107,6 +113,9 @@ namespace DataAccess.OpcConnection.Wpf.ViewModel
 
         private void ExecuteCancel(object parameter)
         {
+            Host = _savedHost;
+            ProgId = _savedProgId;
+            ClsId = _savedClsId;
             CancelAction?.Invoke();
         }
 
