@@ -30,6 +30,8 @@ namespace DataAccess.Tests
             Assert.Equal(200, binding.Scale.Maximum);
             Assert.True(binding.Limits.HiEnabled);
             Assert.NotNull(TagBindingFactory.Get("A0100.Att2"));
+            // A binding without scale and with no value read yet formats as empty text.
+            Assert.Equal(string.Empty, TagBindingFactory.Get("A0100.Att2").ToEUFormattedString());
 
             var viewModel = new TagBindingScaleViewModel("A0100.Att1.Val1");
             IComparable readed = null;
@@ -58,6 +60,12 @@ namespace DataAccess.Tests
 
             TagBindingFactory.OpenBindings();
             Assert.Equal(7, TagBindingFactory.Get("Old.Tag").Scale.Maximum);
+            // A container that can't be written keeps the old files.
+            string container = Path.Combine(TagBindingFactory.BindingsDirectory, "Old.bindings");
+            Directory.CreateDirectory(container);
+            TagBindingFactory.SaveBindingContainers();
+            Assert.True(File.Exists(legacy));
+            Directory.Delete(container);
             TagBindingFactory.SaveBindingContainers();
             Assert.False(File.Exists(legacy));
             Assert.True(File.Exists(Path.Combine(TagBindingFactory.BindingsDirectory, "Old.bindings")));

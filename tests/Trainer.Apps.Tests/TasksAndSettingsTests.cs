@@ -54,6 +54,11 @@ namespace Trainer.Apps.Tests
             TrainerViewerSettings defaults = TrainerViewerSettings.Open(file + ".missing", true);
             Assert.NotSame(settings, defaults);
             Assert.Equal("operator", defaults.Username);
+
+            // Another file, opened without forcing, is read rather than answered from the cache.
+            string other = Path.Combine(Path.GetDirectoryName(file), "other.xml");
+            File.WriteAllText(other, File.ReadAllText(file).Replace("<Username>operator</Username>", "<Username>second</Username>"));
+            Assert.Equal("second", TrainerViewerSettings.Open(other).Username);
         }
     }
 }

@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using NetMQ;
 using Trainer.MQ;
 using Trainer.MQ.Connection;
 using Trainer.MQ.Messages;
@@ -116,6 +117,11 @@ namespace ZENBERA.Server.Tests
             var byAddress = await Ask(17802, PubTopics.GetValueByAddress, new GetValueByAddressRequest { Request = new[] { "Plant.Tank1.Level", "Plant.Nope.X" } });
             Assert.Equal((3u, TypeCode.Double), (byAddress.Response[0].Id, byAddress.Response[0].ValueTypeCode));
             Assert.Null(byAddress.Response[1]);
+
+            // A null address is skipped, and the server goes on answering.
+            var withNull = await Ask(17802, PubTopics.GetValueByAddress, new GetValueByAddressRequest { Request = new[] { null, "Plant.Tank1.Level" } });
+            Assert.Null(withNull.Response[0]);
+            Assert.Equal(3u, withNull.Response[1].Id);
         }
 
         [Fact]
@@ -143,6 +149,55 @@ namespace ZENBERA.Server.Tests
             // The interactive monitor (059) asks on its own topics and is answered on them.
             Assert.True((await AskPlain(17804, PubTopics.StatusInteractive, new GetStatusRequest())).IsRun);
             Assert.Equal(2u, (await Ask(17804, PubTopics.DataPointsInteractive, new GetValueRequest { Request = new uint[] { 2 } })).Response[0].Id);
+        }
+
+        [Fact]
+        public async Task Router_AnswersAClientWhoseIdentityIsNotUtf8Text()
+        {
+            using var host = Start(17807);
+            using var socket = new NetMQ.Sockets.RequestSocket();
+            socket.Options.Identity = new byte[] { 0x9C, 0xFF, 0x80, 0xC3 };
+            socket.Connect("tcp://127.0.0.1:17807");
+            var request = new NetMQMessage();
+            request.Append(PubTopics.GetStatus.ToString());
+            request.Append((await MQMessage.GetMessageAsync(PubTopics.GetStatus, (object)new GetStatusRequest())).Body, Encoding.UTF8);
+            socket.SendMultipartMessage(request);
+            NetMQMessage reply = null;
+            Assert.True(socket.TryReceiveMultipartMessage(TimeSpan.FromSeconds(5), ref reply));
+            Assert.Equal(PubTopics.GetStatus.ToString(), reply[0].ConvertToString());
+        }
+
+        [Fact]
+        public void LoadedVariables_AreRegisteredUnderTheirStoredIds()
+        {
+            ZENBERA.Shared.Structure.DAItem.Clear();
+            // A structure is open: the id counter is running.
+            ZENBERA.Shared.Structure.DAItem.InitIdService(new ZENBERA.Shared.Structure.DABaseItem[0]);
+            var loaded = Newtonsoft.Json.JsonConvert.DeserializeObject<ZENBERA.Shared.Structure.DAItem>("{\"Id\":42,\"Name\":\"X\"}");
+            Assert.Same(loaded, ZENBERA.Shared.Structure.DAItem.GetVariable(42));
+            Assert.Null(ZENBERA.Shared.Structure.DAItem.GetVariable(1));
+
+            // A stored id 0 gets one from InitIdService after the load, past every stored id.
+            var unnumbered = Newtonsoft.Json.JsonConvert.DeserializeObject<ZENBERA.Shared.Structure.DAItem>("{\"Id\":0,\"Name\":\"A\"}");
+            var numbered = Newtonsoft.Json.JsonConvert.DeserializeObject<ZENBERA.Shared.Structure.DAItem>("{\"Id\":3,\"Name\":\"B\"}");
+            ZENBERA.Shared.Structure.DAItem.Clear();
+            ZENBERA.Shared.Structure.DAItem.InitIdService(new ZENBERA.Shared.Structure.DABaseItem[] { unnumbered, numbered });
+            Assert.Equal((4u, 3u), (unnumbered.Id, numbered.Id));
+            ZENBERA.Shared.Structure.DAItem.Clear();
+        }
+
+        [Fact]
+        public void Values_CopyWithTheirLimits_AndTryParseValueRejectsBadText()
+        {
+            var mode = new DaIntValue { Low = 0, High = 3 };
+            Assert.Equal(3, ((DaIntValue)mode.Copy()).High);
+            var status = (DaStringValue)new DaStringValue { Low = "a", High = "z" }.Copy();
+            Assert.Equal(("a", "z"), (status.Low, status.High));
+
+            Assert.False(mode.TryParseValue("abc", out object parsed));
+            Assert.Null(parsed);
+            Assert.True(new DaDoubleValue().TryParseValue("2.5", out parsed));
+            Assert.Equal(2.5, parsed);
         }
 
         [Fact]
@@ -180,6 +235,13 @@ namespace ZENBERA.Server.Tests
             ZENBERA.Shared.JsonHelpers.JsonSerializator.SerializeWrapper(settings, path);
             var configuration = new ConfigurationBuilder().AddJsonFile(path).Build();
             Assert.Equal(new[] { "b.struct", "a.struct" }, configuration.GetSection("ServerSettings").Get<ServerSettings>().RecentList);
+
+            // An entity that can't be serialized leaves the saved file as it was.
+            var saved = System.IO.File.ReadAllText(path);
+            var loop = new Dictionary<string, object>();
+            loop["self"] = loop;
+            ZENBERA.Shared.JsonHelpers.JsonSerializator.Serialize(loop, path);
+            Assert.Equal(saved, System.IO.File.ReadAllText(path));
             System.IO.File.Delete(path);
         }
     }
