@@ -40,7 +40,7 @@ namespace Opc.Ua
 
         public static implicit operator ExpandedNodeId(NodeId nodeId) => nodeId == null ? null : new ExpandedNodeId(nodeId, 0);
 
-        // Explicit, as the callers cast it (031, 022).
+        // Explicit, as the callers cast it (the OPC UA fetcher and tag view).
         public static explicit operator NodeId(ExpandedNodeId nodeId) => nodeId?.Local;
     }
 

@@ -12,7 +12,7 @@ using ZENBERA.Shared.Requests;
 
 namespace DataAccess.Wpf.Tests
 {
-    /// <summary>The MQ tag picker's tree (what MqTagsView shows) over the data server as 035 starts it.</summary>
+    /// <summary>The MQ tag picker's tree (what MqTagsView shows) over the data server as its service starts it.</summary>
     public sealed class PickMqTagTests
     {
         private static WebApplicationFactory<Program> StartServer(ushort port)

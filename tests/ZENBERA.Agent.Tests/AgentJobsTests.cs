@@ -51,7 +51,7 @@ namespace ZENBERA.Agent.Tests
         }
 
         /// <summary>
-        /// Registers the server as 035 does (options bound to Router, the RabbitMQ trend publisher
+        /// Registers the server as its service does (options bound to Router, the RabbitMQ trend publisher
         /// left disabled) and loads the tree as DAHostedServer does.
         /// </summary>
         private static ServiceProvider StartServer(ushort port, DAServerGroup root)

@@ -41,7 +41,7 @@ namespace ZENBERA.RabbitMQ.Trends.Tests
             using var broker = new Broker();
             string current = broker.Bind("new-current-trend-variable-value");
             string archive = broker.Bind("new-archive-trend-variable-value");
-            // Joined as 035 Program joins them, from the same settings.
+            // Joined as the service's Program joins them, from the same settings.
             var details = new RabbitMqConnectionDetails { HostAddress = "127.0.0.1", VirtualHost = "/" };
             var factory = Broker.Factory(details.Port);
             using var connection = new DefaultRabbitMQPersistentConnection(factory, NullLogger<DefaultRabbitMQPersistentConnection>.Instance, details.RetryCount);

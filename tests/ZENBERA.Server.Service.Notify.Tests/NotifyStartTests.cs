@@ -9,7 +9,7 @@ using ZENBERA.Shared.Native.WindowsOS;
 namespace ZENBERA.Server.Service.Notify.Tests
 {
     /// <summary>
-    /// What the tray program (057) reaches without a display: a second start, the service lookup
+    /// What the tray program reaches without a display: a second start, the service lookup
     /// behind its menu, and the window placement that RunProcess hands to user32.
     /// </summary>
     public class NotifyStartTests
@@ -38,7 +38,7 @@ namespace ZENBERA.Server.Service.Notify.Tests
         [Fact]
         public void ServiceLookupFindsNoServiceWithoutTheServiceManager()
         {
-            // Each tick of 057 enables Start and Stop only for a found controller: here both stay off.
+            // Each tick of the tray program enables Start and Stop only for a found controller: here both stay off.
             Assert.Null(DAServerServiceInteractive.GetServiceController());
         }
 

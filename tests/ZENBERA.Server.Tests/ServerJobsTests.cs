@@ -146,7 +146,7 @@ namespace ZENBERA.Server.Tests
             var status = await AskPlain(17804, PubTopics.GetStatus, new GetStatusRequest());
             Assert.True(status.IsRun);
             Assert.True(status.AcceptedClientsNumber >= 1);
-            // The interactive monitor (059) asks on its own topics and is answered on them.
+            // The interactive monitor asks on its own topics and is answered on them.
             Assert.True((await AskPlain(17804, PubTopics.StatusInteractive, new GetStatusRequest())).IsRun);
             Assert.Equal(2u, (await Ask(17804, PubTopics.DataPointsInteractive, new GetValueRequest { Request = new uint[] { 2 } })).Response[0].Id);
         }

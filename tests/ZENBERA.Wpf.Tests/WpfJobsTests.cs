@@ -32,7 +32,7 @@ using ZENBERA.Shared.Structure.Wpf.ViewModel.Server;
 namespace ZENBERA.Wpf.Tests
 {
     /// <summary>
-    /// The plain logic under the two WPF programs (067 agents app, 071 server panel) and the
+    /// The plain logic under the two WPF programs (agents app, server panel) and the
     /// diagnostics panel, driven as their windows drive it; data server on 127.0.0.1:17870-17889.
     /// </summary>
     public sealed class WpfJobsTests : IDisposable
@@ -51,7 +51,7 @@ namespace ZENBERA.Wpf.Tests
         private static void WaitFor(Func<bool> condition)
             => Assert.True(SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(10)));
 
-        /// <summary>Root[R1] -> G1[A], started as 035 registers it.</summary>
+        /// <summary>Root[R1] -> G1[A], started as the data server's service registers it.</summary>
         private static ServiceProvider StartServer(ushort port, DAServerGroup root)
         {
             DAItem.Clear();
@@ -79,7 +79,7 @@ namespace ZENBERA.Wpf.Tests
             root.Items.Add(r1);
             using var server = StartServer(17870, root);
 
-            // New client (067 NewClient), agent run from its tab.
+            // New client (agents app NewClient), agent run from its tab.
             var client = new ConnectionClient(new ConnectionDetails(Protocols.TCP, "127.0.0.1", 17870));
             var clientViewModel = new ClientViewModel(client);
             clientViewModel.Agent.RunAgentCommand.Execute(null);
@@ -137,8 +137,8 @@ namespace ZENBERA.Wpf.Tests
         [Fact]
         public void AgentsApp_NewClientWithTheDefaults_ConnectsToTheRouter_AndAfterSaveAndOpen()
         {
-            // The connection dialog of 067 NewClient starts from its defaults: DA3 to localhost on the
-            // port the data server's router opens by default (Router, 035 Router.json).
+            // The connection dialog of the agents app's NewClient starts from its defaults: DA3 to localhost on the
+            // port the data server's router opens by default (Router, the service's Router.json).
             var dialog = new EditClientViewModel();
             Assert.Equal((Protocols.DA3, "localhost", new Router().Connection.Port),
                 (dialog.Connection.Protocol, dialog.Connection.HostName, dialog.Connection.Port));
@@ -177,7 +177,7 @@ namespace ZENBERA.Wpf.Tests
             settings.PrevSessionFiles.Add("a.client");
             JsonSerializator.SerializeWrapper(settings, "AgentSettings.json");
 
-            // Read back as 067 App.CreateHost binds it.
+            // Read back as the agents app's App.CreateHost binds it.
             var configuration = new ConfigurationBuilder().SetBasePath(_dir).AddJsonFile("AgentSettings.json").Build();
             var read = new ServiceCollection().Configure<AgentSettings>(configuration.GetSection("AgentSettings"))
                 .BuildServiceProvider().GetRequiredService<IOptions<AgentSettings>>().Value;
@@ -205,7 +205,7 @@ namespace ZENBERA.Wpf.Tests
             Assert.Equal(1, closed);
             Assert.Equal(new[] { "IsEnabled" }, announced);
 
-            // Read back as 035 and 071 App.CreateHost bind them.
+            // Read back as the service and the server panel's App.CreateHost bind them.
             var configuration = new ConfigurationBuilder().SetBasePath(_dir)
                 .AddJsonFile("ServerSettings.json").AddJsonFile("RabbitMqConnectionDetails.json").AddJsonFile("Router.json").Build();
             var provider = new ServiceCollection()
