@@ -44,7 +44,7 @@ namespace Trainer.App.Viewer
     {
         #region fields
         private IProjectViewModel _currentProjectViewModel;
-		private BaseFormViewModel _сurrentForm;
+		private BaseFormViewModel _currentForm;
         private readonly TrainerViewerSettings _settings = TrainerViewerSettings.Open();
 	    private readonly FormMovementHistory _formMovementHistory;
 	    private WeakEventsBus _eventsBus;
@@ -143,14 +143,14 @@ namespace Trainer.App.Viewer
 
 	    public BaseFormViewModel CurrentForm
 	    {
-			get { return _сurrentForm; }
+			get { return _currentForm; }
 			set
 			{
-			    SetValue(ref _сurrentForm, value);
+			    SetValue(ref _currentForm, value);
 
-			    if (_сurrentForm != null)
+			    if (_currentForm != null)
 			    {
-                    CurrentProject.TopScreens.CheckScreen(_сurrentForm.Name);
+                    CurrentProject.TopScreens.CheckScreen(_currentForm.Name);
                     GoToBottomPanel1();
                 }
 			    else

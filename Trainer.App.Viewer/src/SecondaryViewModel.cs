@@ -32,7 +32,7 @@ public sealed class SecondaryViewModel : ViewModelBase
     TrainerViewerSettings _settings = TrainerViewerSettings.Open();
 
     IProjectViewModel _currentProjectViewModel;
-    BaseFormViewModel _сurrentForm;
+    BaseFormViewModel _currentForm;
     DateTime _currentTime = DateTime.Now;
     FormMovementHistory _formMovementHistory;
     WeakEventsBus _eventsBus;
@@ -57,13 +57,13 @@ public sealed class SecondaryViewModel : ViewModelBase
 
     public BaseFormViewModel CurrentForm
     {
-        get => _сurrentForm;
+        get => _currentForm;
         set
         {
-            SetValue(ref _сurrentForm, value);
-            if (_сurrentForm != null)
+            SetValue(ref _currentForm, value);
+            if (_currentForm != null)
             {
-                CurrentProject.TopScreens.CheckScreen(_сurrentForm.Name);
+                CurrentProject.TopScreens.CheckScreen(_currentForm.Name);
                 GoToBottomPanel1();
             }
             else

@@ -796,7 +796,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
 
         #endregion
 
-        #region IProcessСontrol
+        #region IProcessControl
 
         /// <summary>
         /// Флаг режима имитации системы отображения аналогового параметра.

@@ -24,7 +24,7 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel.ViewModel
     public sealed class ValueBorderLabelViewModel : FormStateItemViewModel
     {
         readonly ValueBorderLabelItem _valueLabelItem;
-        private Color _сurrentBorderColor = DefaultColors.DefaultColor;
+        private Color _currentBorderColor = DefaultColors.DefaultColor;
         private double _currentBorderThickness = 1;
         SwitchState _borderColorTestSwitch;
 
@@ -223,10 +223,10 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel.ViewModel
 
         public Color CurrentBorderColor
         {
-            get { return _сurrentBorderColor; }
+            get { return _currentBorderColor; }
             set
             {
-                _сurrentBorderColor = value;
+                _currentBorderColor = value;
                 OnPropertyChanged(nameof(CurrentBorderColor));
             }
         }
