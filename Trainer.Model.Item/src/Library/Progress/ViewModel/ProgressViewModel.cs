@@ -66,13 +66,13 @@ public sealed class ProgressViewModel : FormProgressItemViewModel
 	{
 		get
 		{
-			ObservableCollection<CustomCommand> obj = new ObservableCollection<CustomCommand>
+			ObservableCollection<CustomCommand> commands = new ObservableCollection<CustomCommand>
 			{
 				CustomCommand.None
 			};
-			obj.Add(CustomCommand.Perform);
-			obj.Add(CustomCommand.SubViewAnimation);
-			return obj;
+			commands.Add(CustomCommand.Perform);
+			commands.Add(CustomCommand.SubViewAnimation);
+			return commands;
 		}
 	}
 

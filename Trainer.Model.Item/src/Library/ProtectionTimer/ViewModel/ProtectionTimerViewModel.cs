@@ -285,34 +285,34 @@ public sealed class ProtectionTimerViewModel : FormItemViewModel
 	{
 		lock (_lockObject)
 		{
-			bool flag = inputValue == InputTrueValue;
-			bool flag2 = inputValue == InputFalseValue;
-			bool flag3 = outputValue == OutputTrueValue;
-			bool flag4 = outputValue == OutputFalseValue;
+			bool inputIsTrue = inputValue == InputTrueValue;
+			bool inputIsFalse = inputValue == InputFalseValue;
+			bool outputIsTrue = outputValue == OutputTrueValue;
+			bool outputIsFalse = outputValue == OutputFalseValue;
 			if (_started)
 			{
-				if (flag && flag3)
+				if (inputIsTrue && outputIsTrue)
 				{
 					_started = false;
 					Seconds = 0;
 				}
-				else if (flag2)
+				else if (inputIsFalse)
 				{
 					_started = false;
 					Seconds = Duration;
-					if (flag3 && CanWriteOutputFalseValue)
+					if (outputIsTrue && CanWriteOutputFalseValue)
 					{
 						ServiceContext.DataAccessProvider.Write(OutputBinding.CurrentBinding, OutputFalseValue);
 					}
 				}
 			}
-			else if (flag && flag4)
+			else if (inputIsTrue && outputIsFalse)
 			{
 				Seconds = Duration;
 				_startTime = DateTime.Now;
 				_started = true;
 			}
-			else if (flag2 && flag3)
+			else if (inputIsFalse && outputIsTrue)
 			{
 				Seconds = Duration;
 				if (CanWriteOutputFalseValue)
