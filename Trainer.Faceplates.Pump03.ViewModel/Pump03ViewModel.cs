@@ -24,13 +24,13 @@ using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 namespace Trainer.Faceplates.Pump03.ViewModel
 {
     /// <summary>
-    /// Представляет модель вида для лицевой панели АВО.
+    /// Представляет модель вида для лицевой панели Pump03.
     /// </summary>
     public sealed class Pump03ViewModel : BaseControlProcessViewModel, IPumpStateMessage, INameMessage
     {
         #region Closed members
 
-        private readonly Pump03Faceplate _avo;
+        private readonly Pump03Faceplate _pump;
 
         #endregion
 
@@ -54,10 +54,10 @@ namespace Trainer.Faceplates.Pump03.ViewModel
         /// <value>STTSource.</value>
         public string STTSource
         {
-            get => _avo.STTSource;
+            get => _pump.STTSource;
             set
             {
-                _avo.STTSource = value;
+                _pump.STTSource = value;
                 OnPropertyChanged();
             }
         }
@@ -72,10 +72,10 @@ namespace Trainer.Faceplates.Pump03.ViewModel
         /// <value>WorkingColor.</value>
         public Color WorkingColor
         {
-            get => _avo.WorkingColor;
+            get => _pump.WorkingColor;
             set
             {
-                _avo.WorkingColor = value;
+                _pump.WorkingColor = value;
                 OnPropertyChanged();
             }
         }
@@ -90,10 +90,10 @@ namespace Trainer.Faceplates.Pump03.ViewModel
         /// <value>StoppedColor.</value>
         public Color StoppedColor
         {
-            get => _avo.StoppedColor;
+            get => _pump.StoppedColor;
             set
             {
-                _avo.StoppedColor = value;
+                _pump.StoppedColor = value;
                 OnPropertyChanged();
             }
         }
@@ -114,10 +114,10 @@ namespace Trainer.Faceplates.Pump03.ViewModel
         /// <value>CmdSetSource.</value>
         public string CmdSetSource
         {
-            get => _avo.CmdSetSource;
+            get => _pump.CmdSetSource;
             set
             {
-                _avo.CmdSetSource = value;
+                _pump.CmdSetSource = value;
                 OnPropertyChanged();
             }
         }
@@ -138,10 +138,10 @@ namespace Trainer.Faceplates.Pump03.ViewModel
         /// <value>AlarmSource.</value>
         public string AlarmSource
         {
-            get => _avo.AlarmSource;
+            get => _pump.AlarmSource;
             set
             {
-                _avo.AlarmSource = value;
+                _pump.AlarmSource = value;
                 OnPropertyChanged();
             }
         }
@@ -254,10 +254,10 @@ namespace Trainer.Faceplates.Pump03.ViewModel
         /// <value>Ширина Item.</value>
         public double ItemWidth
         {
-            get => _avo.ItemSize.Width;
+            get => _pump.ItemSize.Width;
             set
             {
-                _avo.ItemSize.Width = value;
+                _pump.ItemSize.Width = value;
                 OnPropertyChanged();
             }
         }
@@ -268,10 +268,10 @@ namespace Trainer.Faceplates.Pump03.ViewModel
         /// <value>Высота Item.</value>
         public double ItemHeight
         {
-            get => _avo.ItemSize.Height;
+            get => _pump.ItemSize.Height;
             set
             {
-                _avo.ItemSize.Height = value;
+                _pump.ItemSize.Height = value;
                 OnPropertyChanged();
             }
         }
@@ -283,14 +283,14 @@ namespace Trainer.Faceplates.Pump03.ViewModel
         /// <summary>
         /// Инициализирует новый экземпляр класса <see cref="Pump03ViewModel"/>.
         /// </summary>
-        /// <param name="avo">Модель лицевой панели АВО.</param>
-        public Pump03ViewModel(Pump03Faceplate avo, WeakEventsBus eventsBus)
-            : base(avo, eventsBus)
+        /// <param name="pump">Модель лицевой панели Pump03.</param>
+        public Pump03ViewModel(Pump03Faceplate pump, WeakEventsBus eventsBus)
+            : base(pump, eventsBus)
         {
-            if (avo == null)
-                throw new ArgumentNullException("Pump03ViewModel argument avo is null.");
+            if (pump == null)
+                throw new ArgumentNullException("Pump03ViewModel argument pump is null.");
                           
-            _avo = avo;         
+            _pump = pump;         
             PVBinding = new TagBindingViewModel(PVSource) { IsEnabledClampScale = true }
                           .Subscribe(source => PVSource = source);
             MVBinding = new TagBindingScaleViewModel(MVSource) { IsEnabledClampScale = true }
@@ -301,10 +301,10 @@ namespace Trainer.Faceplates.Pump03.ViewModel
             Title = $"{Name}/MotL";
             ModeItems.Remove(CASMode);
 
-            ModeMessages = new ModeMessagesViewModel(_avo.ModeMessages);
-            PumpCommandMessages = new PumpCommandMessagesViewModel(_avo.PumpCommandMessages);
-            StateMessages = new PumpStateMessagesViewModel(_avo.StateMessages);
-            SetMVMessage = new MessageViewInfoViewModel("Изменение скорости", _avo.SetMVMessage);
+            ModeMessages = new ModeMessagesViewModel(_pump.ModeMessages);
+            PumpCommandMessages = new PumpCommandMessagesViewModel(_pump.PumpCommandMessages);
+            StateMessages = new PumpStateMessagesViewModel(_pump.StateMessages);
+            SetMVMessage = new MessageViewInfoViewModel("Изменение скорости", _pump.SetMVMessage);
 
             if (UsedInViewer)
             {
@@ -792,7 +792,7 @@ namespace Trainer.Faceplates.Pump03.ViewModel
         }
         #endregion
 
-        public override BaseControlProcess GetModel() => _avo;
+        public override BaseControlProcess GetModel() => _pump;
 
     }
 }

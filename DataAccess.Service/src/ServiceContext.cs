@@ -84,11 +84,11 @@ namespace DataAccess.Service
         public static void Initialize(OpcConnectionDetails opcConnection)
         {
             DataAccessClient = GetOrCreateClient(opcConnection); 
-            OpcClientConnection _ConnectionOpc = DataAccessClient as OpcClientConnection;
-            if(_ConnectionOpc != null)
+            OpcClientConnection opcClient = DataAccessClient as OpcClientConnection;
+            if(opcClient != null)
             {
-                if (DataAccessProvider == null) DataAccessProvider = new OpcProvider(_ConnectionOpc.Server);
-                if (SystemDataAccessProvider == null) SystemDataAccessProvider = new SystemOpcProvider(_ConnectionOpc.Server);
+                if (DataAccessProvider == null) DataAccessProvider = new OpcProvider(opcClient.Server);
+                if (SystemDataAccessProvider == null) SystemDataAccessProvider = new SystemOpcProvider(opcClient.Server);
             }
             
         }

@@ -127,9 +127,9 @@ namespace DataAccess.ViewService
 
             try
             {
-                bool streamResult = await client.CheckDataAccessSourceAsync(assets);
+                bool sourceExists = await client.CheckDataAccessSourceAsync(assets);
 
-                return streamResult;
+                return sourceExists;
             }
             finally
             {
@@ -145,9 +145,9 @@ namespace DataAccess.ViewService
 
             try
             {
-                bool streamResult = await client.CheckDataAccessSourceAsync(assets);
+                bool sourceExists = await client.CheckDataAccessSourceAsync(assets);
 
-                return streamResult;
+                return sourceExists;
             }
             finally
             {
@@ -163,9 +163,9 @@ namespace DataAccess.ViewService
 
             try
             {
-                var streamResult = await client.CheckDataAccessSourceAsync(assets);
+                var sourceExists = await client.CheckDataAccessSourceAsync(assets);
 
-                return streamResult;
+                return sourceExists;
             }
             finally
             {

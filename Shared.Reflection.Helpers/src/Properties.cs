@@ -8,14 +8,14 @@ namespace Shared.Reflection.Helpers
 {
     public static class Properties
     {
-        public static List<PropertyInfo> GetProperties(Type attribute, object instance)
+        public static List<PropertyInfo> GetProperties(Type propertyType, object instance)
         {
             List<PropertyInfo> propertyInfos
                 = GetProperties(instance);
 
             List<PropertyInfo> results = new List<PropertyInfo>();
             results.AddRange(
-                propertyInfos.Where(i => i.PropertyType == attribute)
+                propertyInfos.Where(i => i.PropertyType == propertyType)
             );
             return results;
         }

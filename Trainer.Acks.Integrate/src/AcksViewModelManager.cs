@@ -14,19 +14,19 @@ namespace Trainer.Acks.Integrate;
 
 public static class AcksViewModelManager
 {
-    public static AckBaseViewModel GetViewModel(AckBase faceplateModel, WeakEventsBus eventsBus)
+    public static AckBaseViewModel GetViewModel(AckBase ackModel, WeakEventsBus eventsBus)
     {
         // Deblock is checked first, so it wins if both flags are set.
-        if (faceplateModel.IsDeblockAck)
+        if (ackModel.IsDeblockAck)
         {
-            return new DeblockAckViewModel(faceplateModel as DeblockAck, eventsBus);
+            return new DeblockAckViewModel(ackModel as DeblockAck, eventsBus);
         }
 
-        if (faceplateModel.IsTurnOffAck)
+        if (ackModel.IsTurnOffAck)
         {
-            return new TurnOffAckViewModel(faceplateModel as TurnOffAck, eventsBus);
+            return new TurnOffAckViewModel(ackModel as TurnOffAck, eventsBus);
         }
 
-        return new AckBaseViewModel(faceplateModel, eventsBus);
+        return new AckBaseViewModel(ackModel, eventsBus);
     }
 }

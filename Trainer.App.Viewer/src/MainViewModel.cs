@@ -1205,9 +1205,9 @@ namespace Trainer.App.Viewer
 
 	    private ICommand GetFuncKeyCommand(Key funcKey)
 	    {
-	        var funKey = BootLoader.Instance.CurrentProject.FuncKeys.FirstOrDefault(e => e.KeyValue == funcKey);
-	        if (funKey != null)
-	            return funKey.ViewModel.ExecuteCommand;
+	        var item = BootLoader.Instance.CurrentProject.FuncKeys.FirstOrDefault(e => e.KeyValue == funcKey);
+	        if (item != null)
+	            return item.ViewModel.ExecuteCommand;
 
 	        return null;
 	    }

@@ -282,9 +282,9 @@ namespace Trainer.Faceplates.Base
             var types = new List<BaseControlProcess>();
             foreach (var item in Types.GetAllSubclassOf(typeof(BaseControlProcess)))
             {
-                if (Types.GetInstanceOf(item) is BaseControlProcess rule)
+                if (Types.GetInstanceOf(item) is BaseControlProcess faceplate)
                 {
-                    types.Add(rule);
+                    types.Add(faceplate);
                 }
             }
             return types;

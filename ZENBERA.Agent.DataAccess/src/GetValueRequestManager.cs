@@ -58,12 +58,12 @@ namespace ZENBERA.Agent
                 }
             }
 
-            uint[] request2;
-            if (_requestsByScanRate.ContainsKey(scanRate) && _requestsByScanRate.TryGetValue(scanRate, out request2))
+            uint[] cachedRequest;
+            if (_requestsByScanRate.ContainsKey(scanRate) && _requestsByScanRate.TryGetValue(scanRate, out cachedRequest))
             {
                 return new GetValueRequest()
                 {
-                    Request = request2
+                    Request = cachedRequest
                 };
             }
 
@@ -87,10 +87,10 @@ namespace ZENBERA.Agent
 
                 lock (_requestLock)
                 {
-                ConcurrentDictionary<uint, List<TagBinding>> variablesById2;
+                ConcurrentDictionary<uint, List<TagBinding>> variablesById;
                 if (_variablesByScanRate.ContainsKey(scanRate) && 
-                    _variablesByScanRate.TryGetValue(scanRate, out variablesById2) && 
-                    AddVariableHelper(variable, variablesById2))
+                    _variablesByScanRate.TryGetValue(scanRate, out variablesById) && 
+                    AddVariableHelper(variable, variablesById))
                 {
                     if (_requestsByScanRate.ContainsKey(scanRate))
                     {

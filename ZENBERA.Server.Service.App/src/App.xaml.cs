@@ -73,8 +73,8 @@ public partial class App : Application {
           .AddSingleton<DAServerSettingsViewModel>();
       })
 
-      .ConfigureLogging((hostBuilderContext, ConfigureLogging) => {
-        ConfigureLogging
+      .ConfigureLogging((hostBuilderContext, loggingBuilder) => {
+        loggingBuilder
           .AddSerilog(dispose: true)
           .AddConfiguration(hostBuilderContext.Configuration.GetSection("Logging"));
       })

@@ -268,25 +268,25 @@ namespace ZENBERA.Server
                     // children of Pumps, while ["Pumps"] is rejected.
                     if (request.Request[0].Equals(Structure.Name))
                     {
-                        DAServerGroup item = Structure;
+                        DAServerGroup group = Structure;
                         // Walks from index 1 because index 0 is the root; every remaining segment,
                         // including the last, must be a group.
                         for (int i = 1; i < request.Request.Length; i++)
                         {
                             // GroupsDictionary acts as a lookup cache filled on demand, so
                             // repeated paths skip the linear scan below.
-                            if (item.GroupsDictionary.ContainsKey(request.Request[i]))
+                            if (group.GroupsDictionary.ContainsKey(request.Request[i]))
                             {
-                                item = item.GroupsDictionary[request.Request[i]];
+                                group = group.GroupsDictionary[request.Request[i]];
                             }
                             else
                             {
                                 // Fallback linear scan by name; OfType keeps only DAServerGroup
                                 // children, so a child of another type can never match.
-                                DAServerGroup variableItem = item.Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(request.Request[i]));
-                                if (variableItem == null)
+                                DAServerGroup childGroup = group.Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(request.Request[i]));
+                                if (childGroup == null)
                                 {
-                                    item = null;
+                                    group = null;
                                     error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__GROUPS);
                                     _logger.LogError("GetGroupsResponse(): Ошибка в запросе {0}. Отсутствует группа {1}", request.Request, request.Request[i]);
                                     break;
@@ -296,31 +296,31 @@ namespace ZENBERA.Server
                                     // The key was just found absent, and the found group is cached
                                     // so the next request for this path segment takes the
                                     // dictionary branch.
-                                    item.GroupsDictionary.Add(request.Request[i], variableItem);
-                                    item = variableItem;
+                                    group.GroupsDictionary.Add(request.Request[i], childGroup);
+                                    group = childGroup;
                                 }
                             }
                         }
                         // Item is null only when the loop broke on a missing segment; that case
                         // leaves the INDEK_OUT_OF_RANGE__GROUPS error set and falls to the tail.
-                        if (item != null)
+                        if (group != null)
                         {
                             // Children of Pumps named A (with subgroups) and B (without) give
                             // Groups = ["A","B"] and HasGroups = [true,false].
-                            request.Groups = item.Groups.Select(e => e.Name).ToArray();
-                            request.HasGroups = new bool[item.Groups.Count];
+                            request.Groups = group.Groups.Select(e => e.Name).ToArray();
+                            request.HasGroups = new bool[group.Groups.Count];
                             if (request.ResponseWithVariables)
                             {
-                                request.Variables = new DAItem[item.Groups.Count][];
+                                request.Variables = new DAItem[group.Groups.Count][];
                             }
                             // Groups, HasGroups and Variables are parallel arrays indexed by child
                             // position, so they must be filled in the same order as Groups.
-                            for (int i = 0; i < item.Groups.Count; i++)
+                            for (int i = 0; i < group.Groups.Count; i++)
                             {
-                                request.HasGroups[i] = item.Groups[i].Groups.Count > 0;
+                                request.HasGroups[i] = group.Groups[i].Groups.Count > 0;
                                 if (request.ResponseWithVariables)
                                 {
-                                    request.Variables[i] = item.Groups[i].Items.ToArray();
+                                    request.Variables[i] = group.Groups[i].Items.ToArray();
                                 }
                             }
 
@@ -396,37 +396,37 @@ namespace ZENBERA.Server
                 {
                     if (request.Request[0].Equals(Structure.Name))
                     {
-                        DAServerGroup item = Structure;
+                        DAServerGroup group = Structure;
                         // Every segment after the root is treated as a group; the variables are
                         // those of the last group reached.
                         for (int i = 1; i < request.Request.Length; i++)
                         {
-                            if (item.GroupsDictionary.ContainsKey(request.Request[i]))
+                            if (group.GroupsDictionary.ContainsKey(request.Request[i]))
                             {
-                                item = item.GroupsDictionary[request.Request[i]];
+                                group = group.GroupsDictionary[request.Request[i]];
                             }
                             else
                             {
-                                DAServerGroup variableItem = item.Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(request.Request[i]));
-                                if (variableItem == null)
+                                DAServerGroup childGroup = group.Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(request.Request[i]));
+                                if (childGroup == null)
                                 {
-                                    item = null;
+                                    group = null;
                                     error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__GROUPS);
                                     _logger.LogError("GetVariablesResponse(): Ошибка в запросе {0}. Отсутствует группа {1}", request.Request, request.Request[i]);
                                     break;
                                 }
                                 else
                                 {
-                                    item.GroupsDictionary.Add(request.Request[i], variableItem);
-                                    item = variableItem;
+                                    group.GroupsDictionary.Add(request.Request[i], childGroup);
+                                    group = childGroup;
                                 }
                             }
                         }
-                        if (item != null)
+                        if (group != null)
                         {
                             // Only names are returned; values and properties come from the other
                             // handlers.
-                            request.Response = item.Items.Select(e => e.Name).ToArray();
+                            request.Response = group.Items.Select(e => e.Name).ToArray();
 
                             MQMessage messageResponse = await MQMessage.GetMessageAsync(PubTopics.GetVariables, (object)request);
                             if (messageResponse != null)
@@ -487,40 +487,40 @@ namespace ZENBERA.Server
                 {
                     if (request.Request[0].Equals(Structure.Name))
                     {
-                        DAServerGroup item = Structure;
+                        DAServerGroup group = Structure;
                         // Stops before the last segment, which names the variable rather than a
                         // group; with two segments the loop never runs and the variable is looked
                         // up in the root.
                         for (int i = 1; i < request.Request.Length - 1; i++)
                         {
-                            if (item.GroupsDictionary.ContainsKey(request.Request[i]))
+                            if (group.GroupsDictionary.ContainsKey(request.Request[i]))
                             {
-                                item = item.GroupsDictionary[request.Request[i]];
+                                group = group.GroupsDictionary[request.Request[i]];
                             }
                             else
                             {
-                                DAServerGroup variableItem = ((DAGroup)item).Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(request.Request[i]));
-                                if (variableItem == null)
+                                DAServerGroup childGroup = ((DAGroup)group).Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(request.Request[i]));
+                                if (childGroup == null)
                                 {
-                                    item = null;
+                                    group = null;
                                     error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__GROUPS);
                                     _logger.LogError("GetVariablePropertiesResponse(): Ошибка в запросе {0}. Отсутствует группа {1}", request.Request, request.Request[i]);
                                     break;
                                 }
                                 else
                                 {
-                                    item.GroupsDictionary.Add(request.Request[i], variableItem);
-                                    item = variableItem;
+                                    group.GroupsDictionary.Add(request.Request[i], childGroup);
+                                    group = childGroup;
                                 }
                             }
                         }
-                        if (item != null)
+                        if (group != null)
                         {
                             string requestVariableName = request.Request[request.Request.Length - 1];
 
                             // Variables are found by a linear scan on Name with no cache, and the
                             // first match wins.
-                            DAItem itemVariable = item.Items.FirstOrDefault(e => e.Name.Equals(requestVariableName));
+                            DAItem itemVariable = group.Items.FirstOrDefault(e => e.Name.Equals(requestVariableName));
                             if (itemVariable != null)
                             {
                                 // The DAItem object itself becomes the response and is serialized
@@ -597,8 +597,8 @@ namespace ZENBERA.Server
 
                     for (int i = 0; i < request.Request.Length; i++)
                     {
-                        uint item = request.Request[i];
-                        DAItem daVariable = DAItem.GetVariable(item);
+                        uint id = request.Request[i];
+                        DAItem daVariable = DAItem.GetVariable(id);
                         // An unknown id leaves a null at its index and is only logged, so [5,9]
                         // with 9 unknown answers [value of 5, null] and still counts as a success.
                         if (daVariable != null)
@@ -607,17 +607,17 @@ namespace ZENBERA.Server
                         }
                         else
                         {
-                            _logger.LogError("GetValueResponse(): Отсутствует переменная c Id = {0}", item);
+                            _logger.LogError("GetValueResponse(): Отсутствует переменная c Id = {0}", id);
                         }
                     }
                     // The ids are cleared before serializing, so the reply carries only the value
                     // array; clients must match by position.
                     request.Request = null;
 
-                    MQMessage messageMessage = await MQMessage.GetMessageAsync(PubTopics.GetValue, request);
-                    if (messageMessage != null)
+                    MQMessage messageResponse = await MQMessage.GetMessageAsync(PubTopics.GetValue, request);
+                    if (messageResponse != null)
                     {
-                        message.Body = messageMessage.Body;
+                        message.Body = messageResponse.Body;
                     }
                     RouterComponent.Response(message);
                     return;
@@ -677,38 +677,38 @@ namespace ZENBERA.Server
                         {
                             if (sourceSplit[0].Equals(Structure.Name))
                             {
-                                DAServerGroup item = Structure;
+                                DAServerGroup group = Structure;
                                 // Walks the middle segments as groups; for Root.Speed the loop
                                 // does not run and Speed is looked up in the root.
                                 for (int j = 1; j < sourceSplit.Length - 1; j++)
                                 {
-                                    if (item.GroupsDictionary.ContainsKey(sourceSplit[j]))
+                                    if (group.GroupsDictionary.ContainsKey(sourceSplit[j]))
                                     {
-                                        item = item.GroupsDictionary[sourceSplit[j]];
+                                        group = group.GroupsDictionary[sourceSplit[j]];
                                     }
                                     else
                                     {
-                                        DAServerGroup variableItem = ((DAGroup)item).Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(sourceSplit[j]));
-                                        if (variableItem == null)
+                                        DAServerGroup childGroup = ((DAGroup)group).Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(sourceSplit[j]));
+                                        if (childGroup == null)
                                         {
-                                            item = null;
+                                            group = null;
                                             _logger.LogError("GetValueByAddressResponse(): Ошибка в запросе {0}. Отсутствует группа {1}", sourceSplit, sourceSplit[j]);
                                             break;
                                         }
                                         else
                                         {
-                                            item.GroupsDictionary.Add(sourceSplit[j], variableItem);
-                                            item = variableItem;
+                                            group.GroupsDictionary.Add(sourceSplit[j], childGroup);
+                                            group = childGroup;
                                         }
                                     }
                                 }
                                 // A missing group has already been logged inside the loop; the
                                 // entry stays null and the next address is processed.
-                                if (item != null)
+                                if (group != null)
                                 {
                                     string requestVariableName = sourceSplit[sourceSplit.Length - 1];
 
-                                    DAItem itemVariable = item.Items.FirstOrDefault(e => e.Name.Equals(requestVariableName));
+                                    DAItem itemVariable = group.Items.FirstOrDefault(e => e.Name.Equals(requestVariableName));
                                     if (itemVariable != null)
                                     {
                                         // Unlike GetValueResponse, each entry also carries its
@@ -735,10 +735,10 @@ namespace ZENBERA.Server
 
                     // Failures of single addresses never set error, so the whole response goes out
                     // on the normal topic with null gaps.
-                    MQMessage messageMessage = await MQMessage.GetMessageAsync(PubTopics.GetValueByAddress, request);
-                    if (messageMessage != null)
+                    MQMessage messageResponse = await MQMessage.GetMessageAsync(PubTopics.GetValueByAddress, request);
+                    if (messageResponse != null)
                     {
-                        message.Body = messageMessage.Body;
+                        message.Body = messageResponse.Body;
                     }
                     RouterComponent.Response(message);
                     return;

@@ -22,17 +22,17 @@ namespace ZENBERA.Shared.JsonHelpers
     public static T Deserialize<T>(string filePath, JsonKnownTypesBinder knownTypesBinder)
       where T : IDaSerializationBinder
     {
-      T DirectoryEntity = default;
+      T result = default;
       if (File.Exists(filePath))
       {
         try
         {
-          using (StreamReader dbSource = new StreamReader(filePath))
+          using (StreamReader reader = new StreamReader(filePath))
           {
-            string line = dbSource.ReadToEnd();
-            // A missing file, a read error or a parse failure all leave DirectoryEntity at
+            string line = reader.ReadToEnd();
+            // A missing file, a read error or a parse failure all leave result at
             // default, which is null for reference types.
-            DirectoryEntity = JsonConvert.DeserializeObject<T>(line, new JsonSerializerSettings()
+            result = JsonConvert.DeserializeObject<T>(line, new JsonSerializerSettings()
             {
               TypeNameHandling = TypeNameHandling.Objects,
               SerializationBinder = knownTypesBinder
@@ -41,7 +41,7 @@ namespace ZENBERA.Shared.JsonHelpers
         }
         catch (Exception) { }
       }
-      return DirectoryEntity;
+      return result;
     }
 
     public static void Serialize<T>(T entity, string filePath)
@@ -57,9 +57,9 @@ namespace ZENBERA.Shared.JsonHelpers
           SerializationBinder = entity.KnownTypes
         });
 
-        using (StreamWriter dbDestination = new StreamWriter(filePath))
+        using (StreamWriter writer = new StreamWriter(filePath))
         {
-          dbDestination.Write(jsonString);
+          writer.Write(jsonString);
         }
       }
       catch (Exception) { }
@@ -73,9 +73,9 @@ namespace ZENBERA.Shared.JsonHelpers
       {
         try
         {
-          using (StreamReader dbSource = new StreamReader(filePath))
+          using (StreamReader reader = new StreamReader(filePath))
           {
-            string line = dbSource.ReadToEnd();
+            string line = reader.ReadToEnd();
             result = JsonConvert.DeserializeObject<T>(line);
           }
         }
@@ -89,9 +89,9 @@ namespace ZENBERA.Shared.JsonHelpers
       try
       {
         string jsonString = JsonConvert.SerializeObject(entity, Formatting.None);
-        using (StreamWriter dbDestination = new StreamWriter(filePath))
+        using (StreamWriter writer = new StreamWriter(filePath))
         {
-          dbDestination.Write(jsonString);
+          writer.Write(jsonString);
         }
       }
       catch (Exception) { }

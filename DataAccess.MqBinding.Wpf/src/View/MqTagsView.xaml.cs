@@ -29,9 +29,9 @@ namespace DataAccess.MqBinding.Wpf.View
             base.OnClosing(e);
         }
 
-        public static TagBinding GetBinding(MqClient.MqClientConnection viewModel)
+        public static TagBinding GetBinding(MqClient.MqClientConnection client)
         {
-            MqTagsView wnd = new MqTagsView(viewModel)
+            MqTagsView wnd = new MqTagsView(client)
             {
                 Owner = Application.Current.MainWindow
             };

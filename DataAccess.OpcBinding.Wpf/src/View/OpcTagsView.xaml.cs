@@ -29,9 +29,9 @@ namespace DataAccess.OpcBinding.Wpf.View
             InitializeComponent();
         }
 
-        public static TagBinding GetBinding(OpcClientConnection viewModel)
+        public static TagBinding GetBinding(OpcClientConnection client)
         {
-            var view = new OpcTagsView(viewModel);
+            var view = new OpcTagsView(client);
             view.Owner = Application.Current.MainWindow;
             var result = view.ShowDialog();
 

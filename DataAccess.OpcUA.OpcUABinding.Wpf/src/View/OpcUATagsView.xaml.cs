@@ -29,9 +29,9 @@ namespace DataAccess.OpcUA.OpcUABinding.Wpf.View
             InitializeComponent();
         }
 
-        public static TagBinding GetBinding(OpcUAClientConnection viewModel)
+        public static TagBinding GetBinding(OpcUAClientConnection client)
         {
-            var window = new OpcUATagsView(viewModel);
+            var window = new OpcUATagsView(client);
             window.Owner = Application.Current.MainWindow;
             var result = window.ShowDialog();
             

@@ -16,7 +16,7 @@ namespace Trainer.Faceplates.Dso02.ViewModel
             OnButtonText = "В работу";
             OffButtonText = "Отключен";
             _faceplate = faceplate;
-            _faceplate.PropertyChanged += Safe01PropertyChanged;
+            _faceplate.PropertyChanged += Dso02PropertyChanged;
         }
 
         protected override void ExecuteApplyCommand()
@@ -24,7 +24,7 @@ namespace Trainer.Faceplates.Dso02.ViewModel
             if (!Pinned)
             {
                 _faceplate.ChangeSwitchMode = null;
-                _faceplate.PropertyChanged -= Safe01PropertyChanged;
+                _faceplate.PropertyChanged -= Dso02PropertyChanged;
             }
             if (BaseViewModel.UsedInViewer)
             {
@@ -37,9 +37,9 @@ namespace Trainer.Faceplates.Dso02.ViewModel
         protected override void ExecuteCancelCommand()
         {
             _faceplate.ChangeSwitchMode = null;
-            _faceplate.PropertyChanged -= Safe01PropertyChanged;
+            _faceplate.PropertyChanged -= Dso02PropertyChanged;
         }
-        private void Safe01PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void Dso02PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName.Equals("CurrentSwitchMode"))
             {

@@ -624,8 +624,8 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
             {
                 try
                 {
-                    var pvResult = STTBinding.ToInt();
-                    SwitchValveState((ValveStates)pvResult);
+                    var stateCode = STTBinding.ToInt();
+                    SwitchValveState((ValveStates)stateCode);
                 }
                 catch
                 {
@@ -643,9 +643,9 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
                 {
                     try
                     {
-                        var pvResult = MVBinding.ToDouble();
-                        var mvParam = CommandProcessing(pvResult);
-                        SwitchValveCommand(mvParam);
+                        var mv = MVBinding.ToDouble();
+                        var command = CommandProcessing(mv);
+                        SwitchValveCommand(command);
                     }
                     catch
                     {
@@ -657,8 +657,8 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
                 {
                     try
                     {
-                        var pvResult = SetBinding.ToInt();
-                        SwitchValveColor((ValveStates)pvResult);
+                        var stateCode = SetBinding.ToInt();
+                        SwitchValveColor((ValveStates)stateCode);
                     }
                     catch
                     {
@@ -689,8 +689,8 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
                 {
                     try
                     {
-                        var pvResult = ErrorCloseBinding.ToInt();
-                        HasErrorClose = pvResult == 1;
+                        var errorCode = ErrorCloseBinding.ToInt();
+                        HasErrorClose = errorCode == 1;
                     }
                     catch
                     {
@@ -702,8 +702,8 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
                 {
                     try
                     {
-                        var pvResult = ErrorOpenBinding.ToInt();
-                        HasErrorOpen = pvResult == 1;
+                        var errorCode = ErrorOpenBinding.ToInt();
+                        HasErrorOpen = errorCode == 1;
                     }
                     catch
                     {
@@ -803,10 +803,10 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
         {
             try
             {
-                var pvResult = args.ToInt();
-                CurrentState = (ValveStates)pvResult;
+                var stateCode = args.ToInt();
+                CurrentState = (ValveStates)stateCode;
                 if (IsEnabledAlarmsLog)
-                    AddMessage(ControlCommandTypes.ChangeValveState, pvResult, args.Ticks, STTBinding);
+                    AddMessage(ControlCommandTypes.ChangeValveState, stateCode, args.Ticks, STTBinding);
             }
             catch
             {
@@ -818,9 +818,9 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
         {
             try
             {                
-                double pvResult = args.ToDouble();
-                var mvParam = CommandProcessing(pvResult);
-                CurrentCommand = mvParam;
+                double mv = args.ToDouble();
+                var command = CommandProcessing(mv);
+                CurrentCommand = command;
             }
             catch
             {
@@ -830,20 +830,20 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
 
         private void SetReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var pvResult = args.ToInt();
-            SwitchValveColor((ValveStates)pvResult);
+            var stateCode = args.ToInt();
+            SwitchValveColor((ValveStates)stateCode);
         }
 
         private void ErrorCloseReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var pvResult = args.ToInt();
-            HasErrorClose = pvResult == 1;
+            var errorCode = args.ToInt();
+            HasErrorClose = errorCode == 1;
         }
 
         private void ErrorOpenReadedHandler(object sender, ValueReadedEventArgs args)
         {            
-            var pvResult = args.ToInt();
-            HasErrorOpen = pvResult == 1;
+            var errorCode = args.ToInt();
+            HasErrorOpen = errorCode == 1;
         }
 
         private void RModeReadedHandler(object sender, ValueReadedEventArgs args)

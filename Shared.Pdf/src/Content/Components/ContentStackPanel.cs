@@ -47,9 +47,9 @@ namespace Shared.Pdf.Content.Components
 		public override int GetInnerItemsCount()
 		{
 			int totalChildItemsNumber = _items.Count;
-			foreach (ContentItemBase contentText in _items)
+			foreach (ContentItemBase contentItem in _items)
 			{
-				totalChildItemsNumber += contentText.GetInnerItemsCount();
+				totalChildItemsNumber += contentItem.GetInnerItemsCount();
 			}
 
 			return totalChildItemsNumber;

@@ -184,13 +184,13 @@ namespace Shared.Pdf.Content.Components
                 table.SetEdge(0, 0, columns.Count, 1, Edge.Box, BorderStyle.Single, 0.75, Color.Empty);
             }
 
-            foreach (var rowStringResolver in Rows)
+            foreach (var contentRow in Rows)
             {
                 var row = table.AddRow();
-                var subHeader = rowStringResolver.IsSubHeader;
-                if (subHeader && rowStringResolver.Cells.Count() == 1)
+                var subHeader = contentRow.IsSubHeader;
+                if (subHeader && contentRow.Cells.Count() == 1)
                 {
-                    var cell = rowStringResolver.Cells.First();
+                    var cell = contentRow.Cells.First();
                     row.Shading.Color = _tableSubHeaderBackgroundColor;
                     row.Cells[0].MergeRight = cell.ColumnSpan - 1;
                     row.Cells[0].MergeDown = cell.RowSpan - 1;
@@ -198,7 +198,7 @@ namespace Shared.Pdf.Content.Components
                     continue;
                 }
 
-                var rowCells = rowStringResolver.Cells.ToList();
+                var rowCells = contentRow.Cells.ToList();
                 int index = 0;
                 for (int i = 0; i < rowCells.Count; i++)
                 {

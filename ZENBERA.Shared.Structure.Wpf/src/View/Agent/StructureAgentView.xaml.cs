@@ -64,11 +64,11 @@ namespace ZENBERA.Shared.Structure.Wpf.View.Agent
 
 		private void ItemsDataGrid_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
 		{
-			if (StructureTreeView.SelectedItem is DaAgentGroupViewModel dam) 
+			if (StructureTreeView.SelectedItem is DaAgentGroupViewModel group) 
             {
                 // The delegate reads the grid's selection each time it is called, so the view
                 // model always sees the current selection without holding a reference to the grid.
-                dam.GetSelectedItems = () => ItemsDataGrid.SelectedItems.OfType<DaAgentItemViewModel>().ToList();
+                group.GetSelectedItems = () => ItemsDataGrid.SelectedItems.OfType<DaAgentItemViewModel>().ToList();
             }
 		}
 

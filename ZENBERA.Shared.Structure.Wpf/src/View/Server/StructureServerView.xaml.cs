@@ -121,12 +121,12 @@ namespace ZENBERA.Shared.Structure.Wpf.View.Server
 		/// </summary>
 		void ExecutedItemProperties(object? sender, ExecutedRoutedEventArgs? e)
 		{
-			if (ItemsDataGrid.SelectedItem is DaItemViewModel dam)
+			if (ItemsDataGrid.SelectedItem is DaItemViewModel item)
 			{
-				var vm = new ItemPropertiesViewModel(dam);
+				var vm = new ItemPropertiesViewModel(item);
 				if (new ItemPropertiesView(vm) { Owner = Application.Current.MainWindow }.ShowDialog() == true)
 				{
-					vm.CopyTo(dam);
+					vm.CopyTo(item);
 				}
 			}
 		}
@@ -141,13 +141,13 @@ namespace ZENBERA.Shared.Structure.Wpf.View.Server
 		/// </summary>
 		private void ItemsDataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
-			if (ItemsDataGrid.SelectedItem is DaItemViewModel dam)
+			if (ItemsDataGrid.SelectedItem is DaItemViewModel item)
 			{
-				var vm = new ItemPropertiesViewModel(dam);
+				var vm = new ItemPropertiesViewModel(item);
 				if (new ItemPropertiesView(vm) 
 					{ Owner = Application.Current.MainWindow }.ShowDialog() == true)
 				{
-					vm.CopyTo(dam);
+					vm.CopyTo(item);
 				}
 			}
 		}

@@ -18,10 +18,10 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Agent
             {
                 // Only the first item of the binding group is checked. An item that is not a tag,
                 // or a value that is not a BindingGroup, passes validation.
-                if (bindingGroup.Items[0] is DaAgentItemViewModel option)
+                if (bindingGroup.Items[0] is DaAgentItemViewModel item)
                 {
-                    if (!option.Model.Value.TryParseValue(option.SendValue))
-                        return new ValidationResult(false, $"Невозможно преобразовать введенную величину к типу {option.Model.Value.GetValue().GetType()}");
+                    if (!item.Model.Value.TryParseValue(item.SendValue))
+                        return new ValidationResult(false, $"Невозможно преобразовать введенную величину к типу {item.Model.Value.GetValue().GetType()}");
                     else return ValidationResult.ValidResult;
                 }
             }

@@ -79,8 +79,8 @@ public sealed class OpcTagsBrowseGroupViewModel : OpcTagsBrowseBaseItemViewModel
 		}
 		foreach (BrowseElement childElement in groups)
 		{
-			OpcTagsBrowseGroupViewModel item = new OpcTagsBrowseGroupViewModel(childElement, _server, this);
-			Groups.Add(item);
+			OpcTagsBrowseGroupViewModel group = new OpcTagsBrowseGroupViewModel(childElement, _server, this);
+			Groups.Add(group);
 		}
 	}
 

@@ -47,11 +47,11 @@ public sealed class OpcTagsBrowseStructureViewModel : NotifyPropertyChanged
 		{
 			foreach (BrowseElement opcElement in groups)
 			{
-				OpcTagsBrowseGroupViewModel item = new OpcTagsBrowseGroupViewModel(opcElement, _server, null)
+				OpcTagsBrowseGroupViewModel group = new OpcTagsBrowseGroupViewModel(opcElement, _server, null)
 				{
 					IsExpanded = true
 				};
-				Groups.Add(item);
+				Groups.Add(group);
 			}
 		}
 		SaveCommand = new DelegateCommand(ExecuteSave, CanSave);

@@ -132,26 +132,26 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Server
         // neither type are skipped.
         if (item is OpcServerGroup opcGroup)
         {
-          var opcGroupPropertiesViewModel = new OpcGroupViewModel(opcGroup, this);
-          Groups.Add(opcGroupPropertiesViewModel);
+          var opcGroupViewModel = new OpcGroupViewModel(opcGroup, this);
+          Groups.Add(opcGroupViewModel);
         }
         else if (item is DAServerGroup serverGroup)
         {
-          var groupPropertiesViewModel = new DaGroupViewModel(serverGroup, this);
-          Groups.Add(groupPropertiesViewModel);
+          var groupViewModel = new DaGroupViewModel(serverGroup, this);
+          Groups.Add(groupViewModel);
         }
       }
       foreach (var item in _model.Items)
       {
-        if (item is OpcItem opcGroup)
+        if (item is OpcItem opcItem)
         {
-          var opcItemPropertiesViewModel = new OpcItemViewModel(opcGroup, this);
-          Items.Add(opcItemPropertiesViewModel);
+          var opcItemViewModel = new OpcItemViewModel(opcItem, this);
+          Items.Add(opcItemViewModel);
         }
         else
         {
-          var itemPropertiesViewModel = new DaItemViewModel(item, this);
-          Items.Add(itemPropertiesViewModel);
+          var itemViewModel = new DaItemViewModel(item, this);
+          Items.Add(itemViewModel);
         }
       }
 
@@ -246,20 +246,20 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Server
         {
           value.SetWithParseLow(csvLow);
           value.SetWithParseHigh(csvHigh);
-          if (bool.TryParse(isEnabledRegistrationOfCurrentTrend, out var IsEnabledRegistrationOfCurrentTrend))
+          if (bool.TryParse(isEnabledRegistrationOfCurrentTrend, out var isCurrentTrendEnabled))
           {
-            value.IsEnabledRegistrationOfCurrentTrend = IsEnabledRegistrationOfCurrentTrend;
+            value.IsEnabledRegistrationOfCurrentTrend = isCurrentTrendEnabled;
           }
-          if (bool.TryParse(isEnabledRegistrationOfArchiveTrend, out var IsEnabledRegistrationOfArchiveTrend))
+          if (bool.TryParse(isEnabledRegistrationOfArchiveTrend, out var isArchiveTrendEnabled))
           {
-            value.IsEnabledRegistrationOfArchiveTrend = IsEnabledRegistrationOfArchiveTrend;
+            value.IsEnabledRegistrationOfArchiveTrend = isArchiveTrendEnabled;
           }
           modelItem.Value = value;
         }
-        var itemPropertiesViewModel = new DaItemViewModel(modelItem, this);
+        var itemViewModel = new DaItemViewModel(modelItem, this);
         // Items.Add fires Items_CollectionChanged, but the item already has this group as owner,
         // so the handler leaves the model alone. The next line adds the model exactly once.
-        Items.Add(itemPropertiesViewModel);
+        Items.Add(itemViewModel);
         _model.Items.Add(modelItem);
       }
     }
@@ -510,15 +510,15 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Server
     {
       // The dialog edits a separate GroupPropertiesViewModel. Values are written back only on OK,
       // so Cancel leaves the group unchanged.
-      var temp = new GroupPropertiesViewModel(this);//открытие свойств для редактирования группы
+      var groupProperties = new GroupPropertiesViewModel(this);//открытие свойств для редактирования группы
 
-      var result = new View.Server.ServerGroupPropertiesView(temp)//вывод окна по задаче
+      var result = new View.Server.ServerGroupPropertiesView(groupProperties)//вывод окна по задаче
       {
         Owner = Application.Current.MainWindow,
       }.ShowDialog();
       if (result.HasValue && result.Value)
       {
-        temp.CopyTo(this);
+        groupProperties.CopyTo(this);
       }
     }
 
@@ -562,38 +562,38 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Server
             string[] splitedLine = nextLine.Split(',');
             if (splitedLine.Length != 8)
               continue;
-            var Name = splitedLine[0];
-            var DataType = splitedLine[1];
-            var EngUnit = splitedLine[2];
-            var Low = splitedLine[3];
-            var High = splitedLine[4];
-            var Description = splitedLine[5];
-            var IsEnabledRegistrationOfCurrentTrend = splitedLine[6];
-            var IsEnabledRegistrationOfArchiveTrend = splitedLine[7];
-            if (string.IsNullOrEmpty(Name) || string.IsNullOrEmpty(DataType))
+            var name = splitedLine[0];
+            var dataType = splitedLine[1];
+            var engUnit = splitedLine[2];
+            var low = splitedLine[3];
+            var high = splitedLine[4];
+            var description = splitedLine[5];
+            var currentTrendText = splitedLine[6];
+            var archiveTrendText = splitedLine[7];
+            if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(dataType))
               continue;
             // Type.GetType has to resolve the text, for example "System.Double" as written by
             // export. A row with an unresolved type is skipped.
-            Type valueType = Type.GetType(DataType);
+            Type valueType = Type.GetType(dataType);
             if (valueType == null)
               continue;
-            var foundVariable = GetVariable(Name);
+            var foundVariable = GetVariable(name);
             if (foundVariable != null)
             {
               // The type is set before Low and High because changing it replaces the model's value
               // object. The bounds then parse into the new type rather than the old one.
               foundVariable.ValueType = valueType;
-              foundVariable.Low = Low;
-              foundVariable.High = High;
-              foundVariable.Description = Description;
-              foundVariable.EngUnit = EngUnit;
-              if (bool.TryParse(IsEnabledRegistrationOfCurrentTrend, out var IsEnabledRegistrationOfCurrentTrendResult))
+              foundVariable.Low = low;
+              foundVariable.High = high;
+              foundVariable.Description = description;
+              foundVariable.EngUnit = engUnit;
+              if (bool.TryParse(currentTrendText, out var isCurrentTrendEnabled))
               {
-                foundVariable.IsEnabledRegistrationOfCurrentTrend = IsEnabledRegistrationOfCurrentTrendResult;
+                foundVariable.IsEnabledRegistrationOfCurrentTrend = isCurrentTrendEnabled;
               }
-              if (bool.TryParse(IsEnabledRegistrationOfArchiveTrend, out var IsEnabledRegistrationOfArchiveTrendResult))
+              if (bool.TryParse(archiveTrendText, out var isArchiveTrendEnabled))
               {
-                foundVariable.IsEnabledRegistrationOfArchiveTrend = IsEnabledRegistrationOfArchiveTrendResult;
+                foundVariable.IsEnabledRegistrationOfArchiveTrend = isArchiveTrendEnabled;
               }
             }
           }
@@ -636,31 +636,31 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Server
             string[] splitedLine = nextLine.Split(',');
             if (splitedLine.Length != 8)
               continue;
-            var Name = splitedLine[0];
-            var DataType = splitedLine[1];
-            var EngUnit = splitedLine[2];
-            var Low = splitedLine[3];
-            var High = splitedLine[4];
-            var Description = splitedLine[5];
-            var IsEnabledRegistrationOfCurrentTrend = splitedLine[6];
-            var IsEnabledRegistrationOfArchiveTrend = splitedLine[7];
-            if (string.IsNullOrEmpty(Name) || string.IsNullOrEmpty(DataType))
+            var name = splitedLine[0];
+            var dataType = splitedLine[1];
+            var engUnit = splitedLine[2];
+            var low = splitedLine[3];
+            var high = splitedLine[4];
+            var description = splitedLine[5];
+            var currentTrendText = splitedLine[6];
+            var archiveTrendText = splitedLine[7];
+            if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(dataType))
               continue;
-            Type valueType = Type.GetType(DataType);
+            Type valueType = Type.GetType(dataType);
             if (valueType == null)
               continue;
             // Dotted names become nested groups. "Pumps.P1" creates or reuses the subgroup Pumps
             // and adds P1 to it, while "P1" alone is added directly to this group.
-            List<string> path = Name.Split('.').ToList();
+            List<string> path = name.Split('.').ToList();
             if (path.Count == 0)
               continue;
             if (path.Count == 1)
             {
-              AddItem(path[0], valueType, EngUnit, Low, High, Description, IsEnabledRegistrationOfCurrentTrend, IsEnabledRegistrationOfArchiveTrend);
+              AddItem(path[0], valueType, engUnit, low, high, description, currentTrendText, archiveTrendText);
             }
             else
             {
-              AddItemInDistinctGroup(path, valueType, EngUnit, Low, High, Description, IsEnabledRegistrationOfCurrentTrend, IsEnabledRegistrationOfArchiveTrend);
+              AddItemInDistinctGroup(path, valueType, engUnit, low, high, description, currentTrendText, archiveTrendText);
             }
           }
         }

@@ -180,8 +180,8 @@ public sealed class OpcGroupViewModel : DaGroupViewModel
 		OpcServer.StartSuppression = true;
 		foreach (OpcServerGroup group in opcFetcherStructure.GetStructure(_model))
 		{
-			OpcGroupViewModel item = new OpcGroupViewModel(group, this);
-			Groups.Add(item);
+			OpcGroupViewModel groupViewModel = new OpcGroupViewModel(group, this);
+			Groups.Add(groupViewModel);
 			_model.Groups.Add(group);
 		}
 		OpcServer.StartSuppression = false;
@@ -232,7 +232,7 @@ public sealed class OpcGroupViewModel : DaGroupViewModel
 			// Only items without an owner are adopted: they get this group as owner and join the
 			// group model. Bindings are added only when the CLSID is set and the server is found,
 			// so an ownerless item added to a group with an empty CLSID joins the model unbound.
-			foreach (OpcItemViewModel item in e.NewItems.OfType<OpcItemViewModel>().Where((OpcItemViewModel cc) => cc.Owner == null))
+			foreach (OpcItemViewModel item in e.NewItems.OfType<OpcItemViewModel>().Where((OpcItemViewModel itemViewModel) => itemViewModel.Owner == null))
 			{
 				item.Owner = this;
 				_model.Items.Add(item.Model);

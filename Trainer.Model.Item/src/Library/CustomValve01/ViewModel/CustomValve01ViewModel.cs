@@ -105,7 +105,7 @@ namespace Trainer.Model.Item.Library.CustomValve01.ViewModel
       /// <returns>Состояние клапана</returns>
       private ValveStates StateProcessing(double pv, double mv)
       {
-         var minMaxValue = (OpenLimit - CloseLimit) / 2 + CloseLimit;
+         var middle = (OpenLimit - CloseLimit) / 2 + CloseLimit;
 
          if (IsEnabledOpenLimit)
          {
@@ -114,7 +114,7 @@ namespace Trainer.Model.Item.Library.CustomValve01.ViewModel
          }
          else
          {
-            if (pv > minMaxValue && DoubleUtil.AreClose(pv, MainBinding.Scale.Maximum))
+            if (pv > middle && DoubleUtil.AreClose(pv, MainBinding.Scale.Maximum))
                return ValveStates.Opened;
          }
 
@@ -125,7 +125,7 @@ namespace Trainer.Model.Item.Library.CustomValve01.ViewModel
          }
          else
          {
-            if (pv < minMaxValue && DoubleUtil.AreClose(pv, MainBinding.Scale.Minimum))
+            if (pv < middle && DoubleUtil.AreClose(pv, MainBinding.Scale.Minimum))
                return ValveStates.Closed;
          }
 
