@@ -434,7 +434,7 @@ namespace DataAccess.OpcUA.OpcUAClient
             // Two descriptions go in one request, Aggregates (with subtypes) and Organizes, both
             // limited to Object nodes, so the result covers child objects and folder contents; a
             // node linked both ways appears once per reference.
-            var browseBrach = new BrowseDescription
+            var browseBranch = new BrowseDescription
             {
                 NodeId = sourceId,
                 BrowseDirection = BrowseDirection.Forward,
@@ -455,7 +455,7 @@ namespace DataAccess.OpcUA.OpcUAClient
             };
 
             var nodesToBrowse = new BrowseDescriptionCollection();
-            nodesToBrowse.Add(browseBrach);
+            nodesToBrowse.Add(browseBranch);
             nodesToBrowse.Add(browseFolder);
 
             // Returns null rather than throwing if browsing fails, because throwOnError is false.
@@ -701,7 +701,7 @@ namespace DataAccess.OpcUA.OpcUAClient
 
             // The source's HasProperty targets of any node class are browsed, so the same
             // attribute is read from each of them in the same Read call.
-            var browsePropietry = new BrowseDescription
+            var browseProperties = new BrowseDescription
             {
                 NodeId = sourceId,
                 BrowseDirection = BrowseDirection.Forward,
@@ -712,7 +712,7 @@ namespace DataAccess.OpcUA.OpcUAClient
             };
 
             var nodesToBrowse = new BrowseDescriptionCollection();
-            nodesToBrowse.Add(browsePropietry);
+            nodesToBrowse.Add(browseProperties);
 
             var references = Browse(CurrentSession, nodesToBrowse, false);
 

@@ -347,14 +347,14 @@ internal partial class OpcSubscription
 
 		foreach (Item opcItem in opcItems)
 		{
-			if (_subscriptedItems.TryGetValue(opcItem.ItemName, out OpcSubscriptionItem? exsistSuscribetedItem))
+			if (_subscriptedItems.TryGetValue(opcItem.ItemName, out OpcSubscriptionItem? existingItem))
 			{
-				opcItem.ServerHandle = exsistSuscribetedItem.OpcItem.ServerHandle;
-				opcItem.ReqType = exsistSuscribetedItem.OpcItem.ReqType;
+				opcItem.ServerHandle = existingItem.OpcItem.ServerHandle;
+				opcItem.ReqType = existingItem.OpcItem.ReqType;
 				
-				if (exsistSuscribetedItem.IsSucceededSubscription)
+				if (existingItem.IsSucceededSubscription)
 				{
-					exsistSuscribetedItem.IsReadable = true;
+					existingItem.IsReadable = true;
 				}
 			}
 			else
@@ -429,13 +429,13 @@ internal partial class OpcSubscription
 		
 		foreach (ItemValue opcValue in opcValues)
 		{
-			if (_subscriptedItems.TryGetValue(opcValue.ItemName, out OpcSubscriptionItem? subscribtedItem))
+			if (_subscriptedItems.TryGetValue(opcValue.ItemName, out OpcSubscriptionItem? subscribedItem))
 			{
-				opcValue.ServerHandle = subscribtedItem.OpcItem.ServerHandle;
+				opcValue.ServerHandle = subscribedItem.OpcItem.ServerHandle;
 
-				if (subscribtedItem.IsSucceededSubscription)
+				if (subscribedItem.IsSucceededSubscription)
 				{
-					subscribtedItem.IsWritable = true;
+					subscribedItem.IsWritable = true;
 					
 					newWriteOpcValues.Add(opcValue);
 				}

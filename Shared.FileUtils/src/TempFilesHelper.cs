@@ -20,20 +20,20 @@ namespace Shared.FileUtils
 
         public string SaveToTempAndGetPath(byte[] imageBytes)
         {
-            string filePatch = string.Empty;
+            string filePath = string.Empty;
             lock (_syncObject)
             {
                 // Unique across helpers: every content item has its own helper, and MigraDoc reads the
                 // files only when the whole document renders.
-                filePatch = Path.Combine(_tempImagesDirectoryPath, $"temp_file_{Guid.NewGuid():N}.jpg");
-                _tempImages.Add(filePatch);
+                filePath = Path.Combine(_tempImagesDirectoryPath, $"temp_file_{Guid.NewGuid():N}.jpg");
+                _tempImages.Add(filePath);
 
-                using (FileStream file = new FileStream(filePatch, FileMode.Create, FileAccess.Write))
+                using (FileStream file = new FileStream(filePath, FileMode.Create, FileAccess.Write))
                 {
                     file.Write(imageBytes, 0, imageBytes.Length);
                 }
             }
-            return filePatch;
+            return filePath;
         }
 
         public void Clear()

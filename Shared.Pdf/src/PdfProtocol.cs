@@ -74,12 +74,12 @@ namespace Shared.Pdf
 		/// <param name="document">Документ.</param>
 		private static void DefineStyles(Document document)
 		{
-			Style normalSyle = document.Styles["Normal"];
-			if (normalSyle != null)
+			Style normalStyle = document.Styles["Normal"];
+			if (normalStyle != null)
 			{
-				normalSyle.Font.Name = ProtocolFontFamily;
-				normalSyle.Font.Size = 6;                   // Размер шрифта всегда пропорционально меняется
-				normalSyle.ParagraphFormat.SpaceAfter = Unit.FromMillimeter(2);
+				normalStyle.Font.Name = ProtocolFontFamily;
+				normalStyle.Font.Size = 6;                   // Размер шрифта всегда пропорционально меняется
+				normalStyle.ParagraphFormat.SpaceAfter = Unit.FromMillimeter(2);
 			}
 
 			Style tableStyle = document.Styles.AddStyle("Table", "Normal");

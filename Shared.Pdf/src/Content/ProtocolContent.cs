@@ -119,9 +119,9 @@ namespace Shared.Pdf.Content
 			if (IsEmpty || _contentItems.Count == 0) { return 0; }
 
 			int totalChildItemsNumber = _contentItems.Count;
-			foreach (ContentItemBase contenItem in _contentItems)
+			foreach (ContentItemBase contentItem in _contentItems)
 			{
-				totalChildItemsNumber += contenItem.GetInnerItemsCount();
+				totalChildItemsNumber += contentItem.GetInnerItemsCount();
 			}
 
 			return totalChildItemsNumber;

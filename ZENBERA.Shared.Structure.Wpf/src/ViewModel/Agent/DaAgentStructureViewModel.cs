@@ -61,9 +61,9 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Agent
             Groups = new ObservableCollection<DaAgentGroupViewModel>();
             SearchEngine = new SearchViewModel(Search);
 
-            var grouptViewModel = new DaAgentGroupViewModel(group, _agent, _monitor, null);
-            grouptViewModel.IsExpanded = true;
-            Groups.Add(grouptViewModel);
+            var groupViewModel = new DaAgentGroupViewModel(group, _agent, _monitor, null);
+            groupViewModel.IsExpanded = true;
+            Groups.Add(groupViewModel);
 
             AddGroupCommand = new DelegateCommand(ExecuteAddGroup, CanAddGroup);
         }
