@@ -9,7 +9,7 @@ namespace Shared.Reflection.Helpers
         public static T GetPropertyAttribute<T>(PropertyInfo propertyInfo)
         where T : Attribute
         {
-            return GetMemberAttribute<T>(propertyInfo) as T;
+            return GetMemberAttribute<T>(propertyInfo);
         }
         public static T GetMemberAttribute<T>(this MemberInfo memberInfo)
             where T : Attribute

@@ -16,7 +16,7 @@ namespace Trainer.App.Viewer
         /// </summary>
         private void BootCompletedHandler(object sender, EventArgs e)
         {
-            CurrentProject = BootLoader.Instance.CurrentProject?.ViewModel as IProjectViewModel;
+            CurrentProject = BootLoader.Instance.CurrentProject?.ViewModel;
 
             if (CurrentProject != null)
             {

@@ -777,7 +777,7 @@ public sealed class SecondaryViewModel : ViewModelBase
 
     void BootCompletedHandler(object sender, EventArgs e)
     {
-        CurrentProject = (BootLoader.Instance.CurrentProject?.ViewModel as IProjectViewModel);
+        CurrentProject = BootLoader.Instance.CurrentProject?.ViewModel;
 
         if (CurrentProject != null)
         {

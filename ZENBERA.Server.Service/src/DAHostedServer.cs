@@ -94,7 +94,7 @@ namespace ZENBERA.Server.Service
 
                     OpcServer.StartSuppression = true;
 
-                    foreach (var m in ((DAGroup)_group).GetOpcServerGroups())
+                    foreach (var m in _group.GetOpcServerGroups())
                     {
                         // Server groups with an empty CLSID are skipped.
                         if (m.CLSID != Guid.Empty)

@@ -231,7 +231,7 @@ namespace ZENBERA.Server
         {
             // Stays NO_ERRORS on every successful path; only the fall-through branches below set a
             // real code, and those reach the shared error tail at the end.
-            ZENBERA.Errors.DaError error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.NO_ERRORS);
+            ZENBERA.Errors.DaError error = new(ZENBERA.Errors.ErrorCodes.NO_ERRORS);
 
             GetGroupsRequest request = MQMessage.GetEntity<GetGroupsRequest>(message, GetGroupsRequest.SharedKnownTypes);
             if (request != null && request.Request != null)
@@ -287,7 +287,7 @@ namespace ZENBERA.Server
                                 if (childGroup == null)
                                 {
                                     group = null;
-                                    error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__GROUPS);
+                                    error = new(ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__GROUPS);
                                     _logger.LogError("GetGroupsResponse(): Ошибка в запросе {0}. Отсутствует группа {1}", request.Request, request.Request[i]);
                                     break;
                                 }
@@ -336,14 +336,14 @@ namespace ZENBERA.Server
                     }
                     else
                     {
-                        error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__GROUPS);
+                        error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__GROUPS);
                         _logger.LogError("GetGroupsResponse(): Ошибка в запросе {0}. Отсутствует группа {1}", request.Request, request.Request[0]);
                     }
                 }
             }
             else
             {
-                error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__GROUPS);
+                error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__GROUPS);
                 _logger.LogError("GetGroupsResponse(): Ошибка в запросе {0}", request?.Request);
             }
 
@@ -373,7 +373,7 @@ namespace ZENBERA.Server
         /// </summary>
         private async System.Threading.Tasks.Task GetVariablesResponse(RouterMessage message)
         {
-            ZENBERA.Errors.DaError error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.NO_ERRORS);
+            ZENBERA.Errors.DaError error = new(ZENBERA.Errors.ErrorCodes.NO_ERRORS);
 
             GetVariablesRequest request = MQMessage.GetEntity<GetVariablesRequest>(message);
             if (request != null && request.Request != null)
@@ -381,7 +381,7 @@ namespace ZENBERA.Server
                 if (request.Request.Length == 0)
                 {
                     // An empty path lists the root's own variable names.
-                    request.Response = ((DAGroup)Structure).Items.Select(e => e.Name).ToArray();
+                    request.Response = Structure.Items.Select(e => e.Name).ToArray();
 
                     MQMessage messageResponse = await MQMessage.GetMessageAsync(PubTopics.GetVariables, (object)request);
                     if (messageResponse != null)
@@ -411,7 +411,7 @@ namespace ZENBERA.Server
                                 if (childGroup == null)
                                 {
                                     group = null;
-                                    error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__GROUPS);
+                                    error = new(ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__GROUPS);
                                     _logger.LogError("GetVariablesResponse(): Ошибка в запросе {0}. Отсутствует группа {1}", request.Request, request.Request[i]);
                                     break;
                                 }
@@ -443,14 +443,14 @@ namespace ZENBERA.Server
                         // A first segment that does not match the root uses a variables-specific
                         // format error, while a missing deeper group uses the groups index error
                         // set in the loop.
-                        error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VARIABLES);
+                        error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VARIABLES);
                         _logger.LogError("GetVariablesResponse(): Ошибка в запросе {0}. Отсутствует группа {1}", request.Request, request.Request[0]);
                     }
                 }
             }
             else
             {
-                error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VARIABLES);
+                error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VARIABLES);
                 _logger.LogError("GetVariablesResponse(): Ошибка в запросе {0}", request?.Request);
             }
 
@@ -476,7 +476,7 @@ namespace ZENBERA.Server
         /// </summary>
         private async System.Threading.Tasks.Task GetVariablePropertiesResponse(RouterMessage message)
         {
-            ZENBERA.Errors.DaError error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.NO_ERRORS);
+            ZENBERA.Errors.DaError error = new(ZENBERA.Errors.ErrorCodes.NO_ERRORS);
 
             GetVariablePropertiesRequest request = MQMessage.GetEntity<GetVariablePropertiesRequest>(message, GetVariablePropertiesRequest.SharedKnownTypes);
             if (request != null && request.Request != null)
@@ -499,11 +499,11 @@ namespace ZENBERA.Server
                             }
                             else
                             {
-                                DAServerGroup childGroup = ((DAGroup)group).Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(request.Request[i]));
+                                DAServerGroup childGroup = group.Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(request.Request[i]));
                                 if (childGroup == null)
                                 {
                                     group = null;
-                                    error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__GROUPS);
+                                    error = new(ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__GROUPS);
                                     _logger.LogError("GetVariablePropertiesResponse(): Ошибка в запросе {0}. Отсутствует группа {1}", request.Request, request.Request[i]);
                                     break;
                                 }
@@ -540,30 +540,30 @@ namespace ZENBERA.Server
                             {
                                 // A missing variable in an existing group gets its own error code,
                                 // distinct from a missing group.
-                                error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__VARIABLE);
+                                error = new(ZENBERA.Errors.ErrorCodes.INDEK_OUT_OF_RANGE__VARIABLE);
                                 _logger.LogError("GetVariablePropertiesResponse(): Ошибка в запросе {0}. Отсутствует переменная {1}", request.Request, requestVariableName);
                             }
                         }
                     }
                     else
                     {
-                        error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VARIABLE_PROPERTIES);
+                        error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VARIABLE_PROPERTIES);
                         _logger.LogError("GetVariablePropertiesResponse(): Ошибка в запросе {0}. Отсутствует группа {1}", request.Request, request.Request[0]);
                     }
                 }
                 else
                 {
-                    error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VARIABLE_PROPERTIES);
+                    error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VARIABLE_PROPERTIES);
                     _logger.LogError("GetVariablePropertiesResponse(): Ошибка в запросе {0}", request.Request);
                 }
             }
             else
             {
-                error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VARIABLE_PROPERTIES);
+                error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VARIABLE_PROPERTIES);
                 _logger.LogError("GetVariablePropertiesResponse(): Ошибка в запросе {0}", request?.Request);
             }
 
-            if (error.Code != (ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.NO_ERRORS)
+            if (error.Code != ZENBERA.Errors.ErrorCodes.NO_ERRORS)
             {
                 MQMessage messageError = await MQMessage.GetMessageAsync(PubTopics.Error, error);
                 if (messageError != null)
@@ -584,7 +584,7 @@ namespace ZENBERA.Server
         /// </summary>
         private async System.Threading.Tasks.Task GetValueResponse(RouterMessage message)
         {
-            ZENBERA.Errors.DaError error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.NO_ERRORS);
+            ZENBERA.Errors.DaError error = new(ZENBERA.Errors.ErrorCodes.NO_ERRORS);
 
             GetValueRequest request = MQMessage.GetEntity<GetValueRequest>(message, GetValueRequest.SharedKnownTypes);
             if (request != null && request.Request != null)
@@ -626,13 +626,13 @@ namespace ZENBERA.Server
                 {
                     // An empty id array is a format error, while a null request or null array gets
                     // the same code through the outer branch.
-                    error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE);
+                    error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE);
                     _logger.LogError("GetValueResponse(): Пустой запрос");
                 }
             }
             else
             {
-                error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE);
+                error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE);
                 _logger.LogError("GetValueResponse(): Ошибка в запросе");
             }
 
@@ -657,7 +657,7 @@ namespace ZENBERA.Server
         /// </summary>
         private async System.Threading.Tasks.Task GetValueByAddressResponse(RouterMessage message)
         {
-            ZENBERA.Errors.DaError error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.NO_ERRORS);
+            ZENBERA.Errors.DaError error = new(ZENBERA.Errors.ErrorCodes.NO_ERRORS);
 
             GetValueByAddressRequest request = MQMessage.GetEntity<GetValueByAddressRequest>(message, GetValueByAddressRequest.SharedKnownTypes);
             if (request != null && request.Request != null)
@@ -688,7 +688,7 @@ namespace ZENBERA.Server
                                     }
                                     else
                                     {
-                                        DAServerGroup childGroup = ((DAGroup)group).Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(sourceSplit[j]));
+                                        DAServerGroup childGroup = group.Groups.OfType<DAServerGroup>().FirstOrDefault(e => e.Name.Equals(sourceSplit[j]));
                                         if (childGroup == null)
                                         {
                                             group = null;
@@ -745,13 +745,13 @@ namespace ZENBERA.Server
                 }
                 else
                 {
-                    error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE);
+                    error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE);
                     _logger.LogError("GetValueByAddressResponse(): Пустой запрос");
                 }
             }
             else
             {
-                error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE);
+                error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE);
                 _logger.LogError("GetValueByAddressResponse(): Ошибка в запросе");
             }
 
@@ -776,7 +776,7 @@ namespace ZENBERA.Server
         /// </summary>
         private async System.Threading.Tasks.Task SetValueResponse(RouterMessage message)
         {
-            ZENBERA.Errors.DaError error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.NO_ERRORS);
+            ZENBERA.Errors.DaError error = new(ZENBERA.Errors.ErrorCodes.NO_ERRORS);
 
             SetValueRequest request = MQMessage.GetEntity<SetValueRequest>(message, SetValueRequest.SharedKnownTypes);
             if (request != null && request.Request != null)
@@ -822,13 +822,13 @@ namespace ZENBERA.Server
                 {
                     // Only an empty or missing array produces an error reply; per-entry failures
                     // never do.
-                    error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE_PARAMETERS);
+                    error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE_PARAMETERS);
                     _logger.LogError("SetValueResponse(): Пустой запрос");
                 }
             }
             else
             {
-                error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE_PARAMETERS);
+                error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__VALUE_PARAMETERS);
                 _logger.LogError("SetValueResponse(): Ошибка в запросе");
             }
 
@@ -853,7 +853,7 @@ namespace ZENBERA.Server
         /// </summary>
         private async System.Threading.Tasks.Task GetStatusResponse(RouterMessage message)
         {
-            ZENBERA.Errors.DaError error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.NO_ERRORS);
+            ZENBERA.Errors.DaError error = new(ZENBERA.Errors.ErrorCodes.NO_ERRORS);
 
             GetStatusRequest request = MQMessage.GetEntity<GetStatusRequest>(message);
             // Only the request object must deserialize; GetStatusRequest carries no path or id
@@ -875,7 +875,7 @@ namespace ZENBERA.Server
             }
             else
             {
-                error = new((ZENBERA.Errors.ErrorCodes)ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__STATUS_INFO);
+                error = new(ZENBERA.Errors.ErrorCodes.INVALID_REQUEST_FORMAT__STATUS_INFO);
                 _logger.LogError("GetStatusResponse(): Ошибка в запросе");
             }
 

@@ -102,7 +102,7 @@ namespace Trainer.Faceplates.CustomValve01.ViewModel.Design
             PVBinding.Scale.MeasureUnit = "%";
             MVBinding = new TagBindingViewModelDesign(string.Empty)
             {
-                Value = (IComparable)RandomValue.GetValue(),
+                Value = RandomValue.GetValue(),
                 Scale = new DataAccess.CommonBinding.ViewModel.ValueScaleViewModel(new DataAccess.CommonBinding.ValueScale()
                 {
                     Format = "F1",

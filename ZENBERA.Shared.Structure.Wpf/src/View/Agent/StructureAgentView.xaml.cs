@@ -49,7 +49,7 @@ namespace ZENBERA.Shared.Structure.Wpf.View.Agent
                     {
 						newGroup.Owner = group;
                         group.Groups.Add(newGroup);
-						((DAGroup)group.Model).Groups.Add((DAGroup)newGroup.Model);
+						group.Model.Groups.Add(newGroup.Model);
                         // The parent group, not the new copy, is recorded with the Monitor.
                         group.Monitor.Add(group);
 					}

@@ -99,7 +99,7 @@ namespace ZENBERA.Shared.Structure.Wpf.View.Server
 						// DAGroup model, and then UpdateSource is called on it.
 						newGroup.Owner = group;
 						group.Groups.Add(newGroup);
-						((DAGroup)group.Model).Groups.Add((DAGroup)newGroup.Model);
+						group.Model.Groups.Add(newGroup.Model);
 						newGroup.UpdateSource();
 
 						ChangedCollector.Instance.Add(group);

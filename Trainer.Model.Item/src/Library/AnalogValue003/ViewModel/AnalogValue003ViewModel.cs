@@ -435,7 +435,7 @@ namespace Trainer.Model.Item.Library.AnalogValue003.ViewModel
             {
                 if( ControlProcessViewModel is MonAnSControlViewModel viewModel )
                 {
-                    bool isEnabledSelfAlarms = viewModel.IsEnabledSelfAlarms && ((BaseControlProcessViewModel)viewModel).PVBinding.IsSet;
+                    bool isEnabledSelfAlarms = viewModel.IsEnabledSelfAlarms && viewModel.PVBinding.IsSet;
                     bool isEnabledOuterAlarms = viewModel.IsEnabledOuterAlarms && viewModel.AlmBinding.IsSet;
 
                     return isEnabledSelfAlarms || isEnabledOuterAlarms;                  

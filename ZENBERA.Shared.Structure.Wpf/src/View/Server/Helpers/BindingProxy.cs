@@ -18,7 +18,7 @@ namespace ZENBERA.Shared.Structure.Wpf.View.Server.Helpers
 
         public object Data
         {
-            get { return (object)GetValue(DataProperty); }
+            get { return GetValue(DataProperty); }
             set { SetValue(DataProperty, value); }
         }
 
