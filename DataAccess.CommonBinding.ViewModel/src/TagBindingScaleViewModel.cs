@@ -14,8 +14,7 @@ namespace DataAccess.CommonBinding.ViewModel
 
             set
             {
-                var complementValue = ValueScale.ToScale(TagBinding.ToDouble(value), Scale.Minimum, Scale.Maximum, SourceScaleMinimum, SourceScaleMaximum);
-                base.Value = complementValue;
+                base.Value = ValueScale.ToScale(TagBinding.ToDouble(value), Scale.Minimum, Scale.Maximum, SourceScaleMinimum, SourceScaleMaximum);
             }
         }
 

@@ -244,7 +244,7 @@ namespace DataAccess.OpcUA.OpcUAClient
 
             // A failure here propagates to the awaiting caller unwrapped, leaving CurrentSession
             // null because the teardown above already cleared it.
-            Session session = await Session.Create(
+            _currentSession = await Session.Create(
                 OpcUaApplication.ApplicationConfiguration,
                 configuredEndpoint,
                 false,
@@ -253,8 +253,6 @@ namespace DataAccess.OpcUA.OpcUAClient
                 (uint)(_opcConnection.SessionTimeout * 1000),
                 userIdentity,
                 null);
-
-            _currentSession = session;
 
             _currentSession.KeepAlive += new KeepAliveEventHandler(Session_KeepAlive);
 

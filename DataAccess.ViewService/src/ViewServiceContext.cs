@@ -127,9 +127,7 @@ namespace DataAccess.ViewService
 
             try
             {
-                bool sourceExists = await client.CheckDataAccessSourceAsync(assets);
-
-                return sourceExists;
+                return await client.CheckDataAccessSourceAsync(assets);
             }
             finally
             {
@@ -145,9 +143,7 @@ namespace DataAccess.ViewService
 
             try
             {
-                bool sourceExists = await client.CheckDataAccessSourceAsync(assets);
-
-                return sourceExists;
+                return await client.CheckDataAccessSourceAsync(assets);
             }
             finally
             {
@@ -163,9 +159,7 @@ namespace DataAccess.ViewService
 
             try
             {
-                var sourceExists = await client.CheckDataAccessSourceAsync(assets);
-
-                return sourceExists;
+                return await client.CheckDataAccessSourceAsync(assets);
             }
             finally
             {

@@ -1115,8 +1115,7 @@ namespace Trainer.Faceplates.ElectroValve01.ViewModel
             try
             {
                 double val = args.ToDouble();
-                var voltageCommand = CommandProcessing(val);
-                CurrentCommand = voltageCommand;
+                CurrentCommand = CommandProcessing(val);
             }
             catch
             {
@@ -1125,8 +1124,7 @@ namespace Trainer.Faceplates.ElectroValve01.ViewModel
 
         private void CmdReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var bindingCommand = CmdBindingProcessing();
-            CurrentCommand = bindingCommand;
+            CurrentCommand = CmdBindingProcessing();
         }
 
         private void SetReadedHandler(object sender, ValueReadedEventArgs args)

@@ -315,9 +315,7 @@ public sealed class ModelForm
       Description = name
     };
 
-    var filePath = Path.Combine(Path.Combine(projectPath, name), formName);
-
-    model.FileName = filePath;
+    model.FileName = Path.Combine(Path.Combine(projectPath, name), formName);
 
     return model;
   }

@@ -271,8 +271,7 @@ namespace Trainer.Model.Item
             var itemNew = System.IO.Path.GetFileNameWithoutExtension(itemName);
             var item = new T() { Name = itemNew };
 
-            var fileName = System.IO.Path.Combine(formPath, itemName);
-            item.FileName = fileName;
+            item.FileName = System.IO.Path.Combine(formPath, itemName);
 
             return item;
         }

@@ -709,8 +709,7 @@ namespace Trainer.Faceplates.CustomValve01.ViewModel
                 {
                     try
                     {
-                        int alarmInt = AlarmBinding.ToInt();
-                        CurrentAlarmCode = alarmInt;
+                        CurrentAlarmCode = AlarmBinding.ToInt();
                     }
                     catch { }
                 }
@@ -993,16 +992,14 @@ namespace Trainer.Faceplates.CustomValve01.ViewModel
             try
             {
                 double mv = args.ToDouble();
-                var processingCommand = CommandProcessing(mv);
-                CurrentCommand = processingCommand;
+                CurrentCommand = CommandProcessing(mv);
             }
             catch { }
         }
 
         private void CmdReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var processingCommand = CmdBindingProcessing();
-            CurrentCommand = processingCommand;
+            CurrentCommand = CmdBindingProcessing();
         }
 
         private void SetReadedHandler(object sender, ValueReadedEventArgs args)
@@ -1013,8 +1010,7 @@ namespace Trainer.Faceplates.CustomValve01.ViewModel
 
         private void AlarmReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            int alarmInt = args.ToInt();
-            CurrentAlarmCode = alarmInt;
+            CurrentAlarmCode = args.ToInt();
         }
 
         private void RModeReadedHandler(object sender, ValueReadedEventArgs args)

@@ -1298,8 +1298,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
             try
             {
                 double val = args.ToDouble();
-                var voltageCommand = CommandProcessing(val);
-                CurrentCommand = voltageCommand;
+                CurrentCommand = CommandProcessing(val);
             }
             catch
             {
@@ -1308,8 +1307,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
 
         private void CmdReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var bindingCommand = CmdBindingProcessing();
-            CurrentCommand = bindingCommand;
+            CurrentCommand = CmdBindingProcessing();
         }
 
         private void SetReadedHandler(object sender, ValueReadedEventArgs args)

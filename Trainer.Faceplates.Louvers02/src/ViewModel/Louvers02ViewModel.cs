@@ -1000,9 +1000,8 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
             try
             {
                 var mv = args.ToDouble();
-                var processingCommand = CommandProcessing(mv);
                 // Вызов при первоначальном выставлении
-                CurrentCommand = processingCommand;
+                CurrentCommand = CommandProcessing(mv);
             }
             catch
             {
@@ -1012,9 +1011,8 @@ namespace Trainer.Faceplates.Louvers02.ViewModel
 
         private void CmdReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var command = CmdBindingProcessing();
             // Вызов при первоначальном выставлении
-            CurrentCommand = command;
+            CurrentCommand = CmdBindingProcessing();
         }
 
         private void SetReadedHandler(object sender, ValueReadedEventArgs args)

@@ -819,8 +819,7 @@ namespace Trainer.Faceplates.PulseValve01.ViewModel
             try
             {                
                 double mv = args.ToDouble();
-                var command = CommandProcessing(mv);
-                CurrentCommand = command;
+                CurrentCommand = CommandProcessing(mv);
             }
             catch
             {

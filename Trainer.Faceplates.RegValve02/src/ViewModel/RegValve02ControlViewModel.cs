@@ -746,8 +746,7 @@ namespace Trainer.Faceplates.RegValve02.ViewModel
             try
             {
                 var mv = args.ToDouble();
-                var command = CommandProcessing(mv);
-                CurrentCommand = command;
+                CurrentCommand = CommandProcessing(mv);
                 if (OutBinding.IsSet)
                     ServiceContext.DataAccessProvider.Write(OutBinding.CurrentBinding, mv);
             }
@@ -759,8 +758,7 @@ namespace Trainer.Faceplates.RegValve02.ViewModel
 
         private void CmdReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var command = CmdBindingProcessing();
-            CurrentCommand = command;
+            CurrentCommand = CmdBindingProcessing();
         }
 
         private void RModeReadedHandler(object sender, ValueReadedEventArgs args)

@@ -1080,8 +1080,7 @@ namespace Trainer.Faceplates.RegValve03.ViewModel
             try
             {
                 var mv = args.ToDouble();
-                var processingCommand = CommandProcessing(mv);
-                CurrentCommand = processingCommand;
+                CurrentCommand = CommandProcessing(mv);
 
                 if (PVBinding.IsSet)
                 {
@@ -1100,8 +1099,7 @@ namespace Trainer.Faceplates.RegValve03.ViewModel
 
         private void CmdReadedHandler(object sender, CustomEventArgs.ValueReadedEventArgs args)
         {
-            var processingCommand = CmdBindingProcessing();
-            CurrentCommand = processingCommand;
+            CurrentCommand = CmdBindingProcessing();
         }
         #endregion
 

@@ -45,8 +45,7 @@ namespace Trainer.Model.Project.View
 
         public static ScreensNavigatorWindow Show(TopScreenViewModel topScreen)
         {
-            var window = new ScreensNavigatorWindow(topScreen) { Owner = WindowsHelper.GetWindowFromMousePosition() };
-            return window; 
+            return new ScreensNavigatorWindow(topScreen) { Owner = WindowsHelper.GetWindowFromMousePosition() }; 
         }
 
         #endregion

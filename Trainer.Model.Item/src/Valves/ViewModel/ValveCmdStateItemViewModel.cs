@@ -400,8 +400,7 @@ namespace Trainer.Model.Item.Valves.ViewModel
             try
             {
                 var mv = args.ToDouble();
-                ValveCommands processingCommand = CommandProcessing(mv);
-                CurrentCommand = processingCommand;
+                CurrentCommand = CommandProcessing(mv);
             }
             catch { }
         }

@@ -232,8 +232,7 @@ namespace Trainer.Model.Item.Valves.ViewModel
             try
             {
                 var pv = args.ToDouble();
-                var subState = StateProcessing(pv);
-                CurrentState = subState;
+                CurrentState = StateProcessing(pv);
             }
             catch { }
         }

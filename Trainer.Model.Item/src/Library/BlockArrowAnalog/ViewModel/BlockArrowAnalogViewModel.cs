@@ -112,10 +112,8 @@ namespace Trainer.Model.Item.Library.BlockArrowAnalog.ViewModel
 		}
 		protected override void MainBindingReadedHandler(object sender, ValueReadedEventArgs args)
 		{
-			var state = Processing(args.ToDouble());
-
 			//Пересчет состояния
-			ItemState = state;
+			ItemState = Processing(args.ToDouble());
 		}
 
 		// Получение значения DoubleCollection

@@ -220,9 +220,7 @@ namespace Trainer.Model.Item.Library.ElectroValve02.ViewModel
         /// </summary>
         public override BaseFormItemViewModel Copy()
         {
-            var vm = new ElectroValve02ViewModel(_model.Copy() as ElectroValve02Item);
-
-            return vm;
+            return new ElectroValve02ViewModel(_model.Copy() as ElectroValve02Item);
         }
 
         /// <summary>

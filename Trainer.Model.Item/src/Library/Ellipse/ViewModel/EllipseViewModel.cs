@@ -117,9 +117,7 @@ namespace Trainer.Model.Item.Library.Ellipse.ViewModel
         /// </summary>
         public override BaseFormItemViewModel Copy()
         {
-            var vm = new EllipseViewModel(_ellipseItem.Copy() as EllipseItem);
-
-            return vm;
+            return new EllipseViewModel(_ellipseItem.Copy() as EllipseItem);
         }
 
         /// <summary>

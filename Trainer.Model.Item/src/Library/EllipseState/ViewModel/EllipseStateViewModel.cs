@@ -114,9 +114,7 @@ namespace Trainer.Model.Item.Library.EllipseState.ViewModel
         /// </summary>
         public override BaseFormItemViewModel Copy()
         {
-            var vm = new EllipseStateViewModel(_ellipseStateItem.Copy() as EllipseStateItem);
-
-            return vm;
+            return new EllipseStateViewModel(_ellipseStateItem.Copy() as EllipseStateItem);
         }
 
         /// <summary>

@@ -114,9 +114,7 @@ namespace Trainer.Model.Item.Library.EllipseSwitch.ViewModel
         /// </summary>
         public override BaseFormItemViewModel Copy()
         {
-            var vm = new EllipseSwitchViewModel(_ellipseSwitchItem.Copy() as EllipseSwitchItem);
-
-            return vm;
+            return new EllipseSwitchViewModel(_ellipseSwitchItem.Copy() as EllipseSwitchItem);
         }
 
         /// <summary>

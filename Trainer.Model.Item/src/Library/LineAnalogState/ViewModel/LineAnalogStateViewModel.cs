@@ -234,8 +234,7 @@ namespace Trainer.Model.Item.Library.LineAnalogState.ViewModel
 		/// <param name="args">Данные события, порожденного объектом привязки данных после прочтения значения.</param>
 		protected override void MainBindingReadedHandler(object sender, ValueReadedEventArgs args)
 		{
-			var itemState = Processing(args.ToDouble());
-			ItemState = itemState;
+			ItemState = Processing(args.ToDouble());
 		}
 		
 		/// <summary>

@@ -365,9 +365,7 @@ namespace Trainer.Model.Item.Library.ValueInput.ViewModel
         protected override void MainBindingReadedHandler(object sender, ValueReadedEventArgs args)
         {
             double value = args.ToDouble();
-            State state = Processing(value);
-            
-            ItemState = state;
+            ItemState = Processing(value);
             Value = value;
         }
     }

@@ -259,8 +259,7 @@ public sealed class ValueLabelViewModel : FormStateItemViewModel
     protected override void MainBindingReadedHandler(object sender, ValueReadedEventArgs args)
     {
         double value = args.ToDouble();
-        State state = Processing(value);
-        ItemState = state;
+        ItemState = Processing(value);
 
         Value = value;
     }

@@ -73,8 +73,7 @@ namespace Trainer.Model.Item.Library.Valve.ViewModel
 
         protected override void MainBindingReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            State newstate = Processing(args.ToDouble());
-            ItemState = newstate;
+            ItemState = Processing(args.ToDouble());
         }
     }
 }
