@@ -46,7 +46,7 @@ namespace Trainer.MQ
         }
 
         public Publisher(ConnectionDetails connection)
-            : this(connection, 1000)
+            : this(connection, DefaultSendHighWatermark)
         {
             
         }
@@ -58,7 +58,7 @@ namespace Trainer.MQ
         }
 
         public Publisher(ConnectionDetails connection, System.Text.Encoding encoding)
-            : this(connection, 1000)
+            : this(connection, DefaultSendHighWatermark)
         {
             _encoding = encoding;
         }

@@ -698,7 +698,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
         {
             get
             {
-                return -1;
+                return IndicatorStateCodes.FAIL_CODE;
             }
         }
 
@@ -709,7 +709,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
         {
             get
             {
-                return 0;
+                return IndicatorStateCodes.UNACKNOWLEDGED_CODE;
             }
         }
 
@@ -720,7 +720,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
         {
             get
             {
-                return 1;
+                return IndicatorStateCodes.ACKNOWLEDGED_CODE;
             }
         }
 
@@ -2272,7 +2272,7 @@ namespace Trainer.Faceplates.MonAnS.ViewModel
         /// <returns>Состояние квитирования.</returns>
         private AlarmState GetAckCmdState(int stateOuterCode)
         {
-            if (stateOuterCode == 0)
+            if (stateOuterCode == IndicatorStateCodes.UNACKNOWLEDGED_CODE)
             {
                 return AlarmState.Unacknowledged;
             }

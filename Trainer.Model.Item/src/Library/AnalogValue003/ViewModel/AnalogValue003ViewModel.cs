@@ -510,7 +510,7 @@ namespace Trainer.Model.Item.Library.AnalogValue003.ViewModel
             }
             else
             {
-                ImitationBinding.SetClampValue(0);
+                ImitationBinding.SetClampValue(IMITATION_DISABLED);
                 PVImitationBinding.SetClampValue(8.9);
             }
         }
