@@ -166,7 +166,7 @@ namespace Shared.Pdf.Content.Components
             double widthMultiplier = (fullTableWidth) / fullMultipliersValue;
             foreach (var column in columns)
             {
-                var c = table.AddColumn(Unit.FromCentimeter(column.WidthMultiplier * widthMultiplier));
+                table.AddColumn(Unit.FromCentimeter(column.WidthMultiplier * widthMultiplier));
             }
 
             if (!HideColumnsHeaderRow)
