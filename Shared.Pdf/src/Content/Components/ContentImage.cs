@@ -171,10 +171,5 @@ namespace Shared.Pdf.Content.Components
 
 			return Unit.FromCentimeter(sectionPageWidthValue * k);
 		}
-
-		private static double ToCentimeter(Unit value, Unit defaultValue)
-		{
-			return (value.IsEmpty ? defaultValue : value).Centimeter;
-		}
 	}
 }

@@ -149,7 +149,7 @@ namespace Shared.Pdf.Content.Components
 			double k;
 
 			PageSetup defaults = PageSetup.DefaultPageSetup;
-			double sectionPageWidthValue = (GetCentimeters(section.PageSetup.PageWidth, defaults.PageWidth) - GetCentimeters(section.PageSetup.LeftMargin, defaults.LeftMargin)) - GetCentimeters(section.PageSetup.RightMargin, defaults.RightMargin);
+			double sectionPageWidthValue = (ToCentimeter(section.PageSetup.PageWidth, defaults.PageWidth) - ToCentimeter(section.PageSetup.LeftMargin, defaults.LeftMargin)) - ToCentimeter(section.PageSetup.RightMargin, defaults.RightMargin);
 
 			if (section.PageSetup.Orientation == Orientation.Portrait)
 			{
@@ -161,14 +161,6 @@ namespace Shared.Pdf.Content.Components
 			}
 
 			return Unit.FromCentimeter(sectionPageWidthValue * k);
-		}
-
-		/// <summary>
-		/// Возвращает значение в сантиметрах, либо значение по умолчанию, если оно не задано.
-		/// </summary>
-		private static double GetCentimeters(Unit value, Unit defaultValue)
-		{
-			return (value.IsEmpty ? defaultValue : value).Centimeter;
 		}
 	}
 }

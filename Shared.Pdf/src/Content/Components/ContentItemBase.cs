@@ -92,5 +92,13 @@ namespace Shared.Pdf.Content.Components
 		/// </summary>
 		/// <returns>Шрифт.</returns>
 		protected static Font GetDefaultBoldFont() => new Font("Segoe UI", 6) { Bold = true };
+
+		/// <summary>
+		/// Возвращает значение в сантиметрах, либо значение по умолчанию, если оно не задано.
+		/// </summary>
+		protected static double ToCentimeter(Unit value, Unit defaultValue)
+		{
+			return (value.IsEmpty ? defaultValue : value).Centimeter;
+		}
 	}
 }
