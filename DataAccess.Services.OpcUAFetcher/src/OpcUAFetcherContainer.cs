@@ -18,21 +18,14 @@ namespace DataAccess.Services.OpcUAFetcher
 
         public void Fetch()
         {
-            try
+            var branch = _client.GetBranch(Opc.Ua.ObjectIds.RootFolder);
+            if (branch != null)
             {
-                var branch = _client.GetBranch(Opc.Ua.ObjectIds.RootFolder);
-                if (branch != null)
+                foreach (var group in branch)
                 {
-                    foreach (var group in branch)
-                    {
-                        var newGroup = new OpcUAFetcherGroup(group, _client, null, this);
-                        Groups.Add(newGroup);
-                    }
+                    var newGroup = new OpcUAFetcherGroup(group, _client, null, this);
+                    Groups.Add(newGroup);
                 }
-            }
-            catch (Exception)
-            {
-                throw;
             }
         }
 
