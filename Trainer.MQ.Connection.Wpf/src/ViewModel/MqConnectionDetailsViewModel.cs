@@ -92,8 +92,6 @@ namespace Trainer.MQ.Connection.Wpf.ViewModel
 
             this._addAllBindingsToFactoryAsync = addAllBindingsToFactoryAsync;
 
-            this.StoreSavedValues();
-
             this.EditConnectionCommand = new ViewCommand(this.ExecuteEditConnection, this.CanEditConnection);
             this.SaveCommand = new ViewCommand(this.ExecuteSave, this.CanSave);
             this.CancelCommand = new ViewCommand(this.ExecuteCancel, this.CanCancel);
@@ -104,16 +102,11 @@ namespace Trainer.MQ.Connection.Wpf.ViewModel
             return this._connectionDetails;
         }
 
-        private void StoreSavedValues()
+        private void ExecuteEditConnection(object parameter)
         {
             this._savedProtocol = this._connectionDetails.Protocol;
             this._savedHostName = this._connectionDetails.HostName;
             this._savedPort = this._connectionDetails.Port;
-        }
-
-        private void ExecuteEditConnection(object parameter)
-        {
-            this.StoreSavedValues();
             MqConnectionDetailsView.Edit(viewModel: this);
         }
 
@@ -124,7 +117,6 @@ namespace Trainer.MQ.Connection.Wpf.ViewModel
 
         private void ExecuteSave(object parameter)
         {
-            this.StoreSavedValues();
             SaveAction?.Invoke();
 
             this._addAllBindingsToFactoryAsync?.Invoke();
