@@ -317,11 +317,7 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Agent
             if (result == MessageBoxResult.Yes)
             {
                 // Очищает все теги из группы, делает их не активными
-                foreach (var group in Groups)
-                    group.ClearAllItems();
-
-                foreach (var item in Items.ToList())
-                    Items.Remove(item); // Items_CollectionChanged
+                ClearAllItems();
 
                 // Detaches this group from both the owner's view collection and its model
                 // collection.
