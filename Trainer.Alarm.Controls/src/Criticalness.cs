@@ -149,17 +149,17 @@ internal sealed class CriticalnessGrader
             {
                 _criticalnessAlarms[alarm.AlarmCriticalness].Add(alarm.AlarmIdTimeKey, alarm);
             }
+
+            // Tested after insertion, so a new alarm that enters the top row sets the flag; for
+            // example, the first alarm in an empty grader always does.
+            if (IsHighPriorityAlarm(alarm))
+            {
+                HighPriorityAlarmsChanged = true;
+            }
         }
         finally
         {
             _criticalnessLock.ExitWriteLock();
-        }
-
-        // Tested after insertion, so a new alarm that enters the top row sets the flag; for
-        // example, the first alarm in an empty grader always does.
-        if (IsHighPriorityAlarm(alarm))
-        {
-            HighPriorityAlarmsChanged = true;
         }
     }
 
@@ -193,7 +193,7 @@ internal sealed class CriticalnessGrader
         _criticalnessLock.EnterWriteLock();
         try
         {
-            return _criticalnessAlarms[alarm.AlarmCriticalness].Remove(alarm.AlarmIdTimeKey);
+            return _criticalnessAlarms.TryGetValue(alarm.AlarmCriticalness, out SortedList<IdTicksKey, IAlarmItemViewModel> alarms) && alarms.Remove(alarm.AlarmIdTimeKey);
         }
         finally
         {
