@@ -467,6 +467,7 @@ public class FormViewModel : BaseFormViewModel
 
         Items = new ObservableCollection<IFormItemViewModel>();
 
+        int failedIndex = -1;
         for (int i = 0; i < modelForm.Items.Count;)
         {
             ModelFormItem formItem = modelForm.Items[i];
@@ -484,10 +485,16 @@ public class FormViewModel : BaseFormViewModel
             }
             catch (Exception e)
             {
-                string message = $"{e.GetType()}{Environment.NewLine}Будет выполнена повторная загрузка";
+                bool reload = failedIndex != i;
+                string message = reload ? $"{e.GetType()}{Environment.NewLine}Будет выполнена повторная загрузка" : $"{e.GetType()}";
                 string caption = $"Загрузка {formItem.Name}";
 
                 MessageBox.Show(message, caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+                failedIndex = i;
+                if (!reload)
+                {
+                    i++;
+                }
             }
         }
 
