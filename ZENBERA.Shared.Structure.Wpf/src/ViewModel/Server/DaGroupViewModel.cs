@@ -557,9 +557,8 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Server
             string nextLine = reader.ReadLine();
             if (string.IsNullOrEmpty(nextLine))
               continue;
-            // The split honours no quoting. A comma inside a description gives more than eight
-            // fields, and the row is skipped.
-            string[] splitedLine = nextLine.Split(',');
+            // A row that does not give eight fields is skipped.
+            string[] splitedLine = SplitCsvLine(nextLine);
             if (splitedLine.Length != 8)
               continue;
             var name = splitedLine[0];
@@ -633,7 +632,7 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Server
             string nextLine = reader.ReadLine();
             if (string.IsNullOrEmpty(nextLine))
               continue;
-            string[] splitedLine = nextLine.Split(',');
+            string[] splitedLine = SplitCsvLine(nextLine);
             if (splitedLine.Length != 8)
               continue;
             var name = splitedLine[0];
@@ -687,8 +686,8 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Server
         {
           string variableName = GetPathWithoutGroupPrefix(item.GetPath());
           // ValueType prints the full type name, such as System.Double, which Type.GetType
-          // resolves on import. Field values are written unescaped.
-          writer.WriteLine($"{variableName},{item.ValueType},{item.EngUnit},{item.Low},{item.High},{item.Description},{item.IsEnabledRegistrationOfCurrentTrend},{item.IsEnabledRegistrationOfArchiveTrend}");
+          // resolves on import.
+          writer.WriteLine($"{ToCsvField(variableName)},{item.ValueType},{ToCsvField(item.EngUnit)},{ToCsvField(item.Low)},{ToCsvField(item.High)},{ToCsvField(item.Description)},{item.IsEnabledRegistrationOfCurrentTrend},{item.IsEnabledRegistrationOfArchiveTrend}");
         }
       }
     }
@@ -743,6 +742,35 @@ namespace ZENBERA.Shared.Structure.Wpf.ViewModel.Server
       }
       fullVariablePath.RemoveAt(0);
       return string.Join('.', fullVariablePath);
+    }
+    private static string ToCsvField(string field)
+    {
+      // A field holding a comma or a quote is quoted and its quotes doubled, so it stays one field.
+      return field != null && (field.Contains(',') || field.Contains('"')) ? $"\"{field.Replace("\"", "\"\"")}\"" : field;
+    }
+    private static string[] SplitCsvLine(string line)
+    {
+      // A field that starts with a quote runs to its closing quote, commas included, and a doubled
+      // quote inside it stands for one quote.
+      List<string> fields = new List<string>();
+      System.Text.StringBuilder field = new System.Text.StringBuilder();
+      bool quoted = false;
+      for (int i = 0; i < line.Length; i++)
+      {
+        if (quoted && line[i] == '"' && i + 1 < line.Length && line[i + 1] == '"')
+          field.Append(line[++i]);
+        else if (line[i] == '"' && (quoted || field.Length == 0))
+          quoted = !quoted;
+        else if (line[i] == ',' && !quoted)
+        {
+          fields.Add(field.ToString());
+          field.Clear();
+        }
+        else
+          field.Append(line[i]);
+      }
+      fields.Add(field.ToString());
+      return fields.ToArray();
     }
     #endregion
 
