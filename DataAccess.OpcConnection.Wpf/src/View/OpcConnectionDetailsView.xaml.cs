@@ -18,13 +18,13 @@ namespace DataAccess.OpcConnection.Wpf.View
             InitializeComponent();
         }
 
-        public static void Edit(OpcConnectionDetailsViewModel viewModel)
+        public static bool? Edit(OpcConnectionDetailsViewModel viewModel)
         {
             var window = new OpcConnectionDetailsView(viewModel)
             {
                 Owner = Application.Current.MainWindow,
             };
-            window.ShowDialog();
+            return window.ShowDialog();
         }
     }
 }

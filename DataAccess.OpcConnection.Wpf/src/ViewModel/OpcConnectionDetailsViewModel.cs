@@ -66,7 +66,14 @@ namespace DataAccess.OpcConnection.Wpf.ViewModel
             _savedHost = Host;
             _savedProgId = ProgId;
             _savedClsId = ClsId;
-            View.OpcConnectionDetailsView.Edit(this);
+            // Cancel and the title bar's close both leave the dialog without saving, so the edits
+            // are undone.
+            if (View.OpcConnectionDetailsView.Edit(this) != true)
+            {
+                Host = _savedHost;
+                ProgId = _savedProgId;
+                ClsId = _savedClsId;
+            }
         }
 
         private bool CanEditOpcConnection(object parameter)
@@ -113,9 +120,6 @@ namespace DataAccess.OpcConnection.Wpf.ViewModel
 
         private void ExecuteCancel(object parameter)
         {
-            Host = _savedHost;
-            ProgId = _savedProgId;
-            ClsId = _savedClsId;
             CancelAction?.Invoke();
         }
 
