@@ -10,9 +10,6 @@ namespace DataAccess.OpcConnection.Wpf.ViewModel
     {
         private readonly OpcConnectionDetails _opcConnection;
         private readonly Func<Task> _addAllBindingsToFactoryAsync;
-        private string _savedHost;
-        private string _savedProgId;
-        private Guid _savedClsId;
 
         public string Host
         {
@@ -63,16 +60,16 @@ namespace DataAccess.OpcConnection.Wpf.ViewModel
 
         private void ExecuteEditOpcConnection(object parameter)
         {
-            _savedHost = Host;
-            _savedProgId = ProgId;
-            _savedClsId = ClsId;
+            string savedHost = Host;
+            string savedProgId = ProgId;
+            Guid savedClsId = ClsId;
             // Cancel and the title bar's close both leave the dialog without saving, so the edits
             // are undone.
             if (View.OpcConnectionDetailsView.Edit(this) != true)
             {
-                Host = _savedHost;
-                ProgId = _savedProgId;
-                ClsId = _savedClsId;
+                Host = savedHost;
+                ProgId = savedProgId;
+                ClsId = savedClsId;
             }
         }
 
